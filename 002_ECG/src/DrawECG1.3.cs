@@ -8,12 +8,8 @@ using System.IO;
 using System.Threading;
 using System.Resources;
 
-using FilterFunction;
 using DataConvert;
 using WebDataBase;
-using SPLINE;
-using StatistServer;
-using Dis;
 using HolterExecute;
 
 namespace ECG

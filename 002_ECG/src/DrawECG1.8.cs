@@ -7,8 +7,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.IO;
 using System.Diagnostics;
-using Microsoft.DirectX;
-using Microsoft.DirectX.DirectSound;
 using System.Linq;
 
 using Spline3;
@@ -16,10 +14,8 @@ using DiagnostMessage;
 
 using Filter;
 
-using WorkDataBase;
 using DataConvert;
 using HolterExecute;
-using UserMessages;
 
 namespace ECG {
     public partial class DrawECG1 : System.Windows.Forms.Form {

@@ -4,13 +4,9 @@ using System.Threading;
 using System.IO;
 using System.Linq;
 using Microsoft.Win32;
-using Microsoft.DirectX.DirectSound;
 using System.Drawing;
 using DataConvert;
-using NetCF = OpenNETCF.Desktop.Communication;
 using System.Collections.Generic;
-using Exec;
-using System.Windows.Controls;
 
 namespace ECG
 {

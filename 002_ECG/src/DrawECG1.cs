@@ -12,12 +12,8 @@ using System.Media;
 using System.Threading;
 using System.Data.SqlClient;
 
-using DirectSound;
 
-using OpenNETCF.Communication;
 using PatientData;
-using Holter;
-using HolterSD;
 
 
 namespace ECG

@@ -11,7 +11,6 @@ using System.IO;
 
 using PatientData;
 using DataConvert;
-using Statistics;
 using Filter;
 using DiagnostMessage;
 

@@ -3,7 +3,6 @@ using PatientData;
 using System.IO;
 using Filter;
 using DataConvert;
-using Statistics;
 using System.Diagnostics;
 using System.Windows.Forms;
 using Spline3;

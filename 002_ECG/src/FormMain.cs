@@ -1,0 +1,67 @@
+using System;
+using System.ComponentModel;
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace ECG {
+  /// <summary>
+  /// Главное окно программы: MDI-контейнер, в меню которого встраиваются меню дочерних окон.
+  /// </summary>
+  public class FormMain:Form {
+	public FormMain() => InitializeComponent();
+
+	void выходToolStripMenuItem_Click(object sender, EventArgs e) => Close();
+
+	void FormMain_FormClosed(object sender, FormClosedEventArgs e) => SettingApp.SettingAppSave();
+
+	protected override void Dispose(bool disposing) {
+	  if(disposing && (components != null)) components.Dispose();
+	  base.Dispose(disposing);
+	}
+	void InitializeComponent() {
+	  menuStrip1 = new MenuStrip();
+	  файлToolStripMenuItem = new ToolStripMenuItem();
+	  выходToolStripMenuItem = new ToolStripMenuItem();
+	  печатьToolStripMenuItem = new ToolStripMenuItem();
+	  настройкиToolStripMenuItem = new ToolStripMenuItem();
+	  menuStrip1.SuspendLayout();
+	  SuspendLayout();
+	  menuStrip1.Items.AddRange(new ToolStripItem[] { файлToolStripMenuItem, печатьToolStripMenuItem, настройкиToolStripMenuItem });
+	  menuStrip1.Location = new Point(0,0);
+	  menuStrip1.Name = "menuStrip1";
+	  menuStrip1.Size = new Size(1024,24);
+	  menuStrip1.TabIndex = 0;
+	  файлToolStripMenuItem.DropDownItems.AddRange(new ToolStripItem[] { выходToolStripMenuItem });
+	  файлToolStripMenuItem.Name = "файлToolStripMenuItem";
+	  файлToolStripMenuItem.Text = "Файл";
+	  выходToolStripMenuItem.Name = "выходToolStripMenuItem";
+	  выходToolStripMenuItem.Text = "Выход";
+	  выходToolStripMenuItem.Click += new EventHandler(выходToolStripMenuItem_Click);
+	  печатьToolStripMenuItem.Name = "печатьToolStripMenuItem";
+	  печатьToolStripMenuItem.Text = "Печать";
+	  настройкиToolStripMenuItem.Name = "настройкиToolStripMenuItem";
+	  настройкиToolStripMenuItem.Text = "Настройки";
+	  AutoScaleDimensions = new SizeF(6f,13f);
+	  AutoScaleMode = AutoScaleMode.Font;
+	  ClientSize = new Size(1024,720);
+	  Controls.Add(menuStrip1);
+	  IsMdiContainer = true;
+	  MainMenuStrip = menuStrip1;
+	  Name = "FormMain";
+	  StartPosition = FormStartPosition.CenterScreen;
+	  Text = "ЭКГ";
+	  WindowState = FormWindowState.Maximized;
+	  FormClosed += new FormClosedEventHandler(FormMain_FormClosed);
+	  menuStrip1.ResumeLayout(false);
+	  menuStrip1.PerformLayout();
+	  ResumeLayout(false);
+	  PerformLayout();
+	}
+	IContainer components;
+	MenuStrip menuStrip1;
+	ToolStripMenuItem файлToolStripMenuItem;
+	ToolStripMenuItem выходToolStripMenuItem;
+	ToolStripMenuItem печатьToolStripMenuItem;
+	ToolStripMenuItem настройкиToolStripMenuItem;
+  }
+}
