@@ -642,7 +642,7 @@ namespace ECG
 
         private void frmpqrst_SendPictureToReportEvent(object sender, EventArgs e)
         {
-            new WinHolterExec(this.patData, this.sNameFile1, this.filtrd, this.nNumberSendPicToReport, null, null, this.scaleX).ShowDialog();
+            new WinHolterExec(this.patData, this.sNameFile1, this.filtrd, this.nNumberSendPicToReport, null, this.patData.listFragmentECGinReport, this.scaleX).ShowDialog();
         }
 
         private void frmpqrst_MessageRestore(object sender, EventArgs e)

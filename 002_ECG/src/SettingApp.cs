@@ -196,6 +196,15 @@ namespace ECG
         public int GridPrintWidth = 1;
         public Color ColorGridPrint = Color.LightCoral;
         public int nReport;
+        public bool flInsReportIntervAllecg = true;
+        public bool flInsReportSkaterogr = true;
+        public bool flInsReportTableTachiBradi = true;
+        public bool flInsReportECGmimaxRR = true;
+        public bool flInsReportECGselect = true;
+        public bool flInsReportJournal = true;
+        public bool flInsreportExpert = true;
+        public DateTime dtBegDay = new DateTime(2000, 1, 1, 7, 0, 0);
+        public DateTime dtBegNight = new DateTime(2000, 1, 1, 23, 0, 0);
 
         public string CentralClinic = "";
         public bool flNameFAP;
@@ -227,6 +236,15 @@ namespace ECG
             Directory.CreateDirectory(DataBasePath);
             WorkDirectories.DataBasePath = DataBasePath;
             WorkDirectories.CurrentnameDoctor = CurrentnameDoctor;
+            WorkDirectories.flInsReportIntervAllecg = flInsReportIntervAllecg;
+            WorkDirectories.flInsReportSkaterogr = flInsReportSkaterogr;
+            WorkDirectories.flInsReportTableTachiBradi = flInsReportTableTachiBradi;
+            WorkDirectories.flInsReportECGmimaxRR = flInsReportECGmimaxRR;
+            WorkDirectories.flInsReportECGselect = flInsReportECGselect;
+            WorkDirectories.flInsReportJournal = flInsReportJournal;
+            WorkDirectories.flInsreportExpert = flInsreportExpert;
+            WorkDirectories.dtBegDay = dtBegDay;
+            WorkDirectories.dtBegNight = dtBegNight;
         }
     }
 
