@@ -168,8 +168,8 @@ namespace ECG
 			sHL7 += "OBX|0|FT|source||" + textBoxNameDoctor.Text + "||||||P\r";
 			sHL7 += "OBX|1|NM|ST elevation||1|^leads|||||F\r";
 			// 60000 ms per minute divided by the RR interval gives the heart rate; an RR of 800 ms
-			// gives 75, written by "F" as 75.00. nRRms must be nonzero.
-			sHL7 += "OBX|2|NM|HR||" + (60000 / patData.nRRms).ToString( "F" ) + "|^bpm|||||F\r";
+			// gives 75, written by "F" as 75.00. A record without R marks (nRRms 0) sends no value.
+			sHL7 += "OBX|2|NM|HR||" + ( patData.nRRms > 0 ? ( 60000.0 / patData.nRRms ).ToString( "F" ) : "" ) + "|^bpm|||||F\r";
 			sHL7 += "OBX|3|NM|QRS||165,625|^ms|||||F\r";
 			// The HL7 message refers to the SCP file by name, so sNameFileSCP must stay the name
 			// the converter wrote in Load.
@@ -314,6 +314,56 @@ namespace ECG
 		/// <param name="e"></param>
 		void buttonSendFilesFromDir_Click( object sender, EventArgs e )
 		{
+			// выбираем директорию с готовыми файлами
+			if ( folderBrowserDialog1.ShowDialog() != DialogResult.OK )
+			{
+				return;
+			}
+			CommunicationService webService = new CommunicationService();
+			int nResultOK = 0;
+			int nResultERR = 0;
+			// Each HL7 message names its SCP file ("^SCP^<name>"); the pair is sent HL7 first.
+			foreach ( string fileHL7 in Directory.GetFiles( folderBrowserDialog1.SelectedPath, "*.hl7" ) )
+			{
+				string text = File.ReadAllText( fileHL7, Encoding.GetEncoding( 1251 ) );
+				int pos = text.IndexOf( "^SCP^" );
+				string fileSCP = pos < 0 ? "" : Path.Combine( folderBrowserDialog1.SelectedPath, text.Substring( pos + 5 ).Split( '|', '\r' )[ 0 ] );
+				if ( !File.Exists( fileSCP ) )
+				{
+					nResultERR++;
+					DiagnosticLog.WriteEntry( "Нет файла SCP для " + fileHL7, EventLogEntryType.Error );
+					continue;
+				}
+				foreach ( string file in new string[] { fileHL7, fileSCP } )
+				{
+					LabelStatus.ForeColor = Color.Blue;
+					LabelStatus.Text = "Передаем файл " + Path.GetFileName( file ) + "...";
+					byte[] buff = File.ReadAllBytes( file );
+					string response = "";
+					webService.SetFile( SettingApp.set.SOAPuserID, SettingApp.set.SOAPpassw,
+						Path.GetFileName( file ), buff, buff.Length, out response );
+					if ( String.IsNullOrEmpty( response ) )
+					{
+						nResultOK++;
+						DiagnosticLog.WriteEntry( "Файл " + Path.GetFileName( file ) + " успешно передан", EventLogEntryType.Information );
+					}
+					else
+					{
+						nResultERR++;
+						DiagnosticLog.WriteEntry( "Ошибка передачи файла " + Path.GetFileName( file ) + "\r\n" + response, EventLogEntryType.Error );
+					}
+				}
+			}
+			if ( nResultERR > 0 || nResultOK == 0 )
+			{
+				LabelStatus.ForeColor = Color.Red;
+				LabelStatus.Text = nResultOK + nResultERR == 0 ? "В папке нет файлов для передачи" : "Ошибка при передаче файлов";
+			}
+			else
+			{
+				LabelStatus.ForeColor = Color.Green;
+				LabelStatus.Text = "Передача файлов прошла успешно: " + nResultOK;
+			}
 		}
 		#endregion
 	}
