@@ -8,6 +8,14 @@ namespace Filter
     /// </summary>
     public class Filterd
     {
+        /// <summary>
+        /// Маска для SetFilterOnOff: значение 0x100 (не меньше числа каналов) означает «все каналы».
+        /// </summary>
+        public enum FilterMask { FILTER_TREND = 0x100 }
+        /// <summary>
+        /// Бит фильтра тренда в слове фильтров канала (как constfilter.FILTER_TREND).
+        /// </summary>
+        public enum FilterUsedData { USED_TREND = 0x100 }
       
         // максимальное количество каналов 
         private const Int32 MAX_CHANELLS = 40;        
