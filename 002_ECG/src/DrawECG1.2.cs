@@ -372,6 +372,7 @@ namespace ECG
             // 
             resources.ApplyResources(this.спектроанализаторToolStripMenuItem, "спектроанализаторToolStripMenuItem");
             this.спектроанализаторToolStripMenuItem.Name = "спектроанализаторToolStripMenuItem";
+            this.спектроанализаторToolStripMenuItem.Click += new System.EventHandler(this.ButtonSpectrAnalis_Click);
             // 
             // toolStripSeparator36
             // 
