@@ -12,6 +12,21 @@ namespace ECG {
 
 	void выходToolStripMenuItem_Click(object sender, EventArgs e) => Close();
 
+	/// <summary>
+	/// Файл → «Загрузить ЭКГ с FTP-сервера»: пароль FTP, выбор и прием записи в WorkDirectory + "tempftp.dat".
+	/// </summary>
+	void загрузитьЭКГсFTPСервераToolStripMenuItem_Click(object sender, EventArgs e) {
+	  FormPasswFTP fPassw = new FormPasswFTP();
+	  fPassw.sPassw = SettingApp.set.FtpPassword;
+	  if(fPassw.ShowDialog(this) != DialogResult.OK) return;
+	  WebDataBase.FormWebData fWeb = new WebDataBase.FormWebData(SettingApp.set.FtpServer,SettingApp.set.FtpDir,SettingApp.set.FtpUser,fPassw.sPassw,
+		SettingApp.WorkDirectory,SettingApp.set.FtpTimeWait,SettingApp.set.flFtpProxy,SettingApp.set.flFtpProxyFromIE,
+		SettingApp.set.FtpProxyHost,SettingApp.set.FtpProxyUser,SettingApp.set.FtpProxyPassw,SettingApp.set.FtpProxyPort.ToString());
+	  if(fWeb.ShowDialog(this) == DialogResult.OK) {
+		// TODO(viewer): open SettingApp.WorkDirectory + "tempftp.dat" in DrawECG1 once the viewer is in the build.
+	  }
+	}
+
 	void FormMain_FormClosed(object sender, FormClosedEventArgs e) => SettingApp.SettingAppSave();
 
 	protected override void Dispose(bool disposing) {
@@ -21,6 +36,7 @@ namespace ECG {
 	void InitializeComponent() {
 	  menuStrip1 = new MenuStrip();
 	  файлToolStripMenuItem = new ToolStripMenuItem();
+	  загрузитьЭКГсFTPСервераToolStripMenuItem = new ToolStripMenuItem();
 	  выходToolStripMenuItem = new ToolStripMenuItem();
 	  печатьToolStripMenuItem = new ToolStripMenuItem();
 	  настройкиToolStripMenuItem = new ToolStripMenuItem();
@@ -31,9 +47,12 @@ namespace ECG {
 	  menuStrip1.Name = "menuStrip1";
 	  menuStrip1.Size = new Size(1024,24);
 	  menuStrip1.TabIndex = 0;
-	  файлToolStripMenuItem.DropDownItems.AddRange(new ToolStripItem[] { выходToolStripMenuItem });
+	  файлToolStripMenuItem.DropDownItems.AddRange(new ToolStripItem[] { загрузитьЭКГсFTPСервераToolStripMenuItem, выходToolStripMenuItem });
 	  файлToolStripMenuItem.Name = "файлToolStripMenuItem";
 	  файлToolStripMenuItem.Text = "Файл";
+	  загрузитьЭКГсFTPСервераToolStripMenuItem.Name = "загрузитьЭКГсFTPСервераToolStripMenuItem";
+	  загрузитьЭКГсFTPСервераToolStripMenuItem.Text = "Загрузить ЭКГ с FTP-сервера";
+	  загрузитьЭКГсFTPСервераToolStripMenuItem.Click += new EventHandler(загрузитьЭКГсFTPСервераToolStripMenuItem_Click);
 	  выходToolStripMenuItem.Name = "выходToolStripMenuItem";
 	  выходToolStripMenuItem.Text = "Выход";
 	  выходToolStripMenuItem.Click += new EventHandler(выходToolStripMenuItem_Click);
@@ -60,6 +79,7 @@ namespace ECG {
 	IContainer components;
 	MenuStrip menuStrip1;
 	ToolStripMenuItem файлToolStripMenuItem;
+	ToolStripMenuItem загрузитьЭКГсFTPСервераToolStripMenuItem;
 	ToolStripMenuItem выходToolStripMenuItem;
 	ToolStripMenuItem печатьToolStripMenuItem;
 	ToolStripMenuItem настройкиToolStripMenuItem;

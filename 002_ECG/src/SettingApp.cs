@@ -215,6 +215,13 @@ namespace ECG
         public string FtpDir = "";
         public string FtpUser = "";
         public string FtpPassword = "";
+        public int FtpTimeWait = 30;
+        public bool flFtpProxy;
+        public bool flFtpProxyFromIE;
+        public string FtpProxyHost = "";
+        public string FtpProxyUser = "";
+        public string FtpProxyPassw = "";
+        public int FtpProxyPort = 8080;
 
         public string SOAPuserID = "";
         public string SOAPpassw = "";

@@ -219,9 +219,6 @@ namespace WebDataBase
             this.webClient1.BaseAddress = "";
             this.webClient1.CachePolicy = null;
             this.webClient1.Credentials = null;
-            this.webClient1.Encoding = ((System.Text.Encoding)(resources.GetObject("webClient1.Encoding")));
-            this.webClient1.Headers = ((System.Net.WebHeaderCollection)(resources.GetObject("webClient1.Headers")));
-            this.webClient1.QueryString = ((System.Collections.Specialized.NameValueCollection)(resources.GetObject("webClient1.QueryString")));
             this.webClient1.UseDefaultCredentials = false;
             this.webClient1.DownloadFileCompleted += new System.ComponentModel.AsyncCompletedEventHandler(this.webClient1_DownloadFileCompleted_1);
             this.webClient1.DownloadProgressChanged += new System.Net.DownloadProgressChangedEventHandler(this.webClient1_DownloadProgressChanged_1);

@@ -143,6 +143,9 @@ namespace WebDataBase       // пространство имен
                            string passwproxy, string proxyport)
         {
             InitializeComponent();  //наиважнейший метод!
+            // Under Mono the BindingSource drops DataMember "Table1" while dataSet1 is still in
+            // BeginInit, and the grid then shows one empty row; set it again now the table exists.
+            bindingSource1.DataMember = "Table1";
             sNameServer = nameserv;
             sFtpDir = dirftp;
             sUser = user;
