@@ -173,33 +173,4 @@ namespace ECG.Tests
     /// posts every async completion (WebClient events) to a single control made on the first thread
     /// that used it, so forms on short-lived threads never get their completions.
     /// </summary>
-    static class UiThread
-    {
-        static Control invoker;
-        static readonly object sync = new object();
-
-        public static void Invoke(Action a)
-        {
-            lock (sync)
-            {
-                if (invoker == null)
-                {
-                    ManualResetEvent ready = new ManualResetEvent(false);
-                    Thread t = new Thread(() =>
-                    {
-                        invoker = new Control();
-                        invoker.CreateControl();
-                        ready.Set();
-                        Application.Run();
-                    }) { IsBackground = true };
-                    t.SetApartmentState(ApartmentState.STA);
-                    t.Start();
-                    ready.WaitOne();
-                }
-            }
-            Exception err = null;
-            invoker.Invoke((MethodInvoker)(() => { try { a(); } catch (Exception ex) { err = ex; } }));
-            if (err != null) throw new Exception(err.Message, err);
-        }
-    }
 }

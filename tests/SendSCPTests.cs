@@ -47,6 +47,7 @@ namespace ECG.Tests
         [Fact]
         public void FormConvertsRecordAndUploadsHl7AndScp()
         {
+            UiThread.Invoke(() => {
             string root = Path.Combine(Path.GetTempPath(), "ecg-sendscp-" + Guid.NewGuid().ToString("N"));
             string inbox = Path.Combine(root, "inbox");
             Directory.CreateDirectory(root);
@@ -107,6 +108,7 @@ namespace ECG.Tests
                 service.WaitForExit();
                 Directory.Delete(root, true);
             }
+            });
         }
     }
 }

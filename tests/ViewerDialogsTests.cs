@@ -59,6 +59,7 @@ namespace ECG.Tests
         [Fact]
         public void SpectrumOfSineInTempDataPeaksAtItsFrequency()
         {
+            UiThread.Invoke(() => {
             // As DispSpectrAnalis: one second of one lead, raw units divided by 300.
             FormSpectrAnalis fs = new FormSpectrAnalis();
             for (int j = 0; j < Fs; j++)
@@ -71,11 +72,13 @@ namespace ECG.Tests
             string peak = Find<Label>(fs, "labelPeak").Text;
             fs.Close();
             Assert.StartsWith("Максимум: 17 Гц, амплитуда 0.500", peak);
+            });
         }
 
         [Fact]
         public void TrendRemovalFlattensSlowRampInRecordFile()
         {
+            UiThread.Invoke(() => {
             string dir = TempDir();
             byte[] tail = new byte[88];
             BitConverter.GetBytes(new DateTime(2024, 3, 10, 9, 5, 3).Ticks).CopyTo(tail, 0);
@@ -102,11 +105,13 @@ namespace ECG.Tests
                 Assert.Equal(before[516 + i * 25], after[516 + i * 25]);
             Assert.Equal(before.Skip(516 + 12 * Fs * 25), after.Skip(516 + 12 * Fs * 25));
             Directory.Delete(dir, true);
+            });
         }
 
         [Fact]
         public void DiaryEntryAddedInJournalIsReadBackFromRecord()
         {
+            UiThread.Invoke(() => {
             string dir = TempDir();
             string file = MakeRecord(dir, 20, (i, c) => 0);
             var patData = new PatientData.PatientData();
@@ -130,11 +135,13 @@ namespace ECG.Tests
             Assert.Equal(when, read.listJournal[0].dt);
             Assert.InRange(when, new DateTime(2024, 3, 10, 9, 5, 0), new DateTime(2024, 3, 10, 9, 5, 20));
             Directory.Delete(dir, true);
+            });
         }
 
         [Fact]
         public void PrintSettingsChosenInFormSetPrintReachSettingsFile()
         {
+            UiThread.Invoke(() => {
             string dir = TempDir();
             SettingsECG saved = SettingApp.set;
             try
@@ -173,6 +180,7 @@ namespace ECG.Tests
                 SettingApp.set = saved;
                 Directory.Delete(dir, true);
             }
+            });
         }
     }
 }
