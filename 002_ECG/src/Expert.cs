@@ -66,6 +66,7 @@ namespace ECG
 		Int32 Widhtparent, Heightparent; //размеры основной формы
 		private string sFileNm; // имя файла с записью
 		private bool fFormExpWork;
+		private FormTextExpert formExp; // окно заключения по текущей находке
 		private string resultAnalises;
 		private int rsultClosing = 0;
         public double dResCompare { get; private set; } // результат сравнения
@@ -122,10 +123,10 @@ namespace ECG
 			InitStartExpert();
 			Stream str = null;
 			Widhtparent = x; Heightparent = y;
-			int n = sFileName.LastIndexOf(@"\");
-			// Needs at least two backslashes in the path, otherwise Substring throws.
+			int n = sFileName.LastIndexOfAny(new char[] {'\\', '/'});
+			// Needs at least two path separators (backslash or slash), otherwise Substring throws.
 			sFileNm = sFileName.Substring(0, n);
-			n = sFileNm.LastIndexOf(@"\");
+			n = sFileNm.LastIndexOfAny(new char[] {'\\', '/'});
 			sFileNm = sFileNm.Substring(n+1); // получили имя файла для отчетов, описаний
 			sfwCurrentFind = new sfw(); // выделяем память под результат поиска
 			bsExpertForReport = new basaExpert(); // выделяем память под хранение диагнозов для отчета
@@ -171,6 +172,41 @@ namespace ECG
 		}
 
 		public string textAnalises { get {	return resultAnalises; } } // вернем описание результатов
+		// код закрытия окна заключения: 0 окно открыто, 1 закрыто без выбора, 2, 4, 5 как в StateSystemExpert
+		public int resultClosing { get { return rsultClosing; } }
+
+		/// <summary>
+		/// Opens the conclusion window for the current finding over the beats of the compared
+		/// window (slots 2..14), numbered as in patData.PositionRRcomlexes; a window still open
+		/// from the previous finding is closed first.
+		/// </summary>
+		public void ShowFormTextExpert()
+		{
+			if (fFormExpWork)
+			{
+				formExp.Close();
+			}
+			List<int> lNumbers = new List<int>();
+			List<int> lPositions = new List<int>();
+			for (int i = 2; i < 15; i++)
+			{
+				int n = patData.PositionRRcomlexes.IndexOf(massiveCurrentPoint[i]);
+				if (n >= 0)
+				{
+					lNumbers.Add(n);
+					lPositions.Add(massiveCurrentPoint[i]);
+				}
+			}
+			formExp = new FormTextExpert(sfwCurrentFind.sTxt, lNumbers.ToArray(), lPositions.ToArray());
+			formExp.ExceptPoint += formExp_ExceptPoint;
+			formExp.ClosingForm += TransCloseReason;
+			// в правый нижний угол окна просмотра
+			formExp.Location = new System.Drawing.Point(Math.Max(0, Widhtparent - formExp.Width),
+				Math.Max(0, Heightparent - formExp.Height));
+			rsultClosing = 0;
+			fFormExpWork = true;
+			formExp.Show();
+		}
 
         /// <summary>
         /// Slots 2, 7 and 14 mark the start, the centre and the end of the compared window.
@@ -253,8 +289,9 @@ namespace ECG
 		public void RaplaceRecordInBase(string sContent, string snameDoctor, string sKod)
 		{
 			// Uses the index set by the last match; PushDataToExpert resets it to -1 on every
-			// call.
-			basaexp.deleteCurrentRecord(indexBaseStop);
+			// call, and then nothing is removed and the record is only added.
+			if (indexBaseStop >= 0)
+				basaexp.deleteCurrentRecord(indexBaseStop);
 			AddNewRecordInBase(sContent, snameDoctor, sKod);
 		}
 
