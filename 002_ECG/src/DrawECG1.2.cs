@@ -710,6 +710,7 @@ namespace ECG
             this.toolStripSeparator16,
             this.ButtonHolterExecute,
             this.toolStripSeparator37});
+            this.toolStrip2.Items.Add("Отчет эксперта", null, new System.EventHandler(this.toolStripButtonBildReportExpert_Click));
             this.toolStrip2.Name = "toolStrip2";
             this.toolStrip2.MouseLeave += new System.EventHandler(this.toolStrip2_MouseLeave);
             // 
@@ -908,6 +909,7 @@ namespace ECG
             this.ToolStripMenuItemClearExeptionPointExpert});
             resources.ApplyResources(this.DropDownButtonRegimExpert, "DropDownButtonRegimExpert");
             this.DropDownButtonRegimExpert.Name = "DropDownButtonRegimExpert";
+            this.DropDownButtonRegimExpert.DropDownItems.Add("База экспертной системы", null, new System.EventHandler(this.ToolStripMenuItemEditBaseExpert_Click));
             // 
             // отключитьToolStripMenuItem
             // 

@@ -218,8 +218,6 @@ namespace ECG
                     toolStrip2.Visible = true;	// // включим  ToolStrip
                 }
                 ButtonStartOsciloscop.Enabled = true; // разрешим перезапуск осцилографа
-                nResultAnalis = 0;
-                nResultAnalis = 0;
                 flTempStopExpert = false;
                 flSetFocusFormExpert = false; //Чтобы не вернуться на предыдущую форму эксперт
                 if (SettingApp.set.flJumpExpert)
@@ -243,6 +241,7 @@ namespace ECG
                         this.Cursor = Cursors.Default;
                     }
                 }
+                nResultAnalis = 0;
                 nPointStopForRegim5 = 0;
                 if (nRegimShowExpert == 3)
                 {
@@ -362,6 +361,17 @@ namespace ECG
                 ToolStripMenuItemJumpExpert.Checked = true;
                 SettingApp.set.Save();
                 ButtonStartOsciloscop_Click(this, EventArgs.Empty);
+            }
+        }
+
+        private void ToolStripMenuItemEditBaseExpert_Click(object sender, EventArgs e)
+        {
+            // Only while the trace is stopped, because a jump restarts it.
+            if (!flDrawOsciloscop)
+            {
+                FormExpertEditRec formEdirExpert = new FormExpertEditRec(listFindAnomalExpert);
+                formEdirExpert.SendPosJumpToECG += formEdirExpert_SendPosJumpToECG;
+                formEdirExpert.ShowDialog(this);
             }
         }
 
@@ -630,6 +640,8 @@ namespace ECG
                         switch (StateSystemExpert)
                         {
                             case 1: //Продолжение показывания заключения
+                                // окно заключения закрыто кнопкой: 2 продолжить, 4 или 5 завершить
+                                if (expert.resultClosing > 1) StateSystemExpert = expert.resultClosing;
                                 Thread.Sleep(20);
                                 continue;
                             case 2://установка флага продолжения после просмотра заключения.

@@ -372,6 +372,7 @@ namespace ECG
                     if (posRRstopOscEvkl7 < nPointStopForRegim5)
                         return 0;
                     FillPanelEditExpert();
+                    expert.ShowFormTextExpert();
                     StateSystemExpert = 1;
                     flOsciliscopStopTemp = true;
                     flTempStopExpert = true;
