@@ -208,14 +208,16 @@ namespace DataConvert
                 {
                     serialPort1.BaudRate = nBaudRate;
                     serialPort1.PortName = sCom;
-                    // DataReceived fires once at least 40 bytes are buffered.
-                    serialPort1.ReceivedBytesThreshold = 40;
+                    // DataReceived fires once at least 40 bytes are buffered (Mono has no setter for it).
+                    try { serialPort1.ReceivedBytesThreshold = 40; } catch (NotImplementedException) { }
                     serialPort1.ReadTimeout = 300;
                     serialPort1.WriteTimeout = 300;
                     serialPort1.Open();
                     typeDevice = serialPort1.PortName + " - port";
                     // Опросить устройство
                     serialPort1.DtrEnable = true;
+                    if (Type.GetType("Mono.Runtime") != null)
+                        new Thread(ReadPortMono) { IsBackground = true }.Start();
                 }
             }
             catch (Exception ex)
@@ -250,6 +252,26 @@ namespace DataConvert
                     // handler drops it.
                     pInpByteLoad = serialPort1.Read(bfInpTemp, 0, nBytesInp);
                     SendDataFromPort();
+                }
+            }
+            catch
+            { }
+        }
+
+        /// <summary>
+        /// Mono never raises DataReceived: while the port is open, this thread hands what arrives
+        /// to the same handler.
+        /// </summary>
+        private void ReadPortMono()
+        {
+            try
+            {
+                while (serialPort1.IsOpen)
+                {
+                    if (serialPort1.BytesToRead > 0)
+                        serialPort1_DataReceived(serialPort1, null);
+                    else
+                        Thread.Sleep(5);
                 }
             }
             catch
@@ -521,6 +543,11 @@ namespace DataConvert
 
         private void usbio_InputBlockComplectEvent(object sender, EventArgs e)
         {
+            // Each block read from the USB recorder goes through the same framing as the serial bytes.
+            USBExpressIO.EventArgInpCompleteClass block = (USBExpressIO.EventArgInpCompleteClass)e;
+            Array.Copy(block.bfBytesInp, bfInpTemp, block.nBytesInp);
+            pInpByteLoad = block.nBytesInp;
+            SendDataFromPort();
         }
 
         private void usbio_OutputBlockComplectEvent(object sender, EventArgs e)

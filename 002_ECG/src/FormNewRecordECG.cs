@@ -185,7 +185,7 @@ namespace ECG
             filtr = SettingApp.set.Filters;
 
             this.Text = rm.GetString("Raditele", ci);
-            Icon = ECG.Properties.Resources.EvsaVanM_16;
+            Icon = ECG.Properties.Resources.QualavanTM_16;
             SettingApp.set.flScrollNewRecord = false;
             // The rate must be set before factorHorzDispTemp and InitTrend below, which are
             // derived from it.
@@ -794,20 +794,20 @@ namespace ECG
             FileStream fsWrite;
             try
             {
-                fsWrite = File.OpenRead(SettingApp.WorkDirectory + "Temp.dat");
+                fsWrite = File.OpenRead(SettingApp.WorkDirectory + "temp.dat");
                 int fileLength = (int)fsWrite.Length;
                 fsWrite.Close();
                 // Files of 540 bytes or less (the header plus at most 28 bytes of data) are
                 // refused with a message and nothing is saved.
                 if (fileLength > 540)            //минимально допустимый размер незначащей ЭКГ
                 {
-                    patData.ParseHeaderFile(SettingApp.WorkDirectory + "Temp.dat");
+                    patData.ParseHeaderFile(SettingApp.WorkDirectory + "temp.dat");
                     DateTime dt = System.DateTime.Now;    //обратное преобразование (определение времени начала приема)
-                    // The file holds a 512-byte header, then packets of nBytesInPocket + 1 bytes
+                    // The file holds a 516-byte header, then packets of nBytesInPocket + 1 bytes
                     // at 400 per second. The length therefore gives the recording time, and
                     // subtracting it from now gives the start time. Example with nBytesInPocket
-                    // 24: 600512 bytes give 600000 / (25 * 400) = 60 s.
-                    long nSec = (fileLength - 512) / ((patData.nBytesInPocket + 1) * patData.nPointInSecond);
+                    // 24: 600516 bytes give 600000 / (25 * 400) = 60 s.
+                    long nSec = (fileLength - 516) / ((patData.nBytesInPocket + 1) * patData.nPointInSecond);
                     TimeSpan ts = new TimeSpan(nSec * TimeSpan.TicksPerSecond);
                     dt = dt.Subtract(ts);
                     FormDBwrite fDBw = new FormDBwrite();
@@ -852,7 +852,7 @@ namespace ECG
                         patData.sCommentLarg = "";
 
                         patData.m_iNumChannels = m_iNumChannels;
-                        patData.nBytesInData = fileLength - 512;
+                        patData.nBytesInData = fileLength - 516;
 
                         patData.sNamePatient = fDBw.sNamePatient;
                         patData.sClinic = fDBw.sClinica;
@@ -868,7 +868,7 @@ namespace ECG
                         if ((sNewPath != null) && (sNewPath != "")) SettingApp.set.DataBasePath = sNewPath;
 
                         Cursor = Cursors.WaitCursor;
-                        patData.ReWriteFile(Path.Combine(SettingApp.WorkDirectory, "Temp.dat"));
+                        patData.ReWriteFile(Path.Combine(SettingApp.WorkDirectory, "temp.dat"));
                         Cursor = Cursors.Default;
                         PathWriteFile = patData.FullNameFilePatient;
                         flInputWriteFileEnd = true;
