@@ -254,12 +254,10 @@ namespace ECG {
                 avrg1 = plus / nPoints;
                 avrg2 = plusswap / nPoints;
                 res = 0;
+                mod = obr = 0.0;
                 for(int num = 0; num < nPoints; num++) {
                     res += (dSrcMassive[k, num] - avrg1) * (dBaseMassive[k, num] - avrg2);
 
-                    // mod and obr still hold the raw sums of squares from the first pass, so these
-                    // added deviation terms make the denominator larger than the deviation product
-                    // alone.
                     mod += (dSrcMassive[k, num] - avrg1) * (dSrcMassive[k, num] - avrg1);
                     obr += (dBaseMassive[k, num] - avrg2) * (dBaseMassive[k, num] - avrg2);
                 }

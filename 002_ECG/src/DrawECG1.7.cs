@@ -599,7 +599,7 @@ namespace ECG
                         this.nNumberSendPicToReport += 1;
                     }
                 }
-                FormPQRST frmpqrst = new FormPQRST(this.anlspqrst, this.BufRealDataFragm, this.patData.PositionRRcomlexes[this.m_iCurrSelComplex], this.nNumberSendPicToReport) {
+                FormPQRST frmpqrst = new FormPQRST(this.anlspqrst, this.BufRealDataFragm, this.patData.PositionRRcomlexes[this.m_iCurrSelComplex] - this.nFistPointOfFragment, this.nNumberSendPicToReport) {
                     Data_Freq = this.patData.nPointInSecond
                 };
                 if (SettingApp.set.Lang.Name == "ru-RU")

@@ -130,6 +130,8 @@ namespace ECG
         private ToolStripSeparator toolStripSeparator5;
         private ToolStripButton ButtonInsertInReport;
         private ToolStripSeparator toolStripSeparator10;
+        private ToolStripButton toolStripButtonF2;
+        private ToolStripButton ButtonComparePQRST;
 
         /// <summary>
         /// Lead names used on the printout, indexed by lead number.
@@ -218,6 +220,8 @@ namespace ECG
             this.toolStripSeparator5 = new System.Windows.Forms.ToolStripSeparator();
             this.ButtonInsertInReport = new System.Windows.Forms.ToolStripButton();
             this.toolStripSeparator10 = new System.Windows.Forms.ToolStripSeparator();
+            this.toolStripButtonF2 = new System.Windows.Forms.ToolStripButton();
+            this.ButtonComparePQRST = new System.Windows.Forms.ToolStripButton();
             this.contextMenuStrip1 = new System.Windows.Forms.ContextMenuStrip(this.components);
             this.MenuItemAddMetka = new System.Windows.Forms.ToolStripMenuItem();
             this.pbegMenuItemAdd = new System.Windows.Forms.ToolStripMenuItem();
@@ -353,7 +357,9 @@ namespace ECG
             this.toolStripButtonF5,
             this.toolStripSeparator5,
             this.ButtonInsertInReport,
-            this.toolStripSeparator10});
+            this.toolStripSeparator10,
+            this.toolStripButtonF2,
+            this.ButtonComparePQRST});
             this.toolStrip1.Name = "toolStrip1";
             // 
             // ButtonPrint
@@ -481,6 +487,20 @@ namespace ECG
             // 
             this.toolStripSeparator10.Name = "toolStripSeparator10";
             resources.ApplyResources(this.toolStripSeparator10, "toolStripSeparator10");
+            // 
+            // toolStripButtonF2
+            // 
+            this.toolStripButtonF2.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Text;
+            this.toolStripButtonF2.Name = "toolStripButtonF2";
+            this.toolStripButtonF2.Text = "F2 в БД";
+            this.toolStripButtonF2.Click += new System.EventHandler(this.toolStripButtonF2_Click);
+            // 
+            // ButtonComparePQRST
+            // 
+            this.ButtonComparePQRST.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Text;
+            this.ButtonComparePQRST.Name = "ButtonComparePQRST";
+            this.ButtonComparePQRST.Text = "Сравнить комплекс";
+            this.ButtonComparePQRST.Click += new System.EventHandler(this.ButtonComparePQRST_Click);
             // 
             // contextMenuStrip1
             // 
@@ -1154,7 +1174,7 @@ namespace ECG
                     r = ((Metk[T_end] - Metk[Q_beg])*1.0) / Data_Freq;
                 }
                 double RRms = patDt.nRRms;// Среднее RR в миливекундах
-                double RRsec = RRms / Data_Freq;// Среднее RR в секундах
+                double RRsec = RRms / 1000;// Среднее RR в секундах
                 // This QT is taken straight from the marker difference, without the checks applied
                 // to r above.
                 double Tqts = ((Metk[T_end] - Metk[Q_beg])*1.0) / Data_Freq;// QT
@@ -1214,7 +1234,7 @@ namespace ECG
                 }
                 if (fQRS1 > 0 && fQRS2 < 0)
                 {
-                    alfa = Math.Atan((fQRS2 * 2 / fQRS1) + 0.8660254037845) * (180 / Math.PI);
+                    alfa = Math.Atan(((fQRS2 * 2 / fQRS1) + 1) / 1.732050807569) * (180 / Math.PI);
                 }
                 if (fQRS1 < 0 && fQRS2 > 0)
                 {
@@ -1222,7 +1242,7 @@ namespace ECG
                 }
                 if (fQRS1 < 0 && fQRS2 < 0)
                 {
-                    alfa = 180 + Math.Atan((fQRS2 * 2 / fQRS1) + 0.8660254037845) * (180 / Math.PI);
+                    alfa = 180 + Math.Atan(((fQRS2 * 2 / fQRS1) + 1) / 1.732050807569) * (180 / Math.PI);
                 }
                 if (alfa > 180)
                 {
@@ -1398,6 +1418,9 @@ namespace ECG
                     break;
                 case Keys.F5:
                     toolStripButtonF5_Click(this, EventArgs.Empty);
+                    break;
+                case Keys.F2:
+                    toolStripButtonF2_Click(this, EventArgs.Empty);
                     break;
                 case Keys.Right:
                     break;

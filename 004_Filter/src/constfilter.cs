@@ -22,10 +22,9 @@ namespace Filter
         public const Int32 FILTER_LOW_FREQ_70Hz = 0x80;
         public const Int32 FILTER_LOW_AFC = 0x2000;
         /// <summary>
-        /// Union of the six high-pass bits above: 0x2|0x4|0x8|0x10|0x800|0x1000 = 0x181E plus 0x10
-        /// overlap gives 0x182E per the listed values.
+        /// Union of the six high-pass bits above: 0x2|0x4|0x8|0x10|0x800|0x1000 = 0x181E.
         /// </summary>
-        public const Int32 FILTER_HIGH_FREQ_ALL = 0x182E;
+        public const Int32 FILTER_HIGH_FREQ_ALL = 0x181E;
         /// <summary>
         /// Union of 15, 30 and 70 Hz bits only (0x20|0x40|0x80); the 40 and 50 Hz bits are outside
         /// this mask.
