@@ -296,6 +296,7 @@ namespace ECG
             this.splitContainer1.Panel1.MouseMove += new System.Windows.Forms.MouseEventHandler(this.splitContainer1_Panel1_MouseMove);
             this.splitContainer1.Panel1.MouseDown += new System.Windows.Forms.MouseEventHandler(this.splitContainer1_Panel1_MouseDown);
             this.splitContainer1.Panel1.MouseUp += new System.Windows.Forms.MouseEventHandler(this.splitContainer1_Panel1_MouseUp);
+            this.splitContainer1.Panel1.Paint += new System.Windows.Forms.PaintEventHandler(this.FormAnomal_R_Paint);
             // 
             // splitContainer1.Panel2
             // 
