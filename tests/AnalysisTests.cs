@@ -95,6 +95,11 @@ namespace ECG.Tests
         [Fact]
         public void StoredComplexIsFoundAgainInTheLibrary()
         {
+            UiThread.Invoke(StoredComplexIsFoundAgainInTheLibraryOnUi);
+        }
+
+        static void StoredComplexIsFoundAgainInTheLibraryOnUi()
+        {
             string saved = SettingApp.WorkDirectory;
             SettingApp.WorkDirectory = TempDir();
             try
