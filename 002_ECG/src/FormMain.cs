@@ -12,6 +12,10 @@ namespace ECG {
 
 	void выходToolStripMenuItem_Click(object sender, EventArgs e) => Close();
 
+	void атрибутыЭКГToolStripMenuItem_Click(object sender, EventArgs e) {
+	  using(CentralClinic f = new CentralClinic()) f.ShowDialog(this);
+	}
+
 	void FormMain_FormClosed(object sender, FormClosedEventArgs e) => SettingApp.SettingAppSave();
 
 	protected override void Dispose(bool disposing) {
@@ -24,6 +28,7 @@ namespace ECG {
 	  выходToolStripMenuItem = new ToolStripMenuItem();
 	  печатьToolStripMenuItem = new ToolStripMenuItem();
 	  настройкиToolStripMenuItem = new ToolStripMenuItem();
+	  атрибутыЭКГToolStripMenuItem = new ToolStripMenuItem();
 	  menuStrip1.SuspendLayout();
 	  SuspendLayout();
 	  menuStrip1.Items.AddRange(new ToolStripItem[] { файлToolStripMenuItem, печатьToolStripMenuItem, настройкиToolStripMenuItem });
@@ -41,6 +46,10 @@ namespace ECG {
 	  печатьToolStripMenuItem.Text = "Печать";
 	  настройкиToolStripMenuItem.Name = "настройкиToolStripMenuItem";
 	  настройкиToolStripMenuItem.Text = "Настройки";
+	  настройкиToolStripMenuItem.DropDownItems.AddRange(new ToolStripItem[] { атрибутыЭКГToolStripMenuItem });
+	  атрибутыЭКГToolStripMenuItem.Name = "атрибутыЭКГToolStripMenuItem";
+	  атрибутыЭКГToolStripMenuItem.Text = "Атрибуты ЭКГ";
+	  атрибутыЭКГToolStripMenuItem.Click += new EventHandler(атрибутыЭКГToolStripMenuItem_Click);
 	  AutoScaleDimensions = new SizeF(6f,13f);
 	  AutoScaleMode = AutoScaleMode.Font;
 	  ClientSize = new Size(1024,720);
@@ -63,5 +72,6 @@ namespace ECG {
 	ToolStripMenuItem выходToolStripMenuItem;
 	ToolStripMenuItem печатьToolStripMenuItem;
 	ToolStripMenuItem настройкиToolStripMenuItem;
+	ToolStripMenuItem атрибутыЭКГToolStripMenuItem;
   }
 }
