@@ -523,16 +523,11 @@ namespace ECG
 
         private void dataGridViewFAP_UserDeletingRow(object sender, DataGridViewRowCancelEventArgs e)
         {
-            int iIndex = dataGridViewFAP.CurrentRow.Index + 1;
-            int iIdRegion = 0;
             int iIndex1 = dataGridViewFAP.DataMember.IndexOf('_');
             string sNameRegion = dataGridViewFAP.DataMember.Substring(iIndex1 + 1);
 
-            if (int.TryParse(sNameRegion, out iIdRegion))
-            {
-                string sNameTableAssist = "tableassist_" + iIdRegion.ToString() + "_" + iIndex.ToString();
-                if (dataSet1.Tables.Contains(sNameTableAssist)) dataSet1.Tables.Remove(sNameTableAssist);
-            }
+            string sNameTableAssist = "tableassist_" + sNameRegion + "_" + e.Row.Cells[0].Value;
+            if (dataSet1.Tables.Contains(sNameTableAssist)) dataSet1.Tables.Remove(sNameTableAssist);
         }
 
         private void AddNewTableAssist(string sNameTableAssist)
@@ -632,7 +627,7 @@ namespace ECG
             Stream fs = null;
             try
             {
-                fs = File.OpenWrite(sFileName);
+                fs = File.Create(sFileName);
                 BinaryFormatter binFormat = new BinaryFormatter();
                 binFormat.Serialize(fs, dataSet1);
                 Result = true;
@@ -658,7 +653,7 @@ namespace ECG
             {
                 Type type = Type.GetType(typeName + ", " + assemblyName, false);
                 Type element = (type != null && type.IsArray) ? type.GetElementType() : type;
-                if (element != null && (element.Assembly == typeof(DataSet).Assembly || element.IsPrimitive || element == typeof(string)))
+                if (element != null && (element.Assembly == typeof(DataSet).Assembly || element.IsPrimitive || element == typeof(string) || element == typeof(Version)))
                     return type;
                 throw new SerializationException("Недопустимый тип данных в файле: " + typeName);
             }
