@@ -27,6 +27,20 @@ namespace ECG {
 	  }
 	}
 
+	/// <summary>
+	/// Файл → «Новая запись ЭКГ»: прием с кардиографа в дочернем окне. Порт - найденный поиском
+	/// SearchComPort, иначе порт из настроек (NameComPortTM).
+	/// </summary>
+	void новаяЗаписьЭКГToolStripMenuItem_Click(object sender, EventArgs e) {
+	  FormNewRecordECG f = new FormNewRecordECG();
+	  f.sNameCurrentPort = DataConvert.SearchComPort.SearchNameCurrentPort() ?? SettingApp.set.NameComPortTM;
+	  f.EndInput += (s, a) => {
+		string sFile = ((FormNewRecordECG)s).PathWriteFile; // здесь главное окно откроет записанную ЭКГ sFile в просмотрщике, когда он войдёт в сборку
+	  };
+	  f.MdiParent = this;
+	  f.Show();
+	}
+
 	void атрибутыЭКГToolStripMenuItem_Click(object sender, EventArgs e) {
 	  using(CentralClinic f = new CentralClinic()) f.ShowDialog(this);
 	}
@@ -40,6 +54,7 @@ namespace ECG {
 	void InitializeComponent() {
 	  menuStrip1 = new MenuStrip();
 	  файлToolStripMenuItem = new ToolStripMenuItem();
+	  новаяЗаписьЭКГToolStripMenuItem = new ToolStripMenuItem();
 	  загрузитьЭКГсFTPСервераToolStripMenuItem = new ToolStripMenuItem();
 	  выходToolStripMenuItem = new ToolStripMenuItem();
 	  печатьToolStripMenuItem = new ToolStripMenuItem();
@@ -58,6 +73,10 @@ namespace ECG {
 	  загрузитьЭКГсFTPСервераToolStripMenuItem.Name = "загрузитьЭКГсFTPСервераToolStripMenuItem";
 	  загрузитьЭКГсFTPСервераToolStripMenuItem.Text = "Загрузить ЭКГ с FTP-сервера";
 	  загрузитьЭКГсFTPСервераToolStripMenuItem.Click += new EventHandler(загрузитьЭКГсFTPСервераToolStripMenuItem_Click);
+	  файлToolStripMenuItem.DropDownItems.Insert(0,новаяЗаписьЭКГToolStripMenuItem);
+	  новаяЗаписьЭКГToolStripMenuItem.Name = "новаяЗаписьЭКГToolStripMenuItem";
+	  новаяЗаписьЭКГToolStripMenuItem.Text = "Новая запись ЭКГ";
+	  новаяЗаписьЭКГToolStripMenuItem.Click += new EventHandler(новаяЗаписьЭКГToolStripMenuItem_Click);
 	  выходToolStripMenuItem.Name = "выходToolStripMenuItem";
 	  выходToolStripMenuItem.Text = "Выход";
 	  выходToolStripMenuItem.Click += new EventHandler(выходToolStripMenuItem_Click);
@@ -88,6 +107,7 @@ namespace ECG {
 	IContainer components;
 	MenuStrip menuStrip1;
 	ToolStripMenuItem файлToolStripMenuItem;
+	ToolStripMenuItem новаяЗаписьЭКГToolStripMenuItem;
 	ToolStripMenuItem загрузитьЭКГсFTPСервераToolStripMenuItem;
 	ToolStripMenuItem выходToolStripMenuItem;
 	ToolStripMenuItem печатьToolStripMenuItem;

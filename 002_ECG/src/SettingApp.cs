@@ -190,6 +190,8 @@ namespace ECG
         public List<string> ListChannels = new List<string> { "0", "1", "2", "3", "4", "5", "6", "7", "8", "9", "10", "11" };
         public bool flTestPort;
         public int nBaudRateTM = 115200;
+        /// <summary>Порт кардиографа, если поиск по реестру его не нашел ("telecard_tm" - USB).</summary>
+        public string NameComPortTM = "COM1";
 
         public bool flPrintLandscape = true;
         public int printpixel = 1;
