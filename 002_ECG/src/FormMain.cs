@@ -37,6 +37,9 @@ namespace ECG {
 	  f.EndInput += (s, a) => {
 		string sFile = ((FormNewRecordECG)s).PathWriteFile; // здесь главное окно откроет записанную ЭКГ sFile в просмотрщике, когда он войдёт в сборку
 	  };
+	  // Mono's MDI menu merge throws when it takes back a menu holding combo boxes (it casts every
+	  // item to ToolStripMenuItem), so under Mono the window keeps its own menu.
+	  if(Type.GetType("Mono.Runtime") != null) f.MainMenuStrip.AllowMerge = false;
 	  f.MdiParent = this;
 	  f.Show();
 	}
