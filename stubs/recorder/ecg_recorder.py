@@ -10,7 +10,8 @@ number of set bits in p0..p9. Code 0..7 carry V1, V5, V3, V6, V2, I, V4, II.
 The port is a pseudo-terminal; --link names a symlink to it (the program opens that name, e.g.
 /tmp/x/COM7: the program wants an 'M' followed by digits in the name). Frames flow only while the
 program holds the port open, so nothing piles up before it starts reading. Bytes the program
-writes into the port come back out of it (a loop-back plug), which the program's test mode needs.
+writes into the port come back out of it at the recorder's byte rate (a loop-back plug), which the
+program's test mode needs.
 The modem-line calls the program makes on the port are answered by libptymodem.so (ptymodem.c),
 preloaded into the program.
 
@@ -99,6 +100,8 @@ def serve_pty(frames, link):
     pos = 0
     sent = 0
     start = None
+    back = bytearray()  # bytes written into the port, on their way back
+    back_clock = time.monotonic()
     while True:
         events = dict(poller.poll(5))
         ev = events.get(master, 0)
@@ -108,13 +111,20 @@ def serve_pty(frames, link):
             continue
         if ev & select.POLLIN:
             try:
-                back = os.read(master, 4096)  # loop-back plug
-                os.write(master, back)
+                back += os.read(master, 65536)  # loop-back plug, at the recorder's byte rate
+            except OSError:
+                pass
+        now = time.monotonic()
+        n = min(len(back), int((now - back_clock) * RATE * 13))
+        if not back or n > 0:
+            back_clock = now
+        if n > 0:
+            try:
+                del back[:os.write(master, bytes(back[:n]))]
             except OSError:
                 pass
         if frames is None:
             continue
-        now = time.monotonic()
         if start is None:
             start, sent = now, 0
         due = int((now - start) * RATE) - sent
