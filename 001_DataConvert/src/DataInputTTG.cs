@@ -139,8 +139,9 @@ namespace DataConvert
             ldRealTTG = new LdRealTTG(filtrd, sWorkDir+"temp.dat");
 
             // Started only by StartRestoreWav. The 1 ms interval lets the next part of the file
-            // follow almost at once.
+            // follow almost at once. One-shot, so a tick cannot start while another still decodes.
             timerRestoreWav = new System.Timers.Timer(1);
+            timerRestoreWav.AutoReset = false;
             timerRestoreWav.Elapsed += new ElapsedEventHandler(OntimerRestoreWav);
 
             serialPort1.DataReceived += new SerialDataReceivedEventHandler(serialPort1_DataReceived);
@@ -366,7 +367,7 @@ namespace DataConvert
 
         private void OntimerRestoreWav(Object source, System.Timers.ElapsedEventArgs e)
         {
-            // Stopped while working so ticks cannot overlap, and restarted at the end. If end of
+            // The timer is one-shot, so ticks cannot overlap; it is restarted at the end. If end of
             // data was already flagged on entry, the tick returns without restarting.
             timerRestoreWav.Stop();
             int res = 0;
@@ -392,8 +393,8 @@ namespace DataConvert
                     {
                         if (flInsertSoundErr > 0)                       
                             flInsertSoundErr--;
-                        pBytesWav++;    // разрешить вставлять в буфер только после того, как вставили этот байт
                         bfGSM[pbfGSMinp] = pBufWav[pBytesWav];
+                        pBytesWav++;    // разрешить вставлять в буфер только после того, как вставили этот байт
                         pbfGSMinp = (pbfGSMinp + 1) % bfGSM.Length;
                     }
                 }
