@@ -10,7 +10,6 @@ using System.Runtime.InteropServices;
 using System.IO;
 
 using PatientData;
-using DataConvert;
 using Filter;
 using DiagnostMessage;
 

@@ -12,6 +12,49 @@ namespace ECG {
 
 	void выходToolStripMenuItem_Click(object sender, EventArgs e) => Close();
 
+	FormDB formDB;
+	/// <summary>Запись, выбранная в базе данных пациентов.</summary>
+	public string sNameFileOpen;
+
+	/// <summary>
+	/// База данных пациентов (немодальное окно, одно). Выбранная запись (OK, двойной щелчок, Enter)
+	/// возвращается в FullPathFile.
+	/// </summary>
+	void базаДанныхПациентовToolStripMenuItem_Click(object sender, EventArgs e) {
+	  if(formDB != null && !formDB.IsDisposed) {
+		formDB.Activate();
+		return;
+	  }
+	  formDB = new FormDB();
+	  formDB.FormClosed += (s, a) => {
+		FormDB f = (FormDB)s;
+		if(f.result)
+		  sNameFileOpen = f.FullPathFile; // здесь запись откроет просмотрщик ЭКГ, когда он войдёт в сборку
+	  };
+	  formDB.Show(this);
+	}
+
+	/// <summary>
+	/// Импорт старых записей (.std, .tlc) из выбранной папки в текущую БД; затем база данных
+	/// пациентов открывается заново с обновлённым списком.
+	/// </summary>
+	void импортЗаписейЭКГToolStripMenuItem_Click(object sender, EventArgs e) {
+	  using(FolderBrowserDialog dlg = new FolderBrowserDialog()) {
+		dlg.Description = "Папка с записями ЭКГ (.std, .tlc)";
+		if(dlg.ShowDialog(this) != DialogResult.OK)
+		  return;
+		Cursor = Cursors.WaitCursor;
+		int n = new DataBasePatient().ScanDirectoryDB(dlg.SelectedPath,SettingApp.set.DataBasePath);
+		Cursor = Cursors.Default;
+		if(n < 0)
+		  return;
+		MessageBox.Show(this,"Импортировано записей: " + n,"Импорт записей ЭКГ",MessageBoxButtons.OK,MessageBoxIcon.Information);
+	  }
+	  if(formDB != null && !formDB.IsDisposed)
+		formDB.Close();
+	  базаДанныхПациентовToolStripMenuItem_Click(this,EventArgs.Empty);
+	}
+
 	void FormMain_FormClosed(object sender, FormClosedEventArgs e) => SettingApp.SettingAppSave();
 
 	protected override void Dispose(bool disposing) {
@@ -21,6 +64,9 @@ namespace ECG {
 	void InitializeComponent() {
 	  menuStrip1 = new MenuStrip();
 	  файлToolStripMenuItem = new ToolStripMenuItem();
+	  базаДанныхПациентовToolStripMenuItem = new ToolStripMenuItem();
+	  импортЗаписейЭКГToolStripMenuItem = new ToolStripMenuItem();
+	  toolStripSeparatorФайл = new ToolStripSeparator();
 	  выходToolStripMenuItem = new ToolStripMenuItem();
 	  печатьToolStripMenuItem = new ToolStripMenuItem();
 	  настройкиToolStripMenuItem = new ToolStripMenuItem();
@@ -31,9 +77,16 @@ namespace ECG {
 	  menuStrip1.Name = "menuStrip1";
 	  menuStrip1.Size = new Size(1024,24);
 	  menuStrip1.TabIndex = 0;
-	  файлToolStripMenuItem.DropDownItems.AddRange(new ToolStripItem[] { выходToolStripMenuItem });
+	  файлToolStripMenuItem.DropDownItems.AddRange(new ToolStripItem[] { базаДанныхПациентовToolStripMenuItem, импортЗаписейЭКГToolStripMenuItem, toolStripSeparatorФайл, выходToolStripMenuItem });
 	  файлToolStripMenuItem.Name = "файлToolStripMenuItem";
 	  файлToolStripMenuItem.Text = "Файл";
+	  базаДанныхПациентовToolStripMenuItem.Name = "базаДанныхПациентовToolStripMenuItem";
+	  базаДанныхПациентовToolStripMenuItem.Text = "База данных пациентов";
+	  базаДанныхПациентовToolStripMenuItem.Click += new EventHandler(базаДанныхПациентовToolStripMenuItem_Click);
+	  импортЗаписейЭКГToolStripMenuItem.Name = "импортЗаписейЭКГToolStripMenuItem";
+	  импортЗаписейЭКГToolStripMenuItem.Text = "Импорт записей ЭКГ …";
+	  импортЗаписейЭКГToolStripMenuItem.Click += new EventHandler(импортЗаписейЭКГToolStripMenuItem_Click);
+	  toolStripSeparatorФайл.Name = "toolStripSeparatorФайл";
 	  выходToolStripMenuItem.Name = "выходToolStripMenuItem";
 	  выходToolStripMenuItem.Text = "Выход";
 	  выходToolStripMenuItem.Click += new EventHandler(выходToolStripMenuItem_Click);
@@ -60,6 +113,9 @@ namespace ECG {
 	IContainer components;
 	MenuStrip menuStrip1;
 	ToolStripMenuItem файлToolStripMenuItem;
+	ToolStripMenuItem базаДанныхПациентовToolStripMenuItem;
+	ToolStripMenuItem импортЗаписейЭКГToolStripMenuItem;
+	ToolStripSeparator toolStripSeparatorФайл;
 	ToolStripMenuItem выходToolStripMenuItem;
 	ToolStripMenuItem печатьToolStripMenuItem;
 	ToolStripMenuItem настройкиToolStripMenuItem;
