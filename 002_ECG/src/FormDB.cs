@@ -149,6 +149,11 @@ namespace ECG
             // Required for Windows Form Designer support
             //
             InitializeComponent();
+            // Mono clears a BindingSource's DataMember when the DataSource is set after it, as
+            // above, and the grids would then list the DataSet instead of its tables.
+            bindingSource1.DataMember = "Table1";
+            bindingSource2.DataMember = "Table2";
+            bindingSource4.DataMember = "Table4";
 
             startFillTable = false;
             
@@ -164,6 +169,9 @@ namespace ECG
             nCntPatient = 0;
             _pathologies = ListOfPathology.LoadListOfPathologies(Path.Combine(SettingApp.WorkDirectory,
                                                                              "pathologies.xml"));
+            // Without pathologies.xml the 11 default diagnoses apply, as in the diagnosis settings.
+            if (!File.Exists(Path.Combine(SettingApp.WorkDirectory, "pathologies.xml")))
+                _pathologies.LoadDefaultListOfPathologies();
   
         }
 		/// <summary>
@@ -760,14 +768,14 @@ namespace ECG
         {
             int index;
 
-            // DataBasePath is expected to end with a backslash and to sit inside a parent folder
+            // DataBasePath is expected to end with the path separator and to sit inside a parent folder
             // that holds all databases. Example: "D:\\ECG\\DB1\\" gives sPath "D:\\ECG\\DB1",
             // selDir "D:\\ECG", sDirDBwork "D:\\ECG\\" and curDir "DB1".
-            string sPath = SettingApp.set.DataBasePath.Substring(0,SettingApp.set.DataBasePath.LastIndexOf("\\"));
+            string sPath = SettingApp.set.DataBasePath.Substring(0,SettingApp.set.DataBasePath.LastIndexOf(Path.DirectorySeparatorChar));
 
             try
             {
-                index = sPath.LastIndexOf("\\");
+                index = sPath.LastIndexOf(Path.DirectorySeparatorChar);
                 string selDir = sPath.Substring(0, index);
                 sDirDBwork = selDir + "\\";
                 string curDir = sPath.Substring(index + 1);

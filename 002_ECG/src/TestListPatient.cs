@@ -31,12 +31,12 @@ namespace ECG
                     {
                         // создать директорию новой БД
                         // корневой каталог БД пациентов
-                        int pos = currentDB.LastIndexOf("\\");
-                        // Drops the trailing part after the last backslash; a path ending with a
-                        // backslash loses only that separator here.
+                        int pos = currentDB.LastIndexOf(Path.DirectorySeparatorChar);
+                        // Drops the trailing part after the last separator; a path ending with a
+                        // separator loses only that separator here.
                         string dirPDB = currentDB.Substring(0, pos);
                         // откусываем БД-х
-                        pos = dirPDB.LastIndexOf("\\");
+                        pos = dirPDB.LastIndexOf(Path.DirectorySeparatorChar);
                         // текущая дата.
                         DateTime currentDate = DateTime.Today;
                         string currDate = currentDate.ToString("yyyyMMdd");
