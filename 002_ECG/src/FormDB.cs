@@ -286,10 +286,10 @@ namespace ECG
                     dataTable1.Clear();
                     DirectoryInfo[] dirP;
                     // The filter matches from the start of the folder name, that is, from the
-                    // start of the patient name. Windows compares these names without regard to
-                    // case.
+                    // start of the patient name, without regard to case (as Windows does; a
+                    // GetDirectories pattern is case-sensitive on Linux).
                     if (filter != "")
-                        dirP = dir.GetDirectories(filter + "*");
+                        dirP = Array.FindAll(dir.GetDirectories(), x => x.Name.StartsWith(filter, StringComparison.CurrentCultureIgnoreCase));
                     else
                         dirP = dir.GetDirectories();
                     // This counts every matching folder, including those skipped because their
