@@ -116,11 +116,6 @@ namespace ECG {
 	/// включены в настройках; видимые строки идут подряд.
 	/// </summary>
 	void ArrangeFields() {
-	  labelClinic.Visible = textBoxClinic.Visible = SettingApp.set.flNameFAP;
-	  labelAssistent.Visible = textBoxAssistent.Visible = SettingApp.set.flNameAssist;
-	  labelHeight.Visible = textBoxHeight.Visible = SettingApp.set.flHeight;
-	  labelWeight.Visible = textBoxWeight.Visible = SettingApp.set.flWeight;
-	  labelPress.Visible = textBoxPress.Visible = SettingApp.set.flArterialPress;
 	  Control[][] rows = {
 		new Control[] { label1, labelWriteTime }, new Control[] { label2, textBoxName },
 		new Control[] { label3, dateTimePickerBorn }, new Control[] { label4, comboBoxGender },
@@ -128,11 +123,14 @@ namespace ECG {
 		new Control[] { labelAssistent, textBoxAssistent }, new Control[] { labelHeight, textBoxHeight },
 		new Control[] { labelWeight, textBoxWeight }, new Control[] { labelPress, textBoxPress },
 		new Control[] { label6, textBoxComment } };
+	  bool[] shown = { true, true, true, true, SettingApp.set.flNameFAP, true, SettingApp.set.flNameAssist,
+		SettingApp.set.flHeight, SettingApp.set.flWeight, SettingApp.set.flArterialPress, true };
 	  int y = 14;
-	  foreach(Control[] row in rows) {
-		if(!row[1].Visible) continue;
-		row[0].Top = y + 3;
-		row[1].Top = y;
+	  for(int i = 0; i < rows.Length; i++) {
+		rows[i][0].Visible = rows[i][1].Visible = shown[i];
+		if(!shown[i]) continue;
+		rows[i][0].Top = y + 3;
+		rows[i][1].Top = y;
 		y += 30;
 	  }
 	  buttonOK.Top = buttonCancel.Top = y + 10;
