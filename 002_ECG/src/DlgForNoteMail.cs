@@ -594,7 +594,7 @@ namespace ECG
 										"\r\n--WC_MAIL_PaRt_BoUnDaRy_05151998\r\n" +
 										"Content-Type: application/octet-stream; file=";
 				
-				int sl = filepath.LastIndexOf("\\");
+				int sl = filepath.LastIndexOfAny(new char[] { '\\', '/' });
 				string str = filepath.Substring(sl+1);
 
 				buffer += str + "\r\nContent-Transfer-Encoding: base64\r\n" +
