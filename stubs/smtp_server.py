@@ -55,7 +55,7 @@ def main():
 
     def authenticator(server, session, envelope, mechanism, auth_data):
         ok = auth_data.login == a.user.encode() and auth_data.password == a.password.encode()
-        return AuthResult(success=ok)
+        return AuthResult(success=ok, handled=False)  # a failure is answered with 535
 
     loop = asyncio.new_event_loop()
     asyncio.set_event_loop(loop)
