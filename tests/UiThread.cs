@@ -6,12 +6,16 @@ namespace ECG.Tests
 {
     /// <summary>
     /// One long-lived UI thread for every test that opens a form: under Mono, completions of
-    /// background operations go to the first thread that used WinForms.
+    /// background operations go to the first thread that used WinForms, so this thread starts
+    /// when the test assembly loads, before any test touches WinForms.
     /// </summary>
     static class UiThread
     {
         static Control invoker;
         static readonly object sync = new object();
+
+        [System.Runtime.CompilerServices.ModuleInitializer]
+        internal static void Start() => Invoke(() => { });
 
         public static void Invoke(Action a)
         {
@@ -37,4 +41,10 @@ namespace ECG.Tests
             if (err != null) throw new Exception(err.Message, err);
         }
     }
+}
+
+namespace System.Runtime.CompilerServices
+{
+    [AttributeUsage(AttributeTargets.Method, Inherited = false)]
+    sealed class ModuleInitializerAttribute : Attribute { }
 }

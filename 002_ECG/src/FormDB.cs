@@ -10,7 +10,6 @@ using System.Runtime.InteropServices;
 using System.IO;
 
 using PatientData;
-using DataConvert;
 using Filter;
 using DiagnostMessage;
 
@@ -150,6 +149,11 @@ namespace ECG
             // Required for Windows Form Designer support
             //
             InitializeComponent();
+            // Mono clears a BindingSource's DataMember when the DataSource is set after it, as
+            // above, and the grids would then list the DataSet instead of its tables.
+            bindingSource1.DataMember = "Table1";
+            bindingSource2.DataMember = "Table2";
+            bindingSource4.DataMember = "Table4";
 
             startFillTable = false;
             
@@ -165,6 +169,9 @@ namespace ECG
             nCntPatient = 0;
             _pathologies = ListOfPathology.LoadListOfPathologies(Path.Combine(SettingApp.WorkDirectory,
                                                                              "pathologies.xml"));
+            // Without pathologies.xml the 11 default diagnoses apply, as in the diagnosis settings.
+            if (!File.Exists(Path.Combine(SettingApp.WorkDirectory, "pathologies.xml")))
+                _pathologies.LoadDefaultListOfPathologies();
   
         }
 		/// <summary>
@@ -279,10 +286,10 @@ namespace ECG
                     dataTable1.Clear();
                     DirectoryInfo[] dirP;
                     // The filter matches from the start of the folder name, that is, from the
-                    // start of the patient name. Windows compares these names without regard to
-                    // case.
+                    // start of the patient name, without regard to case (as Windows does; a
+                    // GetDirectories pattern is case-sensitive on Linux).
                     if (filter != "")
-                        dirP = dir.GetDirectories(filter + "*");
+                        dirP = Array.FindAll(dir.GetDirectories(), x => x.Name.StartsWith(filter, StringComparison.CurrentCultureIgnoreCase));
                     else
                         dirP = dir.GetDirectories();
                     // This counts every matching folder, including those skipped because their
@@ -761,14 +768,14 @@ namespace ECG
         {
             int index;
 
-            // DataBasePath is expected to end with a backslash and to sit inside a parent folder
+            // DataBasePath is expected to end with the path separator and to sit inside a parent folder
             // that holds all databases. Example: "D:\\ECG\\DB1\\" gives sPath "D:\\ECG\\DB1",
             // selDir "D:\\ECG", sDirDBwork "D:\\ECG\\" and curDir "DB1".
-            string sPath = SettingApp.set.DataBasePath.Substring(0,SettingApp.set.DataBasePath.LastIndexOf("\\"));
+            string sPath = SettingApp.set.DataBasePath.Substring(0,SettingApp.set.DataBasePath.LastIndexOf(Path.DirectorySeparatorChar));
 
             try
             {
-                index = sPath.LastIndexOf("\\");
+                index = sPath.LastIndexOf(Path.DirectorySeparatorChar);
                 string selDir = sPath.Substring(0, index);
                 sDirDBwork = selDir + "\\";
                 string curDir = sPath.Substring(index + 1);
