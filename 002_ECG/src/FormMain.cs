@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.Drawing;
+using System.IO;
 using System.Windows.Forms;
 
 namespace ECG {
@@ -27,6 +28,16 @@ namespace ECG {
 	  }
 	}
 
+	/// <summary>
+	/// Файл → «Статистика ЭКГ»: базы пациентов рядом с текущей, названия патологий из pathologies.xml.
+	/// </summary>
+	void статистикаЭКГToolStripMenuItem_Click(object sender, EventArgs e) {
+	  FormStatist fStat = new FormStatist(SettingApp.set.Lang,SettingApp.set.DataBasePath,SettingApp.set.CentralClinic,
+		Path.Combine(SettingApp.WorkDirectory,"pathologies.xml"));
+	  fStat.MdiParent = this;
+	  fStat.Show();
+	}
+
 	void FormMain_FormClosed(object sender, FormClosedEventArgs e) => SettingApp.SettingAppSave();
 
 	protected override void Dispose(bool disposing) {
@@ -37,6 +48,7 @@ namespace ECG {
 	  menuStrip1 = new MenuStrip();
 	  файлToolStripMenuItem = new ToolStripMenuItem();
 	  загрузитьЭКГсFTPСервераToolStripMenuItem = new ToolStripMenuItem();
+	  статистикаЭКГToolStripMenuItem = new ToolStripMenuItem();
 	  выходToolStripMenuItem = new ToolStripMenuItem();
 	  печатьToolStripMenuItem = new ToolStripMenuItem();
 	  настройкиToolStripMenuItem = new ToolStripMenuItem();
@@ -47,12 +59,15 @@ namespace ECG {
 	  menuStrip1.Name = "menuStrip1";
 	  menuStrip1.Size = new Size(1024,24);
 	  menuStrip1.TabIndex = 0;
-	  файлToolStripMenuItem.DropDownItems.AddRange(new ToolStripItem[] { загрузитьЭКГсFTPСервераToolStripMenuItem, выходToolStripMenuItem });
+	  файлToolStripMenuItem.DropDownItems.AddRange(new ToolStripItem[] { загрузитьЭКГсFTPСервераToolStripMenuItem, статистикаЭКГToolStripMenuItem, выходToolStripMenuItem });
 	  файлToolStripMenuItem.Name = "файлToolStripMenuItem";
 	  файлToolStripMenuItem.Text = "Файл";
 	  загрузитьЭКГсFTPСервераToolStripMenuItem.Name = "загрузитьЭКГсFTPСервераToolStripMenuItem";
 	  загрузитьЭКГсFTPСервераToolStripMenuItem.Text = "Загрузить ЭКГ с FTP-сервера";
 	  загрузитьЭКГсFTPСервераToolStripMenuItem.Click += new EventHandler(загрузитьЭКГсFTPСервераToolStripMenuItem_Click);
+	  статистикаЭКГToolStripMenuItem.Name = "статистикаЭКГToolStripMenuItem";
+	  статистикаЭКГToolStripMenuItem.Text = "Статистика ЭКГ";
+	  статистикаЭКГToolStripMenuItem.Click += new EventHandler(статистикаЭКГToolStripMenuItem_Click);
 	  выходToolStripMenuItem.Name = "выходToolStripMenuItem";
 	  выходToolStripMenuItem.Text = "Выход";
 	  выходToolStripMenuItem.Click += new EventHandler(выходToolStripMenuItem_Click);
@@ -80,6 +95,7 @@ namespace ECG {
 	MenuStrip menuStrip1;
 	ToolStripMenuItem файлToolStripMenuItem;
 	ToolStripMenuItem загрузитьЭКГсFTPСервераToolStripMenuItem;
+	ToolStripMenuItem статистикаЭКГToolStripMenuItem;
 	ToolStripMenuItem выходToolStripMenuItem;
 	ToolStripMenuItem печатьToolStripMenuItem;
 	ToolStripMenuItem настройкиToolStripMenuItem;

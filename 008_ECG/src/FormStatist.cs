@@ -127,6 +127,8 @@ namespace ECG
         private DataGridViewTextBoxColumn dataGridViewTextBoxColumn4;
         private Button btRefresh;
         private Button btGetReport;
+        private Button btPreview;
+        private Button btPrint;
         private TableLayoutPanel tableLayoutPanel1;
         private Label label7;
         private Label label8;
@@ -1316,6 +1318,8 @@ namespace ECG
             this.label8 = new System.Windows.Forms.Label();
             this.label7 = new System.Windows.Forms.Label();
             this.btGetReport = new System.Windows.Forms.Button();
+            this.btPreview = new System.Windows.Forms.Button();
+            this.btPrint = new System.Windows.Forms.Button();
             this.label13 = new System.Windows.Forms.Label();
             this.label14 = new System.Windows.Forms.Label();
             ((System.ComponentModel.ISupportInitialize)(this.dataSet1)).BeginInit();
@@ -1812,6 +1816,28 @@ namespace ECG
             this.btGetReport.UseVisualStyleBackColor = true;
             this.btGetReport.Click += new System.EventHandler(this.btGetReport_Click);
             // 
+            // btPreview
+            // 
+            this.btPreview.Anchor = System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left;
+            this.btPreview.Location = new System.Drawing.Point(308, 618);
+            this.btPreview.Name = "btPreview";
+            this.btPreview.Size = new System.Drawing.Size(150, 32);
+            this.btPreview.TabIndex = 8;
+            this.btPreview.Text = "Просмотр печати";
+            this.btPreview.UseVisualStyleBackColor = true;
+            this.btPreview.Click += new System.EventHandler(this.btPreview_Click);
+            // 
+            // btPrint
+            // 
+            this.btPrint.Anchor = System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left;
+            this.btPrint.Location = new System.Drawing.Point(466, 618);
+            this.btPrint.Name = "btPrint";
+            this.btPrint.Size = new System.Drawing.Size(150, 32);
+            this.btPrint.TabIndex = 9;
+            this.btPrint.Text = "Печать...";
+            this.btPrint.UseVisualStyleBackColor = true;
+            this.btPrint.Click += new System.EventHandler(this.btPrint_Click);
+            // 
             // label13
             // 
             resources.ApplyResources(this.label13, "label13");
@@ -1833,6 +1859,8 @@ namespace ECG
             this.Controls.Add(this.label14);
             this.Controls.Add(this.tableLayoutPanel1);
             this.Controls.Add(this.btGetReport);
+            this.Controls.Add(this.btPreview);
+            this.Controls.Add(this.btPrint);
             this.Controls.Add(this.btRefresh);
             this.Controls.Add(this.pnlFilter);
             this.Controls.Add(this.pnlFullStat);
