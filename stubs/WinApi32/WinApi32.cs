@@ -53,7 +53,9 @@ namespace WinApi32 {
 		bool known = res != null && res.X > 0 && res.Y > 0;
 		dpiX = known ? res.X : 100;
 		dpiY = known ? res.Y : 100;
-		Rectangle b = ps.Bounds;
+		// The whole sheet: Mono's PageSettings.Bounds leaves out the margins.
+		PaperSize paper = ps.PaperSize;
+		Rectangle b = ps.Landscape ? new Rectangle(0,0,paper.Height,paper.Width) : new Rectangle(0,0,paper.Width,paper.Height);
 		RectangleF area = ps.PrintableArea;
 		if(ps.Landscape) area = new RectangleF(area.Y, area.X, area.Height, area.Width);
 		wPx = b.Width * dpiX / 100.0;
