@@ -764,6 +764,9 @@ namespace ECG
                 {
                     cntPagePrint = 0;
                     cntLineClinic = 0;
+                    // Mono's preview leaves its own preview controller on the document, and
+                    // printing through it gives no job, so print through the standard one.
+                    printDocument1.PrintController = new StandardPrintController();
                     printDocument1.Print();
                 }
                 catch (Exception error)
