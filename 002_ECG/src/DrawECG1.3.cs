@@ -399,7 +399,7 @@ namespace ECG
             // Drops the reference to the fragment buffer so the large array can be collected after
             // close.
             BufRealDataFragm = null;
-            z(this, EventArgs.Empty);
+            EndShowECG?.Invoke(this, EventArgs.Empty);
         }
 
         /// <summary>
@@ -549,8 +549,8 @@ namespace ECG
         /// </summary>
         private void MenuItem50Hz_Click(object sender, EventArgs e)
         {
-            // Device type 14 ignores the 50 Hz toggle. SettingFilterForLoadFile also clears bit
-            // 1024 on every load.
+            // Device type 14 ignores the 50 Hz toggle. SettingFilterForLoadFile clears bit 1024
+            // when a record is opened.
             if (patData.nTypeDevice == 14) return;
             if ((patData.filtr & 0x00000400) != 0) patData.filtr &= 0xfffffbff;
             else patData.filtr |= 0x00000400;
@@ -805,21 +805,22 @@ namespace ECG
             if (patData.nTypeDevice == 14)
             {
 
-                // On every load the 50 Hz (1024) and trend (256) bits are cleared and the result
-                // is saved. For device 14, a pending SetFilter70 also turns bit 128 on.
-                patData.filtr &= 0xfffffbff;
+                // When a record is opened the 50 Hz (1024) and trend (256) bits are cleared and the
+                // result is saved; a reload after a filter toggle keeps them. For device 14, a
+                // pending SetFilter70 also turns bit 128 on.
+                if (!flLoadFileYes) patData.filtr &= 0xfffffbff;
                 if (SetFilter70 == true)
                 {
                     SetFilter70 = false;
                     patData.filtr |= 0x00000080;
                 }
-                patData.filtr &= 0xfffffeff;
+                if (!flLoadFileYes) patData.filtr &= 0xfffffeff;
                 SettingApp.set.Filters = patData.filtr;
                 SettingApp.set.Save();
             }
             else
             {
-                patData.filtr &= 0xfffffbff;
+                if (!flLoadFileYes) patData.filtr &= 0xfffffbff;
                 if (SetFilter70 == true)
                 {
                     SetFilter70 = false;
@@ -827,7 +828,7 @@ namespace ECG
                     // SetFilter70 is consumed either way.
                     patData.filtr &= 0xffffff7f;
                 }
-                patData.filtr &= 0xfffffeff;
+                if (!flLoadFileYes) patData.filtr &= 0xfffffeff;
                 SettingApp.set.Filters = patData.filtr;
                 SettingApp.set.Save();
             }

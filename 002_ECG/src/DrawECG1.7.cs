@@ -231,9 +231,8 @@ namespace ECG
                     {
                         this.nAmplif = 4f;
                     }
-                    // Amplification stores (int)nAmplif·4, so both 0.25 and 0.5 truncate to 0. For
-                    // example, 0.5 gives 0, 1 gives 4, and 4 gives 16.
-                    SettingApp.set.Amplification = ((int) this.nAmplif) * 4;
+                    // Amplification stores nAmplif·4: 0.25 gives 1, 0.5 gives 2, 1 gives 4, 4 gives 16.
+                    SettingApp.set.Amplification = (int) (this.nAmplif * 4);
                     this.SetLabelAmplif();
                     this.DrawLines();
                 }
@@ -244,7 +243,7 @@ namespace ECG
                     {
                         this.nAmplif = 0.25f;
                     }
-                    SettingApp.set.Amplification = (int) this.nAmplif * 4;
+                    SettingApp.set.Amplification = (int) (this.nAmplif * 4);
                     this.SetLabelAmplif();
                     this.DrawLines();
                 }
@@ -275,7 +274,7 @@ namespace ECG
                     this.nAmplif = 4f;
                     break;
             }
-            SettingApp.set.Amplification = ((int) this.nAmplif) * 4;
+            SettingApp.set.Amplification = (int) (this.nAmplif * 4);
             this.patData.sAmplif = this.ComboBoxAmplif.SelectedItem.ToString();
             this.DrawLines();
         }
@@ -665,17 +664,17 @@ namespace ECG
         {
             add
             {
-                this.aa += value;
+                this.formPQRSTMinimized += value;
             }
             remove
             {
-                this.aa -= value;
+                this.formPQRSTMinimized -= value;
             }
         }
 
         private void frmpqrst_FormMinimized(object sender, FormPQRST.FormMinimizedEventArgs e)
         {
-            EventHandler<FormPQRST.FormMinimizedEventArgs> handler = this.aa;
+            EventHandler<FormPQRST.FormMinimizedEventArgs> handler = this.formPQRSTMinimized;
             if (handler != null)
             {
                 handler(this, e);
