@@ -92,7 +92,7 @@ namespace ECG
 				{
 					Microsoft.VisualBasic.FileIO.FileSystem.DeleteFile(sFile, Microsoft.VisualBasic.FileIO.UIOption.OnlyErrorDialogs
 						, Microsoft.VisualBasic.FileIO.RecycleOption.SendToRecycleBin);
-					int npos = sFile.LastIndexOf("\\");
+					int npos = sFile.LastIndexOfAny(new char[] { '\\', '/' });
 					string sDir = sFile.Substring(0,npos);
 					DirectoryInfo di = new DirectoryInfo(sDir);
 					FileInfo[] fil = di.GetFiles();

@@ -934,6 +934,9 @@ namespace ECG
                             this.Cursor = Cursors.WaitCursor;
                             if ((patData.nTypeDevice == 13) || (patData.nTypeDevice == 17))
                             {
+                                // Shown before the bitmaps are sized: Mono's SplitterPanel reports
+                                // a width and height of 0 while its container is hidden.
+                                splitContainerRhytmogram.Visible = true;
                                 offPanelRhythmBmp = new Bitmap(splitContainerRhytmogram.Panel2.Width, splitContainerRhytmogram.Panel1.Height);
                                 offPanelRhythmDC = Graphics.FromImage(offPanelRhythmBmp);
 
@@ -959,7 +962,6 @@ namespace ECG
 
 
 
-                                splitContainerRhytmogram.Visible = true;
                                 DrawRhythmogram();
 
                                 if (SettingApp.set.flExpertOnOff)
