@@ -644,7 +644,9 @@ namespace ECG
                     ConversOldECG fConvHolt = new ConversOldECG(patData, filtrd);// с признаком 24
                     fConvHolt.sFile = sNameFl;
 
-                    if (fConvHolt.ShowDialog() == DialogResult.OK)
+                    // The dialog runs on the UI thread: under Mono a dialog shown from this pool
+                    // thread leaves the form's controls bound to it and the load hangs.
+                    if ((DialogResult)this.Invoke(new Func<DialogResult>(fConvHolt.ShowDialog)) == DialogResult.OK)
                     {
                         sNameFl = fConvHolt.sFile;
                         // sNameFile1 is switched to the converted file, so later calls to
