@@ -27,6 +27,53 @@ namespace ECG {
 	  }
 	}
 
+	void атрибутыЭКГToolStripMenuItem_Click(object sender, EventArgs e) {
+	  using(CentralClinic f = new CentralClinic()) f.ShowDialog(this);
+	}
+
+	FormDB formDB;
+	/// <summary>Запись, выбранная в базе данных пациентов.</summary>
+	public string sNameFileOpen;
+
+	/// <summary>
+	/// База данных пациентов (немодальное окно, одно). Выбранная запись (OK, двойной щелчок, Enter)
+	/// возвращается в FullPathFile.
+	/// </summary>
+	void базаДанныхПациентовToolStripMenuItem_Click(object sender, EventArgs e) {
+	  if(formDB != null && !formDB.IsDisposed) {
+		formDB.Activate();
+		return;
+	  }
+	  formDB = new FormDB();
+	  formDB.FormClosed += (s, a) => {
+		FormDB f = (FormDB)s;
+		if(f.result)
+		  sNameFileOpen = f.FullPathFile; // здесь запись откроет просмотрщик ЭКГ, когда он войдёт в сборку
+	  };
+	  formDB.Show(this);
+	}
+
+	/// <summary>
+	/// Импорт старых записей (.std, .tlc) из выбранной папки в текущую БД; затем база данных
+	/// пациентов открывается заново с обновлённым списком.
+	/// </summary>
+	void импортЗаписейЭКГToolStripMenuItem_Click(object sender, EventArgs e) {
+	  using(FolderBrowserDialog dlg = new FolderBrowserDialog()) {
+		dlg.Description = "Папка с записями ЭКГ (.std, .tlc)";
+		if(dlg.ShowDialog(this) != DialogResult.OK)
+		  return;
+		Cursor = Cursors.WaitCursor;
+		int n = new DataBasePatient().ScanDirectoryDB(dlg.SelectedPath,SettingApp.set.DataBasePath);
+		Cursor = Cursors.Default;
+		if(n < 0)
+		  return;
+		MessageBox.Show(this,"Импортировано записей: " + n,"Импорт записей ЭКГ",MessageBoxButtons.OK,MessageBoxIcon.Information);
+	  }
+	  if(formDB != null && !formDB.IsDisposed)
+		formDB.Close();
+	  базаДанныхПациентовToolStripMenuItem_Click(this,EventArgs.Empty);
+	}
+
 	void FormMain_FormClosed(object sender, FormClosedEventArgs e) => SettingApp.SettingAppSave();
 
 	protected override void Dispose(bool disposing) {
@@ -37,9 +84,13 @@ namespace ECG {
 	  menuStrip1 = new MenuStrip();
 	  файлToolStripMenuItem = new ToolStripMenuItem();
 	  загрузитьЭКГсFTPСервераToolStripMenuItem = new ToolStripMenuItem();
+	  базаДанныхПациентовToolStripMenuItem = new ToolStripMenuItem();
+	  импортЗаписейЭКГToolStripMenuItem = new ToolStripMenuItem();
+	  toolStripSeparatorФайл = new ToolStripSeparator();
 	  выходToolStripMenuItem = new ToolStripMenuItem();
 	  печатьToolStripMenuItem = new ToolStripMenuItem();
 	  настройкиToolStripMenuItem = new ToolStripMenuItem();
+	  атрибутыЭКГToolStripMenuItem = new ToolStripMenuItem();
 	  menuStrip1.SuspendLayout();
 	  SuspendLayout();
 	  menuStrip1.Items.AddRange(new ToolStripItem[] { файлToolStripMenuItem, печатьToolStripMenuItem, настройкиToolStripMenuItem });
@@ -47,9 +98,16 @@ namespace ECG {
 	  menuStrip1.Name = "menuStrip1";
 	  menuStrip1.Size = new Size(1024,24);
 	  menuStrip1.TabIndex = 0;
-	  файлToolStripMenuItem.DropDownItems.AddRange(new ToolStripItem[] { загрузитьЭКГсFTPСервераToolStripMenuItem, выходToolStripMenuItem });
+	  файлToolStripMenuItem.DropDownItems.AddRange(new ToolStripItem[] { базаДанныхПациентовToolStripMenuItem, импортЗаписейЭКГToolStripMenuItem, загрузитьЭКГсFTPСервераToolStripMenuItem, toolStripSeparatorФайл, выходToolStripMenuItem });
 	  файлToolStripMenuItem.Name = "файлToolStripMenuItem";
 	  файлToolStripMenuItem.Text = "Файл";
+	  базаДанныхПациентовToolStripMenuItem.Name = "базаДанныхПациентовToolStripMenuItem";
+	  базаДанныхПациентовToolStripMenuItem.Text = "База данных пациентов";
+	  базаДанныхПациентовToolStripMenuItem.Click += new EventHandler(базаДанныхПациентовToolStripMenuItem_Click);
+	  импортЗаписейЭКГToolStripMenuItem.Name = "импортЗаписейЭКГToolStripMenuItem";
+	  импортЗаписейЭКГToolStripMenuItem.Text = "Импорт записей ЭКГ …";
+	  импортЗаписейЭКГToolStripMenuItem.Click += new EventHandler(импортЗаписейЭКГToolStripMenuItem_Click);
+	  toolStripSeparatorФайл.Name = "toolStripSeparatorФайл";
 	  загрузитьЭКГсFTPСервераToolStripMenuItem.Name = "загрузитьЭКГсFTPСервераToolStripMenuItem";
 	  загрузитьЭКГсFTPСервераToolStripMenuItem.Text = "Загрузить ЭКГ с FTP-сервера";
 	  загрузитьЭКГсFTPСервераToolStripMenuItem.Click += new EventHandler(загрузитьЭКГсFTPСервераToolStripMenuItem_Click);
@@ -60,6 +118,10 @@ namespace ECG {
 	  печатьToolStripMenuItem.Text = "Печать";
 	  настройкиToolStripMenuItem.Name = "настройкиToolStripMenuItem";
 	  настройкиToolStripMenuItem.Text = "Настройки";
+	  настройкиToolStripMenuItem.DropDownItems.AddRange(new ToolStripItem[] { атрибутыЭКГToolStripMenuItem });
+	  атрибутыЭКГToolStripMenuItem.Name = "атрибутыЭКГToolStripMenuItem";
+	  атрибутыЭКГToolStripMenuItem.Text = "Атрибуты ЭКГ";
+	  атрибутыЭКГToolStripMenuItem.Click += new EventHandler(атрибутыЭКГToolStripMenuItem_Click);
 	  AutoScaleDimensions = new SizeF(6f,13f);
 	  AutoScaleMode = AutoScaleMode.Font;
 	  ClientSize = new Size(1024,720);
@@ -80,8 +142,12 @@ namespace ECG {
 	MenuStrip menuStrip1;
 	ToolStripMenuItem файлToolStripMenuItem;
 	ToolStripMenuItem загрузитьЭКГсFTPСервераToolStripMenuItem;
+	ToolStripMenuItem базаДанныхПациентовToolStripMenuItem;
+	ToolStripMenuItem импортЗаписейЭКГToolStripMenuItem;
+	ToolStripSeparator toolStripSeparatorФайл;
 	ToolStripMenuItem выходToolStripMenuItem;
 	ToolStripMenuItem печатьToolStripMenuItem;
 	ToolStripMenuItem настройкиToolStripMenuItem;
+	ToolStripMenuItem атрибутыЭКГToolStripMenuItem;
   }
 }
