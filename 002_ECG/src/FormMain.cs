@@ -27,6 +27,23 @@ namespace ECG {
 	  }
 	}
 
+	/// <summary>
+	/// Файл → «Новая запись ЭКГ»: прием с кардиографа в дочернем окне. Порт - найденный поиском
+	/// SearchComPort, иначе порт из настроек (NameComPortTM).
+	/// </summary>
+	void новаяЗаписьЭКГToolStripMenuItem_Click(object sender, EventArgs e) {
+	  FormNewRecordECG f = new FormNewRecordECG();
+	  f.sNameCurrentPort = DataConvert.SearchComPort.SearchNameCurrentPort() ?? SettingApp.set.NameComPortTM;
+	  f.EndInput += (s, a) => {
+		string sFile = ((FormNewRecordECG)s).PathWriteFile; // здесь главное окно откроет записанную ЭКГ sFile в просмотрщике, когда он войдёт в сборку
+	  };
+	  // Mono's MDI menu merge throws when it takes back a menu holding combo boxes (it casts every
+	  // item to ToolStripMenuItem), so under Mono the window keeps its own menu.
+	  if(Type.GetType("Mono.Runtime") != null) f.MainMenuStrip.AllowMerge = false;
+	  f.MdiParent = this;
+	  f.Show();
+	}
+
 	void атрибутыЭКГToolStripMenuItem_Click(object sender, EventArgs e) {
 	  using(CentralClinic f = new CentralClinic()) f.ShowDialog(this);
 	}
@@ -83,6 +100,7 @@ namespace ECG {
 	void InitializeComponent() {
 	  menuStrip1 = new MenuStrip();
 	  файлToolStripMenuItem = new ToolStripMenuItem();
+	  новаяЗаписьЭКГToolStripMenuItem = new ToolStripMenuItem();
 	  загрузитьЭКГсFTPСервераToolStripMenuItem = new ToolStripMenuItem();
 	  базаДанныхПациентовToolStripMenuItem = new ToolStripMenuItem();
 	  импортЗаписейЭКГToolStripMenuItem = new ToolStripMenuItem();
@@ -111,6 +129,10 @@ namespace ECG {
 	  загрузитьЭКГсFTPСервераToolStripMenuItem.Name = "загрузитьЭКГсFTPСервераToolStripMenuItem";
 	  загрузитьЭКГсFTPСервераToolStripMenuItem.Text = "Загрузить ЭКГ с FTP-сервера";
 	  загрузитьЭКГсFTPСервераToolStripMenuItem.Click += new EventHandler(загрузитьЭКГсFTPСервераToolStripMenuItem_Click);
+	  файлToolStripMenuItem.DropDownItems.Insert(0,новаяЗаписьЭКГToolStripMenuItem);
+	  новаяЗаписьЭКГToolStripMenuItem.Name = "новаяЗаписьЭКГToolStripMenuItem";
+	  новаяЗаписьЭКГToolStripMenuItem.Text = "Новая запись ЭКГ";
+	  новаяЗаписьЭКГToolStripMenuItem.Click += new EventHandler(новаяЗаписьЭКГToolStripMenuItem_Click);
 	  выходToolStripMenuItem.Name = "выходToolStripMenuItem";
 	  выходToolStripMenuItem.Text = "Выход";
 	  выходToolStripMenuItem.Click += new EventHandler(выходToolStripMenuItem_Click);
@@ -141,6 +163,7 @@ namespace ECG {
 	IContainer components;
 	MenuStrip menuStrip1;
 	ToolStripMenuItem файлToolStripMenuItem;
+	ToolStripMenuItem новаяЗаписьЭКГToolStripMenuItem;
 	ToolStripMenuItem загрузитьЭКГсFTPСервераToolStripMenuItem;
 	ToolStripMenuItem базаДанныхПациентовToolStripMenuItem;
 	ToolStripMenuItem импортЗаписейЭКГToolStripMenuItem;
