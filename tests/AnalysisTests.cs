@@ -125,5 +125,97 @@ namespace ECG.Tests
                 SettingApp.WorkDirectory = saved;
             }
         }
+
+        /// <summary>Renders what draw(g) puts into the band of rows [y0, y1) and returns it as ARGB values.</summary>
+        static int[] Band(int w, int h, int y0, int y1, Action<System.Drawing.Graphics> draw)
+        {
+            using (var bmp = new System.Drawing.Bitmap(w, h))
+            using (var g = System.Drawing.Graphics.FromImage(bmp))
+            {
+                g.Clear(System.Drawing.Color.White);
+                draw(g);
+                int[] px = new int[w * (y1 - y0)];
+                for (int y = y0; y < y1; y++)
+                    for (int x = 0; x < w; x++)
+                        px[(y - y0) * w + x] = bmp.GetPixel(x, y).ToArgb();
+                return px;
+            }
+        }
+
+        [Fact]
+        public void PqrstWindowShowsIntervalsQtcAndAxisOfTheBuiltComplex()
+        {
+            UiThread.Invoke(PqrstWindowOnUi);
+        }
+
+        static void PqrstWindowOnUi()
+        {
+            // DrawECG1.7.cs AnalysPQRST/DrawPQRSTwindow on complex 2: region R-RR/2 .. R+3RR/4, sum trace = II + V5.
+            float[] buf = Fragment(5);
+            int r = 2 * RR + 80, cx = r - RR / 2, cy = r + RR * 3 / 4, size = cy - cx;
+            double[] dAllch = new double[13 * size];
+            for (int c = 0; c < 12; c++)
+                for (int j = cx; j < cy; j++) dAllch[c * size + j - cx] = buf[j * 13 + c];
+            for (int j = cx; j < cy; j++) dAllch[12 * size + j - cx] = buf[j * 13 + 1] + buf[j * 13 + 10];
+            Type at = typeof(FormPQRST).Assembly.GetType("ECG.AnalisPQRST");
+            object an = Activator.CreateInstance(at, size);
+            at.GetMethod("SetDataValueC").Invoke(an, new object[] { dAllch, r - cx });
+            at.GetMethod("Analysis_curr").Invoke(an, new object[] { size });
+            PatientData.PatientData pd = new PatientData.PatientData();
+            pd.nPointInSecond = Fs; pd.nRRms = 800; pd.sHeadRate = "75"; pd.sCommentLarg = "";
+            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            FormPQRST f = new FormPQRST(an, buf, r, 0) { Data_Freq = Fs };
+            try
+            {
+                f.SetCurrChannel(1, cx, cy);
+                f.SetDataValue(dAllch);
+                f.SetPatData(pd);
+                for (int i = 0; i < 12; i++)
+                    for (int j = cx; j < cy; j++) f.p_dDataValue[i * size + j - cx] = buf[j * 13 + i];
+                f.Show();
+                Application.DoEvents();
+
+                // Markers of lead II where the waves were put (samples in the window, R at 80): P begins
+                // at 32, QRS at 72 and ends at 88, T peaks at 140 and ends at 160 (the end is found a little late).
+                int[,] m = (int[,])at.GetField("Metka").GetValue(an);
+                Assert.Equal(80, m[3, 1]);
+                Assert.InRange(m[8, 1], 30, 34);
+                Assert.InRange(m[9, 1], 70, 73);
+                Assert.InRange(m[13, 1], 87, 92);
+                Assert.InRange(m[7, 1], 139, 141);
+                Assert.InRange(m[14, 1], 158, 170);
+
+                // The interval line the window draws, with QTc over the RR of 0.8 s.
+                double qt = (m[14, 1] - m[9, 1]) / (double)Fs;
+                string line = "P-Q=" + ((m[9, 1] - m[8, 1]) / (double)Fs).ToString("0.000") + "s      QRS=" + ((m[13, 1] - m[9, 1]) / (double)Fs).ToString("0.000")
+                    + "s      QT=" + qt.ToString("0.000") + "s      QTc(Bazett)=" + (qt / Math.Sqrt(0.8)).ToString("0.000")
+                    + "s      QTc(Fridericia)=" + (qt / Math.Pow(0.8, 1.0 / 3.0)).ToString("0.000") + "s";
+                var font = new System.Drawing.Font("Arial", 9.0F, System.Drawing.FontStyle.Bold);
+                MethodInfo interv = typeof(FormPQRST).GetMethod("DrawIntervMarker", BindingFlags.Instance | BindingFlags.NonPublic);
+                Assert.Equal(Band(1000, 80, 30, 50, g => g.DrawString(line, font, System.Drawing.Brushes.Black, 10, 30)),
+                             Band(1000, 80, 30, 50, g => interv.Invoke(f, new object[] { g, 10, 8, System.Drawing.Color.Black })));
+
+                // The axis: the standard formula on the QRS sums of leads I and III the window measures
+                // lands on the built -15 degrees (left deviation).
+                Func<int, double> qrs = c =>
+                {
+                    double b = (f.p_dDataValue[c * size + m[10, c]] + f.p_dDataValue[c * size + m[9, c]]) / 2;
+                    return (f.p_dDataValue[c * size + m[2, c]] + f.p_dDataValue[c * size + m[3, c]] + f.p_dDataValue[c * size + m[6, c]] - 3 * b) / 100;
+                };
+                double alfa = Math.Atan((qrs(2) * 2 / qrs(0) + 1) / Math.Sqrt(3)) * 180 / Math.PI;
+                Assert.InRange(alfa, -20, -10);
+                var rm = new System.Resources.ResourceManager("ECG.Resource", typeof(FormPQRST).Assembly);
+                string shown = " = " + alfa.ToString("0.0") + " " + rm.GetString("degree");
+                string band = rm.GetString("leftEOS");
+                MethodInfo axis = typeof(FormPQRST).GetMethod("DrawAlpha", BindingFlags.Instance | BindingFlags.NonPublic);
+                Assert.Equal(Band(1000, 40, 0, 40, g => { g.DrawString(shown, font, System.Drawing.Brushes.Black, 110f, 12f); g.DrawString(band, font, System.Drawing.Brushes.Black, 490f, 12f); }),
+                             Band(1000, 40, 0, 40, g => { axis.Invoke(f, new object[] { g, 10, 10, System.Drawing.Color.Black }); g.FillRectangle(System.Drawing.Brushes.White, 0, 0, 110, 40); g.FillRectangle(System.Drawing.Brushes.White, 300, 0, 190, 40); }));
+            }
+            finally
+            {
+                f.Close();
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
     }
 }

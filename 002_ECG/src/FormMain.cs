@@ -23,7 +23,7 @@ namespace ECG {
 		SettingApp.WorkDirectory,SettingApp.set.FtpTimeWait,SettingApp.set.flFtpProxy,SettingApp.set.flFtpProxyFromIE,
 		SettingApp.set.FtpProxyHost,SettingApp.set.FtpProxyUser,SettingApp.set.FtpProxyPassw,SettingApp.set.FtpProxyPort.ToString());
 	  if(fWeb.ShowDialog(this) == DialogResult.OK) {
-		// TODO(viewer): open SettingApp.WorkDirectory + "tempftp.dat" in DrawECG1 once the viewer is in the build.
+		OpenECG(SettingApp.WorkDirectory + "tempftp.dat");
 	  }
 	}
 
@@ -35,7 +35,8 @@ namespace ECG {
 	  FormNewRecordECG f = new FormNewRecordECG();
 	  f.sNameCurrentPort = DataConvert.SearchComPort.SearchNameCurrentPort() ?? SettingApp.set.NameComPortTM;
 	  f.EndInput += (s, a) => {
-		string sFile = ((FormNewRecordECG)s).PathWriteFile; // здесь главное окно откроет записанную ЭКГ sFile в просмотрщике, когда он войдёт в сборку
+		string sFile = ((FormNewRecordECG)s).PathWriteFile;
+		if(!string.IsNullOrEmpty(sFile)) OpenECG(sFile);
 	  };
 	  // Mono's MDI menu merge throws when it takes back a menu holding combo boxes (it casts every
 	  // item to ToolStripMenuItem), so under Mono the window keeps its own menu.
@@ -65,7 +66,10 @@ namespace ECG {
 	  formDB.FormClosed += (s, a) => {
 		FormDB f = (FormDB)s;
 		if(f.result)
-		  sNameFileOpen = f.FullPathFile; // здесь запись откроет просмотрщик ЭКГ, когда он войдёт в сборку
+		{
+		  sNameFileOpen = f.FullPathFile;
+		  OpenECG(sNameFileOpen);
+		}
 	  };
 	  formDB.Show(this);
 	}
@@ -89,6 +93,20 @@ namespace ECG {
 	  if(formDB != null && !formDB.IsDisposed)
 		formDB.Close();
 	  базаДанныхПациентовToolStripMenuItem_Click(this,EventArgs.Empty);
+	}
+
+	/// <summary>
+	/// Просмотр записи ЭКГ: окно DrawECG1 — дочернее MDI-окно главного окна (его размеры берутся из главного окна).
+	/// </summary>
+	public DrawECG1 OpenECG(string sNameFile) {
+	  DrawECG1 f = new DrawECG1();
+	  f.sNameFileTemp = sNameFile;
+	  // Mono's MDI menu merge throws when it takes back a menu holding combo boxes (gain, paper
+	  // speed), so under Mono the viewer keeps its own menu.
+	  if(Type.GetType("Mono.Runtime") != null) f.MainMenuStrip.AllowMerge = false;
+	  f.MdiParent = this;
+	  f.Show();
+	  return f;
 	}
 
 	void FormMain_FormClosed(object sender, FormClosedEventArgs e) => SettingApp.SettingAppSave();

@@ -1,0 +1,200 @@
+using System;
+using System.Drawing;
+using System.IO;
+using System.Reflection;
+using System.Text;
+using System.Threading;
+using System.Windows.Forms;
+using Xunit;
+
+namespace ECG.Tests
+{
+    /// <summary>
+    /// The record viewer (DrawECG1) opened by the main window (FormMain.OpenECG) as an MDI child,
+    /// on synthetic records in the .ecg layout: 400 Hz, 12 leads, type 13, a QRS every 0.8 s.
+    /// </summary>
+    public class ViewerTests : IDisposable
+    {
+        const int Fs = 400;
+        readonly string dir;
+        FormMain main;
+
+        public ViewerTests()
+        {
+            dir = Path.Combine(Path.GetTempPath(), "ViewerTests" + Guid.NewGuid().ToString("N")) + Path.DirectorySeparatorChar;
+            Directory.CreateDirectory(dir);
+            SettingApp.set.Filters = 0;
+            SettingApp.set.flExpertOnOff = false;
+            SettingApp.set.nSizeFragment = 60;
+            SettingApp.set.Amplification = 4;
+            SettingApp.set.SpeedPaper = 25;
+            SettingApp.set.flPanelToolDown = true;
+        }
+
+        public void Dispose()
+        {
+            if (main != null)
+                UiThread.Invoke(() => main.Close());
+            try { Directory.Delete(dir, true); } catch (IOException) { }
+        }
+
+        /// <summary>
+        /// A record: 516-byte header (type 13, 24 bytes per packet, 12 leads, 400 Hz, 10.03.2024 9:05),
+        /// then 25-byte frames. noise50 adds a 50 Hz sine of that amplitude to lead I.
+        /// </summary>
+        string MakeRecord(int secs, double noise50)
+        {
+            byte[] hdr = new byte[516];
+            Action<int, int> i32 = (off, v) => BitConverter.GetBytes(v).CopyTo(hdr, off);
+            Action<int, short> i16 = (off, v) => BitConverter.GetBytes(v).CopyTo(hdr, off);
+            Encoding cp = Encoding.GetEncoding(1251);
+            i32(4, 13); i32(40, 24);
+            cp.GetBytes("Тестов Т.Т.").CopyTo(hdr, 90);
+            cp.GetBytes("нет").CopyTo(hdr, 52);
+            i32(140, 1980); i32(144, 6); i32(148, 15);
+            int n = secs * Fs;
+            i32(356, n * 25); i32(360, 12); i32(372, Fs);
+            i16(378, 2024); i16(380, 3); i16(384, 10); i16(386, 9); i16(388, 5);
+            byte[] file = new byte[516 + n * 25];
+            hdr.CopyTo(file, 0);
+            for (int i = 0; i < n; i++)
+            {
+                double ph = (i / (double)Fs) % 0.8;
+                double qrs = 100 * Math.Exp(-Math.Pow((ph - 0.3) / 0.012, 2));
+                file[516 + i * 25] = 3;
+                for (int k = 0; k < 12; k++)
+                {
+                    double v = qrs * (0.5 + k / 12.0);
+                    if (k == 0) v += noise50 * Math.Sin(2 * Math.PI * 50 * i / Fs);
+                    BitConverter.GetBytes((short)Math.Round(v)).CopyTo(file, 516 + i * 25 + 1 + 2 * k);
+                }
+            }
+            string path = dir + "2024-3-10 9-5_1.ecg";
+            File.WriteAllBytes(path, file);
+            return path;
+        }
+
+        static T Field<T>(object o, string name)
+        {
+            return (T)typeof(DrawECG1).GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).GetValue(o);
+        }
+
+        static void Call(DrawECG1 v, string name)
+        {
+            typeof(DrawECG1).GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(v, new object[] { v, EventArgs.Empty });
+        }
+
+        DrawECG1 Open(string path)
+        {
+            DrawECG1 v = null;
+            UiThread.Invoke(() =>
+            {
+                main = new FormMain();
+                main.Show();
+                v = main.OpenECG(path);
+            });
+            WaitLoaded(v, null);
+            return v;
+        }
+
+        /// <summary>Waits until the viewer shows a fragment loaded into a buffer other than oldBuf.</summary>
+        static void WaitLoaded(DrawECG1 v, float[] oldBuf)
+        {
+            for (int t = 0; t < 300; t++)
+            {
+                bool done = false;
+                UiThread.Invoke(() => done = Field<bool>(v, "flLoadFileYes") && !Field<System.Windows.Forms.Timer>(v, "timerDisp").Enabled
+                    && Field<float[]>(v, "BufRealDataFragm") != null && Field<float[]>(v, "BufRealDataFragm") != oldBuf);
+                if (done)
+                    return;
+                Thread.Sleep(100);
+            }
+            throw new TimeoutException("the record was not shown");
+        }
+
+        /// <summary>RMS of lead I over samples [from, to) of the loaded fragment.</summary>
+        static double Rms(float[] buf, int from, int to)
+        {
+            double s = 0;
+            for (int i = from; i < to; i++) s += buf[i * 13] * buf[i * 13];
+            return Math.Sqrt(s / (to - from));
+        }
+
+        [Fact]
+        public void OpeningARecordDrawsItAndFillsTheLabels()
+        {
+            DrawECG1 v = Open(MakeRecord(10, 0));
+            UiThread.Invoke(() =>
+            {
+                Assert.Equal("00:00:10", Field<ToolStripLabel>(v, "LabelRecordTime").Text);
+                Assert.Equal("09:05 10-03-2024", Field<ToolStripLabel>(v, "LabelTimeWrite").Text);
+                Assert.StartsWith("Тестов Т.Т.", v.Text);
+                Assert.False(string.IsNullOrEmpty(Field<ToolStripLabel>(v, "labelDevice").Text));
+                Assert.Same(main, v.MdiParent);
+
+                // R peaks found over the whole record: one every 0.8 s.
+                PatientData.PatientData pd = Field<PatientData.PatientData>(v, "patData");
+                Assert.InRange(pd.PositionRRcomlexes.Count, 11, 13);
+
+                // The traces are in the screen image, in the trace colour.
+                Bitmap bmp = Field<Bitmap>(v, "offScreenBmp");
+                int line = SettingApp.setcolor.Line.ToArgb(), n = 0;
+                for (int x = 100; x < bmp.Width - 100; x += 2)
+                    for (int y = 0; y < bmp.Height; y++)
+                        if (bmp.GetPixel(x, y).ToArgb() == line) n++;
+                Assert.True(n > 500, "trace pixels: " + n);
+            });
+        }
+
+        [Fact]
+        public void The50HzFilterReloadsTheRecordAndStaysOn()
+        {
+            DrawECG1 v = Open(MakeRecord(10, 30));
+            float[] before = null;
+            UiThread.Invoke(() => before = Field<float[]>(v, "BufRealDataFragm"));
+            // Between beats (0.5-0.7 s of each 0.8 s) lead I is the 50 Hz sine alone: RMS 30/sqrt(2).
+            Assert.InRange(Rms(before, 2 * Fs + 200, 2 * Fs + 280), 18, 24);
+
+            UiThread.Invoke(() => Call(v, "MenuItem50Hz_Click"));
+            WaitLoaded(v, before);
+
+            float[] after = null;
+            UiThread.Invoke(() => after = Field<float[]>(v, "BufRealDataFragm"));
+            Assert.True(Rms(after, 2 * Fs + 200, 2 * Fs + 280) < 5, "50 Hz left: " + Rms(after, 2 * Fs + 200, 2 * Fs + 280));
+            Assert.NotEqual(0u, SettingApp.set.Filters & 0x400);
+        }
+
+        [Fact]
+        public void DeletingTheCurrentEcgRemovesTheFileAndClosesTheWindow()
+        {
+            string path = MakeRecord(10, 0);
+            DrawECG1 v = Open(path);
+            UiThread.Invoke(() =>
+            {
+                // Answers «Да» in the confirmation box.
+                System.Windows.Forms.Timer t = new System.Windows.Forms.Timer { Interval = 200 };
+                t.Tick += (s, e) =>
+                {
+                    foreach (Form form in Application.OpenForms)
+                        if (form.GetType().Name.Contains("MessageBox"))
+                        {
+                            t.Stop();
+                            form.DialogResult = DialogResult.Yes;
+                            return;
+                        }
+                };
+                t.Start();
+                Call(v, "удалениеТекущейЭКГToolStripMenuItem_Click");
+                t.Dispose();
+            });
+            Assert.False(File.Exists(path));
+            bool closed = false;
+            for (int i = 0; i < 50 && !closed; i++)
+            {
+                Thread.Sleep(100);
+                UiThread.Invoke(() => closed = v.IsDisposed);
+            }
+            Assert.True(closed);
+        }
+    }
+}
