@@ -17,6 +17,7 @@ namespace ECG.Tests
     {
         const int Fs = 400;
         readonly string dir;
+        readonly System.Collections.Generic.List<double> beats = new System.Collections.Generic.List<double>();
         FormMain main;
 
         public ViewerTests()
@@ -40,9 +41,10 @@ namespace ECG.Tests
 
         /// <summary>
         /// A record: 516-byte header (type 13, 24 bytes per packet, 12 leads, 400 Hz, 10.03.2024 9:05),
-        /// then 25-byte frames. noise50 adds a 50 Hz sine of that amplitude to lead I.
+        /// then 25-byte frames. noise50 adds a 50 Hz sine of that amplitude to lead I; premature &gt; 0
+        /// makes the beat after beat number premature come at 0.55 RR, the next one at 1.45 RR.
         /// </summary>
-        string MakeRecord(int secs, double noise50)
+        string MakeRecord(int secs, double noise50, int premature = 0)
         {
             byte[] hdr = new byte[516];
             Action<int, int> i32 = (off, v) => BitConverter.GetBytes(v).CopyTo(hdr, off);
@@ -57,10 +59,18 @@ namespace ECG.Tests
             i16(378, 2024); i16(380, 3); i16(384, 10); i16(386, 9); i16(388, 5);
             byte[] file = new byte[516 + n * 25];
             hdr.CopyTo(file, 0);
+            beats.Clear();
+            for (double b = 0.3; b < secs; )
+            {
+                beats.Add(b);
+                b += beats.Count == premature ? 0.44 : beats.Count == premature + 1 && premature > 0 ? 1.16 : 0.8;
+            }
+            int next = 0;
             for (int i = 0; i < n; i++)
             {
-                double ph = (i / (double)Fs) % 0.8;
-                double qrs = 100 * Math.Exp(-Math.Pow((ph - 0.3) / 0.012, 2));
+                double t = i / (double)Fs;
+                while (next + 1 < beats.Count && Math.Abs(beats[next + 1] - t) < Math.Abs(beats[next] - t)) next++;
+                double qrs = 100 * Math.Exp(-Math.Pow((t - beats[next]) / 0.012, 2));
                 file[516 + i * 25] = 3;
                 for (int k = 0; k < 12; k++)
                 {
@@ -195,6 +205,45 @@ namespace ECG.Tests
                 UiThread.Invoke(() => closed = v.IsDisposed);
             }
             Assert.True(closed);
+        }
+
+        [Fact]
+        public void ExpertReportListsThePrematureBeatInTheFindingsPanel()
+        {
+            string oldWork = SettingApp.WorkDirectory;
+            bool oldJump = SettingApp.set.flJumpExpert;
+            SettingApp.WorkDirectory = dir;
+            try
+            {
+                // 90 s, beat 40 followed by a premature beat; the expert base (ExpertDat.ecs) is empty.
+                DrawECG1 v = Open(MakeRecord(90, 0, 40));
+                UiThread.Invoke(() => Call(v, "построениеОтчетаToolStripMenuItem_Click"));
+                bool running = true;
+                for (int i = 0; i < 600 && running; i++)
+                {
+                    Thread.Sleep(100);
+                    UiThread.Invoke(() => running = Field<bool>(v, "flDrawOsciloscop") || Field<System.ComponentModel.BackgroundWorker>(v, "bwExpert").IsBusy);
+                }
+                Assert.False(running);
+
+                UiThread.Invoke(() =>
+                {
+                    Call(v, "toolStripButtonBildReportExpert_Click");
+                    Assert.True(Field<Panel>(v, "panelListExpert").Visible);
+                    DataGridView grid = Field<DataGridView>(v, "dataGridViewListExpert");
+                    Assert.Equal(1, grid.Rows.Count);
+                    // The finding is the beat after the premature one (its RR differs from the rest).
+                    int pos = (int)Convert.ToDouble(grid.Rows[0].Cells[1].Value);
+                    Assert.InRange(pos, (int)(beats[41] * Fs) - 20, (int)(beats[41] * Fs) + 20);
+                    Assert.False(string.IsNullOrEmpty(grid.Rows[0].Cells[0].Value as string));
+                });
+            }
+            finally
+            {
+                SettingApp.WorkDirectory = oldWork;
+                SettingApp.set.flJumpExpert = oldJump;
+                SettingApp.set.flExpertOnOff = false;
+            }
         }
     }
 }

@@ -674,8 +674,8 @@ namespace ECG
                 // Must come after ParseHeaderFile, because the filter setup depends on the device
                 // type and the sample rate.
                 SettingFilterForLoadFile();
-                // The RR size is captured before the data is read. If it is unchanged after
-                // reading, the RR complexes are recalculated below.
+                // The RR size is captured before the data is read. A record without an RR array
+                // gets its RR complexes calculated and written below; a reload keeps them.
                 int nBytesInMassRRold = patData.nBytesInMassRR;
                 // A packet is one marker byte plus the channel samples. Example: 24 + 1 = 25
                 // bytes, that is 1 + 12 * 2 for 12 channels.
@@ -768,7 +768,7 @@ namespace ECG
                     if (n % 10 == 0) ShowProgress(2, 0);
                 }
 
-                if (nBytesInMassRRold == patData.nBytesInMassRR) { CalcRRcomplex(1); patData.ChangeFile(sNameFile1); } //если запись не закрывалась новый способ хранения
+                if (nBytesInMassRRold == 0) { CalcRRcomplex(1); patData.ChangeFile(sNameFile1); } //если запись не закрывалась новый способ хранения
 
                 nFirstComplexInFragment = 0;
 

@@ -419,7 +419,8 @@ namespace ECG {
 
         private void DispRhythmogram() {
 
-            if (this.offPanelRhythmBmp != null && this.pRhythmOnScr != null) {
+            // Skipped while the panel is hidden: Mono's SplitterPanel then reports a size of 0.
+            if (this.offPanelRhythmBmp != null && this.pRhythmOnScr != null && this.splitContainerRhytmogram.Visible) {
                 int i = 0;
                 foreach (int rr in this.pRhythmOnScr) {
                     // The red marker goes at the first column whose RR position reaches the
