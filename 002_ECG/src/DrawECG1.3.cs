@@ -399,7 +399,7 @@ namespace ECG
             // Drops the reference to the fragment buffer so the large array can be collected after
             // close.
             BufRealDataFragm = null;
-            z(this, EventArgs.Empty);
+            EndShowECG?.Invoke(this, EventArgs.Empty);
         }
 
         /// <summary>
@@ -549,8 +549,8 @@ namespace ECG
         /// </summary>
         private void MenuItem50Hz_Click(object sender, EventArgs e)
         {
-            // Device type 14 ignores the 50 Hz toggle. SettingFilterForLoadFile also clears bit
-            // 1024 on every load.
+            // Device type 14 ignores the 50 Hz toggle. SettingFilterForLoadFile clears bit 1024
+            // when a record is opened.
             if (patData.nTypeDevice == 14) return;
             if ((patData.filtr & 0x00000400) != 0) patData.filtr &= 0xfffffbff;
             else patData.filtr |= 0x00000400;
@@ -644,7 +644,9 @@ namespace ECG
                     ConversOldECG fConvHolt = new ConversOldECG(patData, filtrd);// с признаком 24
                     fConvHolt.sFile = sNameFl;
 
-                    if (fConvHolt.ShowDialog() == DialogResult.OK)
+                    // The dialog runs on the UI thread: under Mono a dialog shown from this pool
+                    // thread leaves the form's controls bound to it and the load hangs.
+                    if ((DialogResult)this.Invoke(new Func<DialogResult>(fConvHolt.ShowDialog)) == DialogResult.OK)
                     {
                         sNameFl = fConvHolt.sFile;
                         // sNameFile1 is switched to the converted file, so later calls to
@@ -672,8 +674,8 @@ namespace ECG
                 // Must come after ParseHeaderFile, because the filter setup depends on the device
                 // type and the sample rate.
                 SettingFilterForLoadFile();
-                // The RR size is captured before the data is read. If it is unchanged after
-                // reading, the RR complexes are recalculated below.
+                // The RR size is captured before the data is read. A record without an RR array
+                // gets its RR complexes calculated and written below; a reload keeps them.
                 int nBytesInMassRRold = patData.nBytesInMassRR;
                 // A packet is one marker byte plus the channel samples. Example: 24 + 1 = 25
                 // bytes, that is 1 + 12 * 2 for 12 channels.
@@ -766,7 +768,7 @@ namespace ECG
                     if (n % 10 == 0) ShowProgress(2, 0);
                 }
 
-                if (nBytesInMassRRold == patData.nBytesInMassRR) { CalcRRcomplex(1); patData.ChangeFile(sNameFile1); } //если запись не закрывалась новый способ хранения
+                if (nBytesInMassRRold == 0) { CalcRRcomplex(1); patData.ChangeFile(sNameFile1); } //если запись не закрывалась новый способ хранения
 
                 nFirstComplexInFragment = 0;
 
@@ -805,21 +807,22 @@ namespace ECG
             if (patData.nTypeDevice == 14)
             {
 
-                // On every load the 50 Hz (1024) and trend (256) bits are cleared and the result
-                // is saved. For device 14, a pending SetFilter70 also turns bit 128 on.
-                patData.filtr &= 0xfffffbff;
+                // When a record is opened the 50 Hz (1024) and trend (256) bits are cleared and the
+                // result is saved; a reload after a filter toggle keeps them. For device 14, a
+                // pending SetFilter70 also turns bit 128 on.
+                if (!flLoadFileYes) patData.filtr &= 0xfffffbff;
                 if (SetFilter70 == true)
                 {
                     SetFilter70 = false;
                     patData.filtr |= 0x00000080;
                 }
-                patData.filtr &= 0xfffffeff;
+                if (!flLoadFileYes) patData.filtr &= 0xfffffeff;
                 SettingApp.set.Filters = patData.filtr;
                 SettingApp.set.Save();
             }
             else
             {
-                patData.filtr &= 0xfffffbff;
+                if (!flLoadFileYes) patData.filtr &= 0xfffffbff;
                 if (SetFilter70 == true)
                 {
                     SetFilter70 = false;
@@ -827,7 +830,7 @@ namespace ECG
                     // SetFilter70 is consumed either way.
                     patData.filtr &= 0xffffff7f;
                 }
-                patData.filtr &= 0xfffffeff;
+                if (!flLoadFileYes) patData.filtr &= 0xfffffeff;
                 SettingApp.set.Filters = patData.filtr;
                 SettingApp.set.Save();
             }
@@ -933,6 +936,9 @@ namespace ECG
                             this.Cursor = Cursors.WaitCursor;
                             if ((patData.nTypeDevice == 13) || (patData.nTypeDevice == 17))
                             {
+                                // Shown before the bitmaps are sized: Mono's SplitterPanel reports
+                                // a width and height of 0 while its container is hidden.
+                                splitContainerRhytmogram.Visible = true;
                                 offPanelRhythmBmp = new Bitmap(splitContainerRhytmogram.Panel2.Width, splitContainerRhytmogram.Panel1.Height);
                                 offPanelRhythmDC = Graphics.FromImage(offPanelRhythmBmp);
 
@@ -958,7 +964,6 @@ namespace ECG
 
 
 
-                                splitContainerRhytmogram.Visible = true;
                                 DrawRhythmogram();
 
                                 if (SettingApp.set.flExpertOnOff)
