@@ -562,7 +562,7 @@ namespace ECG
             int nLength = (int)fsRead.Length;
             fsRead.Close();
             // A temp file of 540 bytes or less is not offered for saving, and the method returns
-            // false. nBytesInData below excludes the first 512 bytes.
+            // false. nBytesInData below excludes the 516-byte header.
             if (nLength > 540)
             {
                 FormDBwrite fd = new FormDBwrite();
@@ -609,7 +609,7 @@ namespace ECG
                     
                     patData.sCommentLarg = "";
                     patData.m_iNumChannels = 12;
-                    patData.nBytesInData = nLength - 512;
+                    patData.nBytesInData = nLength - 516;
 
                     // 22/03/09 добавлено для нового формата
                     patData.sNamePatient = fd.sNamePatient;
@@ -1323,6 +1323,14 @@ namespace ECG
                 }
             }
 
+            // Mono on Linux reports no drive as removable: the card is then the folder the caller
+            // passes in sdir, if it exists.
+            if (listDrives.Count == 0 && Directory.Exists(sDirFiles))
+            {
+                listDrives.Add(sDirFiles);
+                comboBoxSDdivices.Items.Add(sDirFiles);
+            }
+
             if (listDrives.Count == 0)
             {
                 buttonCopy.Enabled = false;
@@ -1340,9 +1348,8 @@ namespace ECG
             }
 
             // Определим путь для директории с базами данных
-            SettingApp.set.DataBasePath = SettingApp.set.DataBasePath.ToUpper();
-            // The upper-cased path is stored back into the shared settings. dir is used by the
-            // patient name search, which fails silently until this line has run.
+            // dir is used by the patient name search, which fails silently until this line has
+            // run.
             dir = new DirectoryInfo(SettingApp.set.DataBasePath);
             if (!dir.Exists)
             {

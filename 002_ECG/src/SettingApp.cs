@@ -190,6 +190,8 @@ namespace ECG
         public List<string> ListChannels = new List<string> { "0", "1", "2", "3", "4", "5", "6", "7", "8", "9", "10", "11" };
         public bool flTestPort;
         public int nBaudRateTM = 115200;
+        /// <summary>Папка карты памяти регистратора, когда Mono не находит съёмного диска (на Linux всегда).</summary>
+        public string SDCardPath = SettingApp.WorkDirectory + "SDCard";
 
         public bool flPrintLandscape = true;
         public int printpixel = 1;
