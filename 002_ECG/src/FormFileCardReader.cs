@@ -159,6 +159,9 @@ namespace ECG
         public FormFileCardReader(string sdir,object patd)
         {
             InitializeComponent();
+            // Mono clears a BindingSource's DataMember when the DataSource is set after it, as in
+            // InitializeComponent, and the grid would then show no files.
+            table1BindingSource.DataMember = "Table1";
 
             this.sDirFiles = sdir;
             // The cast throws InvalidCastException if patd is not PatientData.PatientData.
