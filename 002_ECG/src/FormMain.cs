@@ -27,6 +27,10 @@ namespace ECG {
 	  }
 	}
 
+	void атрибутыЭКГToolStripMenuItem_Click(object sender, EventArgs e) {
+	  using(CentralClinic f = new CentralClinic()) f.ShowDialog(this);
+	}
+
 	void FormMain_FormClosed(object sender, FormClosedEventArgs e) => SettingApp.SettingAppSave();
 
 	protected override void Dispose(bool disposing) {
@@ -40,6 +44,7 @@ namespace ECG {
 	  выходToolStripMenuItem = new ToolStripMenuItem();
 	  печатьToolStripMenuItem = new ToolStripMenuItem();
 	  настройкиToolStripMenuItem = new ToolStripMenuItem();
+	  атрибутыЭКГToolStripMenuItem = new ToolStripMenuItem();
 	  menuStrip1.SuspendLayout();
 	  SuspendLayout();
 	  menuStrip1.Items.AddRange(new ToolStripItem[] { файлToolStripMenuItem, печатьToolStripMenuItem, настройкиToolStripMenuItem });
@@ -60,6 +65,10 @@ namespace ECG {
 	  печатьToolStripMenuItem.Text = "Печать";
 	  настройкиToolStripMenuItem.Name = "настройкиToolStripMenuItem";
 	  настройкиToolStripMenuItem.Text = "Настройки";
+	  настройкиToolStripMenuItem.DropDownItems.AddRange(new ToolStripItem[] { атрибутыЭКГToolStripMenuItem });
+	  атрибутыЭКГToolStripMenuItem.Name = "атрибутыЭКГToolStripMenuItem";
+	  атрибутыЭКГToolStripMenuItem.Text = "Атрибуты ЭКГ";
+	  атрибутыЭКГToolStripMenuItem.Click += new EventHandler(атрибутыЭКГToolStripMenuItem_Click);
 	  AutoScaleDimensions = new SizeF(6f,13f);
 	  AutoScaleMode = AutoScaleMode.Font;
 	  ClientSize = new Size(1024,720);
@@ -83,5 +92,6 @@ namespace ECG {
 	ToolStripMenuItem выходToolStripMenuItem;
 	ToolStripMenuItem печатьToolStripMenuItem;
 	ToolStripMenuItem настройкиToolStripMenuItem;
+	ToolStripMenuItem атрибутыЭКГToolStripMenuItem;
   }
 }
