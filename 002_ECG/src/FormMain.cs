@@ -27,8 +27,68 @@ namespace ECG {
 	  }
 	}
 
+	/// <summary>
+	/// Файл → «Новая запись ЭКГ»: прием с кардиографа в дочернем окне. Порт - найденный поиском
+	/// SearchComPort, иначе порт из настроек (NameComPortTM).
+	/// </summary>
+	void новаяЗаписьЭКГToolStripMenuItem_Click(object sender, EventArgs e) {
+	  FormNewRecordECG f = new FormNewRecordECG();
+	  f.sNameCurrentPort = DataConvert.SearchComPort.SearchNameCurrentPort() ?? SettingApp.set.NameComPortTM;
+	  f.EndInput += (s, a) => {
+		string sFile = ((FormNewRecordECG)s).PathWriteFile; // здесь главное окно откроет записанную ЭКГ sFile в просмотрщике, когда он войдёт в сборку
+	  };
+	  // Mono's MDI menu merge throws when it takes back a menu holding combo boxes (it casts every
+	  // item to ToolStripMenuItem), so under Mono the window keeps its own menu.
+	  if(Type.GetType("Mono.Runtime") != null) f.MainMenuStrip.AllowMerge = false;
+	  f.MdiParent = this;
+	  f.Show();
+	}
+
 	void атрибутыЭКГToolStripMenuItem_Click(object sender, EventArgs e) {
 	  using(CentralClinic f = new CentralClinic()) f.ShowDialog(this);
+	}
+
+	FormDB formDB;
+	/// <summary>Запись, выбранная в базе данных пациентов.</summary>
+	public string sNameFileOpen;
+
+	/// <summary>
+	/// База данных пациентов (немодальное окно, одно). Выбранная запись (OK, двойной щелчок, Enter)
+	/// возвращается в FullPathFile.
+	/// </summary>
+	void базаДанныхПациентовToolStripMenuItem_Click(object sender, EventArgs e) {
+	  if(formDB != null && !formDB.IsDisposed) {
+		formDB.Activate();
+		return;
+	  }
+	  formDB = new FormDB();
+	  formDB.FormClosed += (s, a) => {
+		FormDB f = (FormDB)s;
+		if(f.result)
+		  sNameFileOpen = f.FullPathFile; // здесь запись откроет просмотрщик ЭКГ, когда он войдёт в сборку
+	  };
+	  formDB.Show(this);
+	}
+
+	/// <summary>
+	/// Импорт старых записей (.std, .tlc) из выбранной папки в текущую БД; затем база данных
+	/// пациентов открывается заново с обновлённым списком.
+	/// </summary>
+	void импортЗаписейЭКГToolStripMenuItem_Click(object sender, EventArgs e) {
+	  using(FolderBrowserDialog dlg = new FolderBrowserDialog()) {
+		dlg.Description = "Папка с записями ЭКГ (.std, .tlc)";
+		if(dlg.ShowDialog(this) != DialogResult.OK)
+		  return;
+		Cursor = Cursors.WaitCursor;
+		int n = new DataBasePatient().ScanDirectoryDB(dlg.SelectedPath,SettingApp.set.DataBasePath);
+		Cursor = Cursors.Default;
+		if(n < 0)
+		  return;
+		MessageBox.Show(this,"Импортировано записей: " + n,"Импорт записей ЭКГ",MessageBoxButtons.OK,MessageBoxIcon.Information);
+	  }
+	  if(formDB != null && !formDB.IsDisposed)
+		formDB.Close();
+	  базаДанныхПациентовToolStripMenuItem_Click(this,EventArgs.Empty);
 	}
 
 	void FormMain_FormClosed(object sender, FormClosedEventArgs e) => SettingApp.SettingAppSave();
@@ -40,7 +100,11 @@ namespace ECG {
 	void InitializeComponent() {
 	  menuStrip1 = new MenuStrip();
 	  файлToolStripMenuItem = new ToolStripMenuItem();
+	  новаяЗаписьЭКГToolStripMenuItem = new ToolStripMenuItem();
 	  загрузитьЭКГсFTPСервераToolStripMenuItem = new ToolStripMenuItem();
+	  базаДанныхПациентовToolStripMenuItem = new ToolStripMenuItem();
+	  импортЗаписейЭКГToolStripMenuItem = new ToolStripMenuItem();
+	  toolStripSeparatorФайл = new ToolStripSeparator();
 	  выходToolStripMenuItem = new ToolStripMenuItem();
 	  печатьToolStripMenuItem = new ToolStripMenuItem();
 	  настройкиToolStripMenuItem = new ToolStripMenuItem();
@@ -52,12 +116,23 @@ namespace ECG {
 	  menuStrip1.Name = "menuStrip1";
 	  menuStrip1.Size = new Size(1024,24);
 	  menuStrip1.TabIndex = 0;
-	  файлToolStripMenuItem.DropDownItems.AddRange(new ToolStripItem[] { загрузитьЭКГсFTPСервераToolStripMenuItem, выходToolStripMenuItem });
+	  файлToolStripMenuItem.DropDownItems.AddRange(new ToolStripItem[] { базаДанныхПациентовToolStripMenuItem, импортЗаписейЭКГToolStripMenuItem, загрузитьЭКГсFTPСервераToolStripMenuItem, toolStripSeparatorФайл, выходToolStripMenuItem });
 	  файлToolStripMenuItem.Name = "файлToolStripMenuItem";
 	  файлToolStripMenuItem.Text = "Файл";
+	  базаДанныхПациентовToolStripMenuItem.Name = "базаДанныхПациентовToolStripMenuItem";
+	  базаДанныхПациентовToolStripMenuItem.Text = "База данных пациентов";
+	  базаДанныхПациентовToolStripMenuItem.Click += new EventHandler(базаДанныхПациентовToolStripMenuItem_Click);
+	  импортЗаписейЭКГToolStripMenuItem.Name = "импортЗаписейЭКГToolStripMenuItem";
+	  импортЗаписейЭКГToolStripMenuItem.Text = "Импорт записей ЭКГ …";
+	  импортЗаписейЭКГToolStripMenuItem.Click += new EventHandler(импортЗаписейЭКГToolStripMenuItem_Click);
+	  toolStripSeparatorФайл.Name = "toolStripSeparatorФайл";
 	  загрузитьЭКГсFTPСервераToolStripMenuItem.Name = "загрузитьЭКГсFTPСервераToolStripMenuItem";
 	  загрузитьЭКГсFTPСервераToolStripMenuItem.Text = "Загрузить ЭКГ с FTP-сервера";
 	  загрузитьЭКГсFTPСервераToolStripMenuItem.Click += new EventHandler(загрузитьЭКГсFTPСервераToolStripMenuItem_Click);
+	  файлToolStripMenuItem.DropDownItems.Insert(0,новаяЗаписьЭКГToolStripMenuItem);
+	  новаяЗаписьЭКГToolStripMenuItem.Name = "новаяЗаписьЭКГToolStripMenuItem";
+	  новаяЗаписьЭКГToolStripMenuItem.Text = "Новая запись ЭКГ";
+	  новаяЗаписьЭКГToolStripMenuItem.Click += new EventHandler(новаяЗаписьЭКГToolStripMenuItem_Click);
 	  выходToolStripMenuItem.Name = "выходToolStripMenuItem";
 	  выходToolStripMenuItem.Text = "Выход";
 	  выходToolStripMenuItem.Click += new EventHandler(выходToolStripMenuItem_Click);
@@ -88,7 +163,11 @@ namespace ECG {
 	IContainer components;
 	MenuStrip menuStrip1;
 	ToolStripMenuItem файлToolStripMenuItem;
+	ToolStripMenuItem новаяЗаписьЭКГToolStripMenuItem;
 	ToolStripMenuItem загрузитьЭКГсFTPСервераToolStripMenuItem;
+	ToolStripMenuItem базаДанныхПациентовToolStripMenuItem;
+	ToolStripMenuItem импортЗаписейЭКГToolStripMenuItem;
+	ToolStripSeparator toolStripSeparatorФайл;
 	ToolStripMenuItem выходToolStripMenuItem;
 	ToolStripMenuItem печатьToolStripMenuItem;
 	ToolStripMenuItem настройкиToolStripMenuItem;

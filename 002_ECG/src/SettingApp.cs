@@ -192,6 +192,8 @@ namespace ECG
         public int nBaudRateTM = 115200;
         /// <summary>Папка карты памяти регистратора, когда Mono не находит съёмного диска (на Linux всегда).</summary>
         public string SDCardPath = SettingApp.WorkDirectory + "SDCard";
+        /// <summary>Порт кардиографа, если поиск по реестру его не нашел ("telecard_tm" - USB).</summary>
+        public string NameComPortTM = "COM1";
 
         public bool flPrintLandscape = true;
         public int printpixel = 1;
