@@ -91,6 +91,14 @@ namespace ECG {
 	  базаДанныхПациентовToolStripMenuItem_Click(this,EventArgs.Empty);
 	}
 
+	/// <summary>
+	/// Файл → «Чтение карты памяти»: записи портативного регистратора с карты в базу пациентов.
+	/// </summary>
+	void чтениеКартыПамятиToolStripMenuItem_Click(object sender, EventArgs e) {
+	  FormFileCardReader fCard = new FormFileCardReader(SettingApp.set.SDCardPath,new PatientData.PatientData() { sArterialPressure = "" });
+	  fCard.ShowDialog(this);
+	}
+
 	void FormMain_FormClosed(object sender, FormClosedEventArgs e) => SettingApp.SettingAppSave();
 
 	protected override void Dispose(bool disposing) {
@@ -106,6 +114,7 @@ namespace ECG {
 	  импортЗаписейЭКГToolStripMenuItem = new ToolStripMenuItem();
 	  toolStripSeparatorФайл = new ToolStripSeparator();
 	  выходToolStripMenuItem = new ToolStripMenuItem();
+	  чтениеКартыПамятиToolStripMenuItem = new ToolStripMenuItem();
 	  печатьToolStripMenuItem = new ToolStripMenuItem();
 	  настройкиToolStripMenuItem = new ToolStripMenuItem();
 	  атрибутыЭКГToolStripMenuItem = new ToolStripMenuItem();
@@ -116,7 +125,7 @@ namespace ECG {
 	  menuStrip1.Name = "menuStrip1";
 	  menuStrip1.Size = new Size(1024,24);
 	  menuStrip1.TabIndex = 0;
-	  файлToolStripMenuItem.DropDownItems.AddRange(new ToolStripItem[] { базаДанныхПациентовToolStripMenuItem, импортЗаписейЭКГToolStripMenuItem, загрузитьЭКГсFTPСервераToolStripMenuItem, toolStripSeparatorФайл, выходToolStripMenuItem });
+	  файлToolStripMenuItem.DropDownItems.AddRange(new ToolStripItem[] { базаДанныхПациентовToolStripMenuItem, импортЗаписейЭКГToolStripMenuItem, загрузитьЭКГсFTPСервераToolStripMenuItem, чтениеКартыПамятиToolStripMenuItem, toolStripSeparatorФайл, выходToolStripMenuItem });
 	  файлToolStripMenuItem.Name = "файлToolStripMenuItem";
 	  файлToolStripMenuItem.Text = "Файл";
 	  базаДанныхПациентовToolStripMenuItem.Name = "базаДанныхПациентовToolStripMenuItem";
@@ -133,6 +142,9 @@ namespace ECG {
 	  новаяЗаписьЭКГToolStripMenuItem.Name = "новаяЗаписьЭКГToolStripMenuItem";
 	  новаяЗаписьЭКГToolStripMenuItem.Text = "Новая запись ЭКГ";
 	  новаяЗаписьЭКГToolStripMenuItem.Click += new EventHandler(новаяЗаписьЭКГToolStripMenuItem_Click);
+	  чтениеКартыПамятиToolStripMenuItem.Name = "чтениеКартыПамятиToolStripMenuItem";
+	  чтениеКартыПамятиToolStripMenuItem.Text = "Чтение карты памяти";
+	  чтениеКартыПамятиToolStripMenuItem.Click += new EventHandler(чтениеКартыПамятиToolStripMenuItem_Click);
 	  выходToolStripMenuItem.Name = "выходToolStripMenuItem";
 	  выходToolStripMenuItem.Text = "Выход";
 	  выходToolStripMenuItem.Click += new EventHandler(выходToolStripMenuItem_Click);
@@ -169,6 +181,7 @@ namespace ECG {
 	ToolStripMenuItem импортЗаписейЭКГToolStripMenuItem;
 	ToolStripSeparator toolStripSeparatorФайл;
 	ToolStripMenuItem выходToolStripMenuItem;
+	ToolStripMenuItem чтениеКартыПамятиToolStripMenuItem;
 	ToolStripMenuItem печатьToolStripMenuItem;
 	ToolStripMenuItem настройкиToolStripMenuItem;
 	ToolStripMenuItem атрибутыЭКГToolStripMenuItem;
