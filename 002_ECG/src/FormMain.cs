@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.Drawing;
+using System.IO;
 using System.Windows.Forms;
 
 namespace ECG {
@@ -42,6 +43,16 @@ namespace ECG {
 	  if(Type.GetType("Mono.Runtime") != null) f.MainMenuStrip.AllowMerge = false;
 	  f.MdiParent = this;
 	  f.Show();
+	}
+
+	/// <summary>
+	/// Файл → «Статистика ЭКГ»: базы пациентов рядом с текущей, названия патологий из pathologies.xml.
+	/// </summary>
+	void статистикаЭКГToolStripMenuItem_Click(object sender, EventArgs e) {
+	  FormStatist fStat = new FormStatist(SettingApp.set.Lang,SettingApp.set.DataBasePath,SettingApp.set.CentralClinic,
+		Path.Combine(SettingApp.WorkDirectory,"pathologies.xml"));
+	  fStat.MdiParent = this;
+	  fStat.Show();
 	}
 
 	void атрибутыЭКГToolStripMenuItem_Click(object sender, EventArgs e) {
@@ -113,6 +124,7 @@ namespace ECG {
 	  базаДанныхПациентовToolStripMenuItem = new ToolStripMenuItem();
 	  импортЗаписейЭКГToolStripMenuItem = new ToolStripMenuItem();
 	  toolStripSeparatorФайл = new ToolStripSeparator();
+	  статистикаЭКГToolStripMenuItem = new ToolStripMenuItem();
 	  выходToolStripMenuItem = new ToolStripMenuItem();
 	  чтениеКартыПамятиToolStripMenuItem = new ToolStripMenuItem();
 	  печатьToolStripMenuItem = new ToolStripMenuItem();
@@ -125,7 +137,7 @@ namespace ECG {
 	  menuStrip1.Name = "menuStrip1";
 	  menuStrip1.Size = new Size(1024,24);
 	  menuStrip1.TabIndex = 0;
-	  файлToolStripMenuItem.DropDownItems.AddRange(new ToolStripItem[] { базаДанныхПациентовToolStripMenuItem, импортЗаписейЭКГToolStripMenuItem, загрузитьЭКГсFTPСервераToolStripMenuItem, чтениеКартыПамятиToolStripMenuItem, toolStripSeparatorФайл, выходToolStripMenuItem });
+	  файлToolStripMenuItem.DropDownItems.AddRange(new ToolStripItem[] { базаДанныхПациентовToolStripMenuItem, импортЗаписейЭКГToolStripMenuItem, загрузитьЭКГсFTPСервераToolStripMenuItem, чтениеКартыПамятиToolStripMenuItem, статистикаЭКГToolStripMenuItem, toolStripSeparatorФайл, выходToolStripMenuItem });
 	  файлToolStripMenuItem.Name = "файлToolStripMenuItem";
 	  файлToolStripMenuItem.Text = "Файл";
 	  базаДанныхПациентовToolStripMenuItem.Name = "базаДанныхПациентовToolStripMenuItem";
@@ -145,6 +157,9 @@ namespace ECG {
 	  чтениеКартыПамятиToolStripMenuItem.Name = "чтениеКартыПамятиToolStripMenuItem";
 	  чтениеКартыПамятиToolStripMenuItem.Text = "Чтение карты памяти";
 	  чтениеКартыПамятиToolStripMenuItem.Click += new EventHandler(чтениеКартыПамятиToolStripMenuItem_Click);
+	  статистикаЭКГToolStripMenuItem.Name = "статистикаЭКГToolStripMenuItem";
+	  статистикаЭКГToolStripMenuItem.Text = "Статистика ЭКГ";
+	  статистикаЭКГToolStripMenuItem.Click += new EventHandler(статистикаЭКГToolStripMenuItem_Click);
 	  выходToolStripMenuItem.Name = "выходToolStripMenuItem";
 	  выходToolStripMenuItem.Text = "Выход";
 	  выходToolStripMenuItem.Click += new EventHandler(выходToolStripMenuItem_Click);
@@ -180,6 +195,7 @@ namespace ECG {
 	ToolStripMenuItem базаДанныхПациентовToolStripMenuItem;
 	ToolStripMenuItem импортЗаписейЭКГToolStripMenuItem;
 	ToolStripSeparator toolStripSeparatorФайл;
+	ToolStripMenuItem статистикаЭКГToolStripMenuItem;
 	ToolStripMenuItem выходToolStripMenuItem;
 	ToolStripMenuItem чтениеКартыПамятиToolStripMenuItem;
 	ToolStripMenuItem печатьToolStripMenuItem;
