@@ -46,6 +46,7 @@ namespace ECG.Tests
         [Fact]
         public void RegionsSavedByOkAreReadBackOnReopen()
         {
+            UiThread.Invoke(() => {
             string file = dir + SettingApp.sNameFilePointsSendEKG;
             using (CentralClinic f = new CentralClinic())
             {
@@ -83,11 +84,13 @@ namespace ECG.Tests
                 Field<Button>(f, "btnOK").PerformClick();
             }
             Assert.True(new FileInfo(file).Length < 200000);
+            });
         }
 
         [Fact]
         public void DeletingFapRemovesItsAssistantsTable()
         {
+            UiThread.Invoke(() => {
             using (CentralClinic f = new CentralClinic())
             {
                 f.Show();
@@ -104,11 +107,13 @@ namespace ECG.Tests
                 Assert.False(ds.Tables.Contains("tableassist_Район1_ФАП2"));
                 Assert.True(ds.Tables.Contains("tableassist_Район1_ФАП1"));
             }
+            });
         }
 
         [Fact]
         public void AddedPathologyIsSavedToPathologiesXml()
         {
+            UiThread.Invoke(() => {
             using (CentralClinic f = new CentralClinic())
             {
                 f.Show();
@@ -126,6 +131,7 @@ namespace ECG.Tests
             Assert.Equal(12, p.Code);
             Assert.Equal("ЧСС выше 90", p.Description);
             Assert.Equal(12, list.Pathologies.Count);
+            });
         }
     }
 }

@@ -19,6 +19,7 @@ namespace ECG.Tests
         [Fact]
         public void SendsOpenRecordAsAttachment()
         {
+            UiThread.Invoke(() => {
             string dir = Path.Combine(Path.GetTempPath(), "ecg-mail-" + Guid.NewGuid().ToString("N"));
             string mailDir = Path.Combine(dir, "mail");
             Directory.CreateDirectory(dir);
@@ -70,6 +71,7 @@ namespace ECG.Tests
                 server.WaitForExit();
                 Directory.Delete(dir, true);
             }
+            });
         }
 
         static void WaitForPort(int port)

@@ -114,6 +114,7 @@ namespace ECG.Tests
         [Fact]
         public void ListsDatabasesPatientsAndRecords()
         {
+            UiThread.Invoke(() => {
             MakeDatabase();
             Directory.CreateDirectory(root + "DB2");
             FormDB f = OpenDB();
@@ -139,11 +140,13 @@ namespace ECG.Tests
                 Assert.EndsWith("2024-4-2 14-30_3.ecg", chosen);
             }
             finally { f.Dispose(); }
+            });
         }
 
         [Fact]
         public void SearchMatchesTheStartOfTheNameWhateverItsCase()
         {
+            UiThread.Invoke(() => {
             MakeDatabase();
             FormDB f = OpenDB();
             try
@@ -153,11 +156,13 @@ namespace ECG.Tests
                 Assert.Equal(new[] { "Петрова А.С." }, Column0(Field<DataGridView>(f, "dataGridView1")));
             }
             finally { f.Dispose(); }
+            });
         }
 
         [Fact]
         public void EditingTheClinicMovesTheRecordAndRewritesItsHeader()
         {
+            UiThread.Invoke(() => {
             MakeDatabase();
             FormDB f = OpenDB();
             try
@@ -195,11 +200,13 @@ namespace ECG.Tests
             Assert.Equal(1975, pd.BornYear);
             Assert.Equal("120/80", pd.sArterialPressure);
             Assert.Equal(516 + 800 * 25, new FileInfo(moved).Length);
+            });
         }
 
         [Fact]
         public void DeletingARecordRemovesOnlyItsFile()
         {
+            UiThread.Invoke(() => {
             MakeDatabase();
             string dir = db + "Иванов И.И._1980-6-15_М_Поликлиника 1" + Path.DirectorySeparatorChar;
             FormDB f = OpenDB();
@@ -211,11 +218,13 @@ namespace ECG.Tests
             finally { f.Dispose(); }
             Assert.False(File.Exists(dir + "2024-3-10 9-5_1.ecg"));
             Assert.True(File.Exists(dir + "2024-4-2 14-30_3.ecg"));
+            });
         }
 
         [Fact]
         public void ImportsLegacyStdAndTlcRecords()
         {
+            UiThread.Invoke(() => {
             string legacy = root + "legacy" + Path.DirectorySeparatorChar;
             Directory.CreateDirectory(legacy + "sub");
             // .std: 12 x i16 per sample at 100 Hz, no header; the import resamples it x4 by spline.
@@ -270,6 +279,7 @@ namespace ECG.Tests
                     double half = 1000 * Math.Sin((m + 0.5) / 8.0 + k);
                     Assert.InRange(BitConverter.ToInt16(b, 516 + (j + 2) * 25 + 1 + 2 * k), half - 3, half + 3);
                 }
+            });
         }
     }
 }

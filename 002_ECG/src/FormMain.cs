@@ -120,6 +120,14 @@ namespace ECG {
 	  return f;
 	}
 
+	/// <summary>
+	/// Файл → «Чтение карты памяти»: записи портативного регистратора с карты в базу пациентов.
+	/// </summary>
+	void чтениеКартыПамятиToolStripMenuItem_Click(object sender, EventArgs e) {
+	  FormFileCardReader fCard = new FormFileCardReader(SettingApp.set.SDCardPath,new PatientData.PatientData() { sArterialPressure = "" });
+	  fCard.ShowDialog(this);
+	}
+
 	void FormMain_FormClosed(object sender, FormClosedEventArgs e) => SettingApp.SettingAppSave();
 
 	protected override void Dispose(bool disposing) {
@@ -136,6 +144,7 @@ namespace ECG {
 	  toolStripSeparatorФайл = new ToolStripSeparator();
 	  статистикаЭКГToolStripMenuItem = new ToolStripMenuItem();
 	  выходToolStripMenuItem = new ToolStripMenuItem();
+	  чтениеКартыПамятиToolStripMenuItem = new ToolStripMenuItem();
 	  печатьToolStripMenuItem = new ToolStripMenuItem();
 	  настройкиToolStripMenuItem = new ToolStripMenuItem();
 	  атрибутыЭКГToolStripMenuItem = new ToolStripMenuItem();
@@ -146,7 +155,7 @@ namespace ECG {
 	  menuStrip1.Name = "menuStrip1";
 	  menuStrip1.Size = new Size(1024,24);
 	  menuStrip1.TabIndex = 0;
-	  файлToolStripMenuItem.DropDownItems.AddRange(new ToolStripItem[] { базаДанныхПациентовToolStripMenuItem, импортЗаписейЭКГToolStripMenuItem, загрузитьЭКГсFTPСервераToolStripMenuItem, статистикаЭКГToolStripMenuItem, toolStripSeparatorФайл, выходToolStripMenuItem });
+	  файлToolStripMenuItem.DropDownItems.AddRange(new ToolStripItem[] { базаДанныхПациентовToolStripMenuItem, импортЗаписейЭКГToolStripMenuItem, загрузитьЭКГсFTPСервераToolStripMenuItem, чтениеКартыПамятиToolStripMenuItem, статистикаЭКГToolStripMenuItem, toolStripSeparatorФайл, выходToolStripMenuItem });
 	  файлToolStripMenuItem.Name = "файлToolStripMenuItem";
 	  файлToolStripMenuItem.Text = "Файл";
 	  базаДанныхПациентовToolStripMenuItem.Name = "базаДанныхПациентовToolStripMenuItem";
@@ -163,6 +172,9 @@ namespace ECG {
 	  новаяЗаписьЭКГToolStripMenuItem.Name = "новаяЗаписьЭКГToolStripMenuItem";
 	  новаяЗаписьЭКГToolStripMenuItem.Text = "Новая запись ЭКГ";
 	  новаяЗаписьЭКГToolStripMenuItem.Click += new EventHandler(новаяЗаписьЭКГToolStripMenuItem_Click);
+	  чтениеКартыПамятиToolStripMenuItem.Name = "чтениеКартыПамятиToolStripMenuItem";
+	  чтениеКартыПамятиToolStripMenuItem.Text = "Чтение карты памяти";
+	  чтениеКартыПамятиToolStripMenuItem.Click += new EventHandler(чтениеКартыПамятиToolStripMenuItem_Click);
 	  статистикаЭКГToolStripMenuItem.Name = "статистикаЭКГToolStripMenuItem";
 	  статистикаЭКГToolStripMenuItem.Text = "Статистика ЭКГ";
 	  статистикаЭКГToolStripMenuItem.Click += new EventHandler(статистикаЭКГToolStripMenuItem_Click);
@@ -203,6 +215,7 @@ namespace ECG {
 	ToolStripSeparator toolStripSeparatorФайл;
 	ToolStripMenuItem статистикаЭКГToolStripMenuItem;
 	ToolStripMenuItem выходToolStripMenuItem;
+	ToolStripMenuItem чтениеКартыПамятиToolStripMenuItem;
 	ToolStripMenuItem печатьToolStripMenuItem;
 	ToolStripMenuItem настройкиToolStripMenuItem;
 	ToolStripMenuItem атрибутыЭКГToolStripMenuItem;
