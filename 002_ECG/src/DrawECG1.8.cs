@@ -440,8 +440,9 @@ namespace ECG {
                 }
 
                 // The navigator follows the main view. Setting Value raises ValueChanged, which
-                // also redraws the compressed channel.
-                this.hScrollBar3comressChannel.Value = this.pBegScreen + this.nFistPointOfFragment;
+                // also redraws the compressed channel. Held within Maximum: a repaint in the middle
+                // of a fragment load (Mono paints at once) sees the new start with the old offset.
+                this.hScrollBar3comressChannel.Value = Math.Min(this.pBegScreen + this.nFistPointOfFragment, this.hScrollBar3comressChannel.Maximum);
                 this.DrawCompressChannel();
             }
 
