@@ -562,8 +562,8 @@ namespace ECG
                     num += 1;
                 }
                 // The R peak is passed as an offset inside the copied block, not as a position in
-                // the buffer.
-                int offsetRR = this.patData.PositionRRcomlexes[this.m_iCurrSelComplex] - this.szPQRSTregion.cx;
+                // the buffer; the R position is of the record, the block of the fragment.
+                int offsetRR = this.patData.PositionRRcomlexes[this.m_iCurrSelComplex] - this.nFistPointOfFragment - this.szPQRSTregion.cx;
                 this.anlspqrst.SetDataValueC(this.dAllch, offsetRR);
                 this.anlspqrst.Analysis_curr(this.sizeDataBlock);
             }
