@@ -1069,6 +1069,10 @@ namespace ECG
             this.splitContainerRhytmogram.Panel2.Controls.Add(this.labelCurrentMessageJournal);
             this.helpProvider1.SetShowHelp(this.splitContainerRhytmogram.Panel2, ((bool)(resources.GetObject("splitContainerRhytmogram.Panel2.ShowHelp"))));
             this.splitContainerRhytmogram.Panel2.MouseClick += new System.Windows.Forms.MouseEventHandler(this.splitContainerRhytmogram_Panel2_MouseClick);
+            // The panels' own first paint (later than the form's under Mono) would wipe what
+            // DispRhythmogram drew into them, so they redraw it themselves.
+            this.splitContainerRhytmogram.Panel1.Paint += (s, e) => this.DispRhythmogram();
+            this.splitContainerRhytmogram.Panel2.Paint += (s, e) => this.DispRhythmogram();
             this.splitContainerRhytmogram.Panel2.MouseMove += new System.Windows.Forms.MouseEventHandler(this.splitContainerRhytmogram_Panel2_MouseMove);
             this.helpProvider1.SetShowHelp(this.splitContainerRhytmogram, ((bool)(resources.GetObject("splitContainerRhytmogram.ShowHelp"))));
             // 
