@@ -61,8 +61,6 @@ namespace ECG {
 	}
 
 	FormDB formDB;
-	/// <summary>Запись, выбранная в базе данных пациентов.</summary>
-	public string sNameFileOpen;
 
 	/// <summary>
 	/// База данных пациентов (немодальное окно, одно). Выбранная запись (OK, двойной щелчок, Enter)
@@ -77,10 +75,7 @@ namespace ECG {
 	  formDB.FormClosed += (s, a) => {
 		FormDB f = (FormDB)s;
 		if(f.result)
-		{
-		  sNameFileOpen = f.FullPathFile;
-		  OpenECG(sNameFileOpen);
-		}
+		  OpenECG(f.FullPathFile);
 	  };
 	  formDB.Show(this);
 	}
