@@ -639,9 +639,9 @@ namespace ECG
                                 if (RREcgInt > 3)
                                 {
                                     String R = string.Format("{0}ms", RREcgInt);
-                                    p.X = X - 45;
-                                    p.Y = x - 14;
-                                    g.DrawString(R, new Font("Arial", 10, FontStyle.Bold), new SolidBrush(clr), p);
+                                    pText.X = X - 45;
+                                    pText.Y = x - 14;
+                                    g.DrawString(R, new Font("Arial", 10, FontStyle.Bold), new SolidBrush(clr), pText);
                                 }
                             }
                         }
