@@ -313,6 +313,15 @@ namespace ECG
 
         private void dataGridViewRegion_CellEndEdit(object sender, DataGridViewCellEventArgs e)
         {
+            // Mono's grids go on listening to the whole dataSet1 (its DataGridView takes a new DataMember
+            // before it unbinds the old list), so a table added here resets this grid while it is still
+            // leaving the edited cell, and Enter ends the process. Under Mono the tables are added once
+            // the grid has left the cell.
+            if (sender != null && Type.GetType("Mono.Runtime") != null)
+            {
+                BeginInvoke(new DataGridViewCellEventHandler(dataGridViewRegion_CellEndEdit), null, e);
+                return;
+            }
             string sNameTableFap;
             string newValue = (string)(dataGridViewRegion.Rows[e.RowIndex].Cells[e.ColumnIndex].EditedFormattedValue);
 
@@ -472,6 +481,15 @@ namespace ECG
 
         private void dataGridViewFAP_CellEndEdit(object sender, DataGridViewCellEventArgs e)
         {
+            // Mono's grids go on listening to the whole dataSet1 (its DataGridView takes a new DataMember
+            // before it unbinds the old list), so a table added here resets this grid while it is still
+            // leaving the edited cell, and Enter ends the process. Under Mono the tables are added once
+            // the grid has left the cell.
+            if (sender != null && Type.GetType("Mono.Runtime") != null)
+            {
+                BeginInvoke(new DataGridViewCellEventHandler(dataGridViewFAP_CellEndEdit), null, e);
+                return;
+            }
             string newValue = (string)(dataGridViewFAP.Rows[e.RowIndex].Cells[e.ColumnIndex].EditedFormattedValue);
             string sNameRegion;
             int iIndex;
