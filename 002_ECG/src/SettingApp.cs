@@ -246,6 +246,7 @@ namespace ECG
         {
             Directory.CreateDirectory(DataBasePath);
             WorkDirectories.DataBasePath = DataBasePath;
+            WorkDirectories.WorkDirectory = SettingApp.WorkDirectory;
             WorkDirectories.CurrentnameDoctor = CurrentnameDoctor;
             WorkDirectories.flInsReportIntervAllecg = flInsReportIntervAllecg;
             WorkDirectories.flInsReportSkaterogr = flInsReportSkaterogr;

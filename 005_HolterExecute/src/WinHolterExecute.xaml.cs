@@ -5,6 +5,7 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Ink;
 using System.Windows.Media;
+using System.Windows.Media.Imaging;
 using System.Windows.Shapes;
 using System.Collections.Generic;
 using PatientData;
@@ -346,6 +347,17 @@ namespace HolterExecute
                 if (PatientData.WorkDirectories.flInsreportExpert)
                 {
                     createTableExpert();
+                }
+                // The picture the PQRST window saved for this report (its number comes with the window).
+                string sNamePicture = PatientData.WorkDirectories.WorkDirectory + "report" + nNumberPicture.ToString() + ".bmp";
+                if (File.Exists(sNamePicture))
+                {
+                    BitmapImage picture = new BitmapImage();
+                    picture.BeginInit();
+                    picture.CacheOption = BitmapCacheOption.OnLoad;
+                    picture.UriSource = new Uri(sNamePicture);
+                    picture.EndInit();
+                    FlowDocument1.Blocks.Add(new BlockUIContainer(new Image { Source = picture, Width = szWidthDoc - 80 }));
                 }
                 Paragraph p1 = new Paragraph(new Run("Заключение"));
                 FlowDocument1.Blocks.Add(p1);

@@ -9,6 +9,7 @@ namespace PatientData
     public static class WorkDirectories
     {
         public static string DataBasePath;
+        public static string WorkDirectory;
         public static bool flSetNameDoctorNo;
         public static string CurrentnameDoctor;
 
