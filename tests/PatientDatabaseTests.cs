@@ -258,12 +258,16 @@ namespace ECG.Tests
             pt.ParseHeaderFile(tlcFile);
             Assert.Equal(14, pt.nTypeDevice);
             Assert.Equal(16, pt.nBytesInPocket);
+            // The data size is what was written: 3000 samples at 100 Hz make 30 s at 200 Hz.
+            Assert.Equal(new FileInfo(tlcFile).Length - 516, pt.nBytesInData);
+            Assert.Equal(29, pt.RecordDuration);
 
-            string[] stdFiles = Directory.GetFiles(db + "Сидоров.std_1980-1-1_Ж_нет");
+            string[] stdFiles = Directory.GetFiles(db + "Сидоров_1980-1-1_Ж_нет");
             Assert.Single(stdFiles);
             Assert.EndsWith("_нет.ecg", stdFiles[0]);
             PatientData.PatientData ps = new PatientData.PatientData();
             ps.ParseHeaderFile(stdFiles[0]);
+            Assert.Equal("Сидоров", ps.sNamePatient);
             Assert.Equal(12, ps.m_iNumChannels);
             Assert.Equal(400, ps.nPointInSecond);
             byte[] b = File.ReadAllBytes(stdFiles[0]);

@@ -148,7 +148,7 @@ namespace ECG
                         else
                             if (sNameExtFile == ".std")
                         {
-                            iRezConvert = ConvertSTD(fi.FullName, fi.Name);
+                            iRezConvert = ConvertSTD(fi.FullName, Path.GetFileNameWithoutExtension(fi.Name));
                         }
                         if (iRezConvert == 0)
                         {
@@ -550,11 +550,6 @@ namespace ECG
                     count = f.Read(nDecode, 0, 24 * 2000);
                     f.Close();
 
-                    // The size field is fixed at 3000 * 8, whatever count came back from the read.
-                    numService = 3000 * 8;
-                    b = BitConverter.GetBytes(numService);
-                    for (i = 0; i < 4; i++) ResData[i + 89 * 4] = b[i];
-
                     // НАЧАЛО промежуточно временного файла
                     FileStream f1 = File.Open(SettingApp.WorkDirectory + "ecgtemp.dat", FileMode.Create, FileAccess.Write);
                     f1.Write(ResData, 0, ResData.Length);
@@ -611,6 +606,10 @@ namespace ECG
                         }
                     }
 
+                    // The size field gets the number of data bytes written after the header.
+                    b = BitConverter.GetBytes((int)f1.Length - ResData.Length);
+                    f1.Seek(89 * 4, SeekOrigin.Begin);
+                    f1.Write(b, 0, 4);
                     f1.Close();
                     return 0;
                 }
