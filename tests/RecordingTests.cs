@@ -97,25 +97,21 @@ namespace ECG.Tests
         }
 
         /// <summary>
-        /// The recorded leads the recorder carries (I, II, V1..V6) are the source's, offset by the
-        /// code's zero line 512 (no filter is on), frame after frame from some point of the looped record.
+        /// The recorded leads the recorder carries (I, II, V1..V6) are the source's moved by zero[k] (the code's
+        /// zero line 512 when no filter is on), within tol, frame after frame from some point of the looped record.
         /// </summary>
-        void AssertSamplesFollowSource(List<short[]> got, int iI, int iFirstV)
+        void AssertSamplesFollowSource(List<short[]> got, double[] zero, double tol)
         {
-            Func<short[], short[], bool> same = (g, s) =>
-            {
-                if (g[iI] - 512 != s[0] || g[iI + 1] - 512 != s[1]) return false;
-                for (int k = 0; k < 6; k++)
-                    if (g[iFirstV + k] - 512 != s[6 + k]) return false;
-                return true;
-            };
+            int[] leads = { 0, 1, 6, 7, 8, 9, 10, 11 };
+            Func<short[], short[], bool> same = (g, s) => Array.TrueForAll(leads, k => Math.Abs(g[k] - s[k] - zero[k]) <= tol);
             int start = -1;
             for (int k = 0; k < source.Length && start < 0; k++)
-                if (same(got[0], source[k]) && same(got[1], source[(k + 1) % source.Length]) && same(got[2], source[(k + 2) % source.Length]))
-                    start = k;
-            Assert.True(start >= 0, "the first recorded frames are not in the record");
-            for (int i = 0; i < got.Count; i++)
-                Assert.True(same(got[i], source[(start + i) % source.Length]), "recorded frame " + i + " differs from the record");
+            {
+                int i = 0;
+                while (i < got.Count && same(got[i], source[(k + i) % source.Length])) i++;
+                if (i == got.Count) start = k;
+            }
+            Assert.True(start >= 0, "the recorded frames do not follow the record");
         }
 
         static void Key(Form f, Keys k)
@@ -134,14 +130,9 @@ namespace ECG.Tests
 
             string db = Path.Combine(temp, "DataBase", "DB1") + Path.DirectorySeparatorChar;
             Directory.CreateDirectory(db);
+            SettingApp.set = new SettingsECG(Path.Combine(temp, "settings.txt"));   // the default settings
             SettingApp.set.DataBasePath = db;
             PatientData.WorkDirectories.DataBasePath = db;
-            SettingApp.set.Filters = 0;
-            SettingApp.set.Filter50HzMetrolog = false;
-            SettingApp.set.FilterTrendMetrolog = false;
-            SettingApp.set.flTestPort = false;
-            SettingApp.set.flControlRRinput = false;
-            SettingApp.set.flSoundInputError = false;
 
             Form parent = null;
             FormNewRecordECG form = null;
@@ -155,7 +146,7 @@ namespace ECG.Tests
                 form.Show();
                 Key(form, Keys.Space);       // input on: the leads are shown, nothing recorded
             });
-            Thread.Sleep(1500);
+            Thread.Sleep(5500);   // the trend filter gives its first samples after 3 s, its settled ones after 4.5 s
             UiThread.Invoke(() => Key(form, Keys.Space));   // recording
             Thread.Sleep(3000);
             form.BeginInvoke((MethodInvoker)(() => Key(form, Keys.Space)));   // stop: the details dialog opens
@@ -189,7 +180,17 @@ namespace ECG.Tests
                 got.Add(f);
             }
             Assert.InRange(got.Count, 2 * Rate, 5 * Rate);   // about 3 s recorded
-            AssertSamplesFollowSource(got, 0, 6);
+            // With the default settings the trend filter takes the code's zero line out: each lead is the
+            // source's less its mean over the record.
+            double[] zero = new double[12];
+            for (int k = 0; k < 12; k++)
+            {
+                foreach (short[] f in source) zero[k] -= f[k] / (double)source.Length;
+                double avg = 0;
+                foreach (short[] f in got) avg += f[k] / (double)got.Count;
+                Assert.InRange(avg, -20, 20);
+            }
+            AssertSamplesFollowSource(got, zero, 1);
         }
 
         [Fact]
@@ -223,7 +224,9 @@ namespace ECG.Tests
             }
             input.StopInputFromComPort();
             Assert.True(got.Count > Rate, "only " + got.Count + " frames came from the USB recorder");
-            AssertSamplesFollowSource(got, 0, 6);
+            double[] zero = new double[12];
+            for (int k = 0; k < 12; k++) zero[k] = 512;
+            AssertSamplesFollowSource(got, zero, 0);
         }
     }
 }

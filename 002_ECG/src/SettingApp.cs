@@ -147,7 +147,9 @@ namespace ECG
         public int ColorShema;
         public uint Filters;
         public bool Filter50HzMetrolog;
-        public bool FilterTrendMetrolog;
+        /// <summary>Фильтр тренда (бит 0x100): убирает нулевую линию кодов регистратора (около 512) при приеме ЭКГ
+        /// и при конвертации старых записей. Программа его нигде не меняет, поэтому он включен по умолчанию.</summary>
+        public bool FilterTrendMetrolog = true;
         public int nTimeFilterTrendInScreen = 3;
         public int Amplification = 4;
         public float SpeedPaper = 25;
