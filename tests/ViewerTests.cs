@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.Drawing.Printing;
 using System.IO;
 using System.Reflection;
 using System.Text;
@@ -120,6 +121,24 @@ namespace ECG.Tests
                 Thread.Sleep(100);
             }
             throw new TimeoutException("the record was not shown");
+        }
+
+        /// <summary>A timer that clicks OK once in each print dialog and shows every other open
+        /// form to see, five times a second.</summary>
+        static System.Windows.Forms.Timer WatchForms(Action<Form> see)
+        {
+            var answered = new System.Collections.Generic.HashSet<Form>();
+            var t = new System.Windows.Forms.Timer { Interval = 200 };
+            t.Tick += (s, e) =>
+            {
+                Form[] forms = new Form[Application.OpenForms.Count];
+                ((System.Collections.ICollection)Application.OpenForms).CopyTo(forms, 0);
+                foreach (Form form in forms)
+                    if (form.Text == "Print" && form.AcceptButton != null) { if (answered.Add(form)) form.AcceptButton.PerformClick(); }
+                    else see(form);
+            };
+            t.Start();
+            return t;
         }
 
         /// <summary>RMS of lead I over samples [from, to) of the loaded fragment.</summary>
@@ -244,6 +263,29 @@ namespace ECG.Tests
                 SettingApp.set.flJumpExpert = oldJump;
                 SettingApp.set.flExpertOnOff = false;
             }
+        }
+
+        [Fact]
+        public void PrintAfterAPreviewReachesThePrinter()
+        {
+            DrawECG1 v = Open(MakeRecord(20, 0));
+            // The CUPS printer PDF writes each job into ~/PDF.
+            string pdf = Path.Combine(Environment.GetEnvironmentVariable("HOME"), "PDF");
+            Func<int> pdfs = () => Directory.Exists(pdf) ? Directory.GetFiles(pdf, "*.pdf").Length : 0;
+            int before = pdfs();
+            UiThread.Invoke(() =>
+            {
+                PrintDocument pd = Field<PrintDocument>(v, "pd");
+                // The preview is closed once it has drawn its page.
+                System.Windows.Forms.Timer t = WatchForms(f => { if (f is PrintPreviewDialog && f.Visible && pd.PrintController.IsPreview) f.Close(); });
+                Call(v, "btnPrint_Click");
+                Call(v, "MenuItemPreview_Click");
+                Call(v, "btnPrint_Click");
+                Call(v, "btnPrint_Click");
+                t.Dispose();
+            });
+            for (int i = 0; i < 100 && pdfs() == before; i++) Thread.Sleep(200);
+            Assert.True(pdfs() > before, "no PDF came out");
         }
     }
 }

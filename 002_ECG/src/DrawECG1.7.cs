@@ -47,6 +47,10 @@ namespace ECG
                         try
                         {
                             this.pd.DefaultPageSettings.Landscape = SettingApp.set.flPrintLandscape;
+                            // Mono's preview leaves its own preview controller on the document, and
+                            // printing through it gives no job, so print through the standard one.
+                            if (Type.GetType("Mono.Runtime") != null)
+                                this.pd.PrintController = new System.Drawing.Printing.StandardPrintController();
                             this.pd.Print();
                         }
                         catch (Exception exception)

@@ -1471,6 +1471,10 @@ namespace ECG
                     // TopMost is cleared while printing and set again afterwards only in report
                     // mode.
                     this.TopMost = false;
+                    // Mono's preview leaves its own preview controller on the document, and
+                    // printing through it gives no job, so print through the standard one.
+                    if (Type.GetType("Mono.Runtime") != null)
+                        printDocument1.PrintController = new System.Drawing.Printing.StandardPrintController();
                     printDocument1.Print();
                 }
                 catch (Exception ex)
