@@ -87,7 +87,7 @@ namespace ECG.Tests
 
         static T Field<T>(object o, string name)
         {
-            return (T)typeof(DrawECG1).GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).GetValue(o);
+            return (T)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).GetValue(o);
         }
 
         static void Call(DrawECG1 v, string name)
@@ -286,6 +286,31 @@ namespace ECG.Tests
             });
             for (int i = 0; i < 100 && pdfs() == before; i++) Thread.Sleep(200);
             Assert.True(pdfs() > before, "no PDF came out");
+        }
+
+        [Fact]
+        public void PqrstPagePrintsBeforeTheViewerPrintsItsStrip()
+        {
+            DrawECG1 v = Open(MakeRecord(20, 0));
+            var order = new System.Collections.Generic.List<string>();
+            UiThread.Invoke(() =>
+            {
+                SettingApp.set.nReport = 0;
+                Field<PrintDocument>(v, "pd").BeginPrint += (s, e) => order.Add("strip");
+                FormPQRST pq = null;
+                // «Печать» in the PQRST window, once it is shown; the timer answers both print dialogs.
+                System.Windows.Forms.Timer t = WatchForms(f =>
+                {
+                    if (pq != null || !(f is FormPQRST)) return;
+                    pq = (FormPQRST)f;
+                    Field<PrintDocument>(pq, "printDocument1").EndPrint += (s, e) => order.Add("pqrst");
+                    pq.BeginInvoke((Action)(() => typeof(FormPQRST).GetMethod("PrintToolStripMenuItem_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(pq, new object[] { pq, EventArgs.Empty })));
+                });
+                Call(v, "OnBtnPQRST");
+                Call(v, "OnBtnPQRST");
+                t.Dispose();
+            });
+            Assert.Equal(new[] { "pqrst", "strip" }, order);
         }
     }
 }

@@ -1449,7 +1449,6 @@ namespace ECG
         }
         #region Print
         private float[] dAllch = null;
-        private bool flPreview=false;
 
         private float factorVertPrint = 0.0F;
         private float factorHorizPrint = 0.0F;
@@ -1461,7 +1460,6 @@ namespace ECG
         private void PrintToolStripMenuItem_Click(object sender, EventArgs e)
         {
             
-            flPreview = false;
             DialogResult result = printDialog1.ShowDialog();
           
             if (result == DialogResult.OK)
@@ -1476,6 +1474,14 @@ namespace ECG
                     if (Type.GetType("Mono.Runtime") != null)
                         printDocument1.PrintController = new System.Drawing.Printing.StandardPrintController();
                     printDocument1.Print();
+                    // Закрытие окна. Only a real print, once its job is done, raises PrintPageEvent
+                    // (the viewer then prints its strip) and sets flWinClose, which stops later key
+                    // presses from redrawing.
+                    if (SettingApp.set.nReport == 0)
+                    {
+                        PrintPageEvent(this, EventArgs.Empty);// Отчет и закрытие окна
+                        flWinClose = true;
+                    }
                 }
                 catch (Exception ex)
                 {
@@ -1799,21 +1805,8 @@ namespace ECG
                 }
                 patDt.sCentralClinic = SettingApp.set.CentralClinic;
                 patDt.PrintFactory(graphic, SettingApp.set.flPrintLandscape);
-                // Закрытие окна
-                if (SettingApp.set.nReport == 0)
-                {
-                    // Only a real print, not a preview, raises PrintPageEvent and sets flWinClose,
-                    // which stops later key presses from redrawing.
-                    if (flPreview == false)
-                    {
-                        PrintPageEvent(this, EventArgs.Empty);// Отчет и закрытие окна
-                        flWinClose = true;
-                    }
-                }
             }
             catch { }
-            // This is reset after each page, so the next print is not taken for a preview.
-            flPreview = false;
         }
         private void PrintPriviewToolStripMenuItem_Click(object sender, EventArgs e)
         {
@@ -1823,7 +1816,6 @@ namespace ECG
             try
             {
                 this.TopMost = false;
-                flPreview = true;
                 printPreviewDialog1.ShowDialog();
             }
 
