@@ -152,5 +152,47 @@ namespace ECG.Tests
             Assert.Contains("Норма 1 1", b2);
             Assert.Contains("Всего 1 1", b2);
         }
+
+        /// <summary>
+        /// «Печать...» to a PostScript file (the print dialog answered with «Print to file», OK):
+        /// every text of the page starts on the A4 sheet, the last column «Записи ЭКГ» too.
+        /// </summary>
+        [Fact]
+        public void PrintedPageHasEveryColumnOnTheSheet()
+        {
+            string ps = Path.Combine(temp, "page.ps");
+            UiThread.Invoke(() =>
+            {
+                using (FormStatist f = new FormStatist(new CultureInfo("ru-RU"), dbPath, "ГБ №1", pathologies))
+                {
+                    f.Show();
+                    ((PrintDialog)typeof(FormStatist).GetField("printDialog1", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(f)).PrinterSettings.PrintFileName = ps;
+                    // The print dialog: «Print to file», OK.
+                    Timer t = new Timer { Interval = 200 };
+                    t.Tick += (s, e) =>
+                    {
+                        foreach (Form d in Application.OpenForms)
+                            if (d.Text == "Print")
+                            {
+                                t.Stop();
+                                foreach (Control c in d.Controls.Cast<Control>().SelectMany(g => g.Controls.Cast<Control>()))
+                                    if (c is CheckBox && c.Text.StartsWith("Print to")) ((CheckBox)c).Checked = true;
+                                d.AcceptButton.PerformClick();
+                                return;
+                            }
+                    };
+                    t.Start();
+                    Find<Button>(f, "btPrint").PerformClick();
+                    t.Dispose();
+                    f.Close();
+                }
+            });
+            // cairo starts each text with "size 0 0 -size x y Tm", x in points from the left edge of
+            // the sheet, and leaves out what falls off it. «Записи ЭКГ» starts 20 + 146 mm from the edge.
+            var starts = Regex.Matches(File.ReadAllText(ps), @"[\d.]+ 0 0 -[\d.]+ ([-\d.]+) [-\d.]+ Tm").Cast<Match>()
+                .Select(m => double.Parse(m.Groups[1].Value, CultureInfo.InvariantCulture) * 25.4 / 72).ToList();
+            Assert.Contains(starts, x => Math.Abs(x - 166) < 1);
+            Assert.All(starts, x => Assert.InRange(x, 0, 210));
+        }
     }
 }

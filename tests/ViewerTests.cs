@@ -123,9 +123,9 @@ namespace ECG.Tests
             throw new TimeoutException("the record was not shown");
         }
 
-        /// <summary>A timer that clicks OK once in each print dialog and shows every other open
-        /// form to see, five times a second.</summary>
-        static System.Windows.Forms.Timer WatchForms(Action<Form> see)
+        /// <summary>A timer that clicks OK once in each print dialog (with «Print to file» when toFile)
+        /// and shows every other open form to see, five times a second.</summary>
+        static System.Windows.Forms.Timer WatchForms(Action<Form> see, bool toFile = false)
         {
             var answered = new System.Collections.Generic.HashSet<Form>();
             var t = new System.Windows.Forms.Timer { Interval = 200 };
@@ -134,7 +134,14 @@ namespace ECG.Tests
                 Form[] forms = new Form[Application.OpenForms.Count];
                 ((System.Collections.ICollection)Application.OpenForms).CopyTo(forms, 0);
                 foreach (Form form in forms)
-                    if (form.Text == "Print" && form.AcceptButton != null) { if (answered.Add(form)) form.AcceptButton.PerformClick(); }
+                    if (form.Text == "Print" && form.AcceptButton != null)
+                    {
+                        if (!answered.Add(form)) continue;
+                        foreach (Control box in form.Controls)
+                            foreach (Control c in box.Controls)
+                                if (toFile && c is CheckBox && c.Text.StartsWith("Print to")) ((CheckBox)c).Checked = true;
+                        form.AcceptButton.PerformClick();
+                    }
                     else see(form);
             };
             t.Start();
@@ -311,6 +318,32 @@ namespace ECG.Tests
                 t.Dispose();
             });
             Assert.Equal(new[] { "pqrst", "strip" }, order);
+        }
+
+        [Fact]
+        public void LandscapePageHasTheLastLeadAndTheHeartRateOnTheSheet()
+        {
+            DrawECG1 v = Open(MakeRecord(20, 0));
+            string ps = dir + "page.ps";
+            UiThread.Invoke(() =>
+            {
+                SettingApp.set.flPrintLandscape = true;
+                Field<PrintDocument>(v, "pd").PrinterSettings.PrintFileName = ps;
+                System.Windows.Forms.Timer t = WatchForms(f => { }, true);
+                Call(v, "btnPrint_Click");
+                Call(v, "btnPrint_Click");
+                t.Dispose();
+            });
+            // The texts cairo wrote on the sheet (it leaves out what falls off it), each from its
+            // "size 0 0 -size x y Tm", with their Latin letters and digits ("V6" is [( )-24(V)-23(6)]TJ).
+            string page = File.ReadAllText(ps);
+            Assert.Contains("%%DocumentMedia: 297x210mm 841 595", page);
+            var texts = new System.Collections.Generic.List<string>();
+            foreach (System.Text.RegularExpressions.Match m in System.Text.RegularExpressions.Regex.Matches(page, @" Tm\n|\((.)\)"))
+                if (m.Value == " Tm\n") texts.Add(""); else if (texts.Count > 0) texts[texts.Count - 1] += m.Groups[1].Value;
+            // The last lead and «ЧСС 75» at the right end of the grid.
+            Assert.Contains(" V6", texts);
+            Assert.Contains(" 75", texts);
         }
     }
 }

@@ -690,9 +690,21 @@ namespace ECG
             WinApi32.Gdi32.GetDeviceCaps(hdc, 42);
 
 			grphcs.ReleaseHdc(hdc);
+			// Mono's printed page (its preview stays as it is): PrintDocument gives the portrait
+			// sheet as PageBounds of a landscape page, and libgdiplus places text and curves on the
+			// PostScript page in points, lines in the page unit (1/100 inch); so the page is drawn
+			// in points scaled to 1/100 inch.
+			Rectangle pageBounds = e.PageBounds;
+			if (Type.GetType("Mono.Runtime") != null && !pd.PrintController.IsPreview)
+			{
+				if (e.PageSettings.Landscape)
+					pageBounds = new Rectangle(0, 0, pageBounds.Height, pageBounds.Width);
+				grphcs.PageUnit = GraphicsUnit.Point;
+				grphcs.Transform = new Matrix(0.72f, 0, 0, 0.72f, 0, 0);
+			}
 			//
-			width = e.PageBounds.Width - (int)(g_nLogPixelsX * 2 * e.PageBounds.Width / XresWithOffset);
-			height = e.PageBounds.Height - (int)(g_nLogPixelsY * 2 * e.PageBounds.Height / YresWithOffset);
+			width = pageBounds.Width - (int)(g_nLogPixelsX * 2 * pageBounds.Width / XresWithOffset);
+			height = pageBounds.Height - (int)(g_nLogPixelsY * 2 * pageBounds.Height / YresWithOffset);
 			//
 			g = e.Graphics;
 			float xDpi = g.DpiX;
@@ -701,8 +713,8 @@ namespace ECG
 			float cmPerInchX = width / (e.Graphics.DpiX / 25.4f);
             nPrintPoint = (int)(widthRegionPrint / (DrawLinesOnScreen.factorHorzDisp * scaleX));
 //			/////////// height channel in mm
-			horzPx_in_mmPrint = (e.PageBounds.Width - g_nLogPixelsX * 2 * e.PageBounds.Width / XresWithOffset) / yWidthInches;
-			vertPx_in_mmPrint = ((float)e.PageBounds.Height - (float)(int)(g_nLogPixelsY * 2 * e.PageBounds.Height / YresWithOffset)) / yHeightInches;
+			horzPx_in_mmPrint = (pageBounds.Width - g_nLogPixelsX * 2 * pageBounds.Width / XresWithOffset) / yWidthInches;
+			vertPx_in_mmPrint = ((float)pageBounds.Height - (float)(int)(g_nLogPixelsY * 2 * pageBounds.Height / YresWithOffset)) / yHeightInches;
 			// One vertical sample unit maps to a tenth of a 10 mm block, so a raw value of 100
 			// becomes exactly 10 mm of paper at unit amplification.
 			factorVertPrint = 100 / (vertPx_in_mmPrint * 10);

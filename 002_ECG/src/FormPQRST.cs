@@ -1531,6 +1531,14 @@ namespace ECG
             // The device context must be released before drawing on graphic again, because GDI+
             // calls fail while the HDC is held.
             graphic.ReleaseHdc(ipt);
+            // libgdiplus places text and curves on Mono's printed (PostScript) page in points but
+            // lines in the page unit (1/100 inch), so that page is drawn in points scaled to 1/100
+            // inch.
+            if (Type.GetType("Mono.Runtime") != null && !printDocument1.PrintController.IsPreview)
+            {
+                graphic.PageUnit = GraphicsUnit.Point;
+                graphic.Transform = new System.Drawing.Drawing2D.Matrix(0.72f, 0, 0, 0.72f, 0, 0);
+            }
 
             // This is the number of samples plotted per lead, capped at the window length nData.
             int a = (int)(horzPx_in_mmPrint * 110.0F);

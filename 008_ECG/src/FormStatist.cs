@@ -824,6 +824,13 @@ namespace ECG
                 // The device context must be released before any drawing through gPr, because
                 // Graphics methods throw while the HDC is held.
                 gPr.ReleaseHdc(myPr);
+                // libgdiplus places text on Mono's printed (PostScript) page in points but lines in
+                // the page unit (1/100 inch), so that page is drawn in points scaled to 1/100 inch.
+                if (Type.GetType("Mono.Runtime") != null && !printDocument1.PrintController.IsPreview)
+                {
+                    gPr.PageUnit = GraphicsUnit.Point;
+                    gPr.Transform = new System.Drawing.Drawing2D.Matrix(0.72f, 0, 0, 0.72f, 0, 0);
+                }
                 // Every offset below is a multiple of horzPx_in_mmPrint or vertPx_in_mmPrint, so
                 // the whole layout scales with these two factors.
                 recDataFrm.X = e.PageBounds.X + (horzPx_in_mmPrint * 20);
