@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.Drawing.Printing;
 using System.IO;
 using System.Reflection;
 using System.Text;
@@ -86,7 +87,7 @@ namespace ECG.Tests
 
         static T Field<T>(object o, string name)
         {
-            return (T)typeof(DrawECG1).GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).GetValue(o);
+            return (T)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).GetValue(o);
         }
 
         static void Call(DrawECG1 v, string name)
@@ -120,6 +121,31 @@ namespace ECG.Tests
                 Thread.Sleep(100);
             }
             throw new TimeoutException("the record was not shown");
+        }
+
+        /// <summary>A timer that clicks OK once in each print dialog (with «Print to file» when toFile)
+        /// and shows every other open form to see, five times a second.</summary>
+        static System.Windows.Forms.Timer WatchForms(Action<Form> see, bool toFile = false)
+        {
+            var answered = new System.Collections.Generic.HashSet<Form>();
+            var t = new System.Windows.Forms.Timer { Interval = 200 };
+            t.Tick += (s, e) =>
+            {
+                Form[] forms = new Form[Application.OpenForms.Count];
+                ((System.Collections.ICollection)Application.OpenForms).CopyTo(forms, 0);
+                foreach (Form form in forms)
+                    if (form.Text == "Print" && form.AcceptButton != null)
+                    {
+                        if (!answered.Add(form)) continue;
+                        foreach (Control box in form.Controls)
+                            foreach (Control c in box.Controls)
+                                if (toFile && c is CheckBox && c.Text.StartsWith("Print to")) ((CheckBox)c).Checked = true;
+                        form.AcceptButton.PerformClick();
+                    }
+                    else see(form);
+            };
+            t.Start();
+            return t;
         }
 
         /// <summary>RMS of lead I over samples [from, to) of the loaded fragment.</summary>
@@ -244,6 +270,80 @@ namespace ECG.Tests
                 SettingApp.set.flJumpExpert = oldJump;
                 SettingApp.set.flExpertOnOff = false;
             }
+        }
+
+        [Fact]
+        public void PrintAfterAPreviewReachesThePrinter()
+        {
+            DrawECG1 v = Open(MakeRecord(20, 0));
+            // The CUPS printer PDF writes each job into ~/PDF.
+            string pdf = Path.Combine(Environment.GetEnvironmentVariable("HOME"), "PDF");
+            Func<int> pdfs = () => Directory.Exists(pdf) ? Directory.GetFiles(pdf, "*.pdf").Length : 0;
+            int before = pdfs();
+            UiThread.Invoke(() =>
+            {
+                PrintDocument pd = Field<PrintDocument>(v, "pd");
+                // The preview is closed once it has drawn its page.
+                System.Windows.Forms.Timer t = WatchForms(f => { if (f is PrintPreviewDialog && f.Visible && pd.PrintController.IsPreview) f.Close(); });
+                Call(v, "btnPrint_Click");
+                Call(v, "MenuItemPreview_Click");
+                Call(v, "btnPrint_Click");
+                Call(v, "btnPrint_Click");
+                t.Dispose();
+            });
+            for (int i = 0; i < 100 && pdfs() == before; i++) Thread.Sleep(200);
+            Assert.True(pdfs() > before, "no PDF came out");
+        }
+
+        [Fact]
+        public void PqrstPagePrintsBeforeTheViewerPrintsItsStrip()
+        {
+            DrawECG1 v = Open(MakeRecord(20, 0));
+            var order = new System.Collections.Generic.List<string>();
+            UiThread.Invoke(() =>
+            {
+                SettingApp.set.nReport = 0;
+                Field<PrintDocument>(v, "pd").BeginPrint += (s, e) => order.Add("strip");
+                FormPQRST pq = null;
+                // «Печать» in the PQRST window, once it is shown; the timer answers both print dialogs.
+                System.Windows.Forms.Timer t = WatchForms(f =>
+                {
+                    if (pq != null || !(f is FormPQRST)) return;
+                    pq = (FormPQRST)f;
+                    Field<PrintDocument>(pq, "printDocument1").EndPrint += (s, e) => order.Add("pqrst");
+                    pq.BeginInvoke((Action)(() => typeof(FormPQRST).GetMethod("PrintToolStripMenuItem_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(pq, new object[] { pq, EventArgs.Empty })));
+                });
+                Call(v, "OnBtnPQRST");
+                Call(v, "OnBtnPQRST");
+                t.Dispose();
+            });
+            Assert.Equal(new[] { "pqrst", "strip" }, order);
+        }
+
+        [Fact]
+        public void LandscapePageHasTheLastLeadAndTheHeartRateOnTheSheet()
+        {
+            DrawECG1 v = Open(MakeRecord(20, 0));
+            string ps = dir + "page.ps";
+            UiThread.Invoke(() =>
+            {
+                SettingApp.set.flPrintLandscape = true;
+                Field<PrintDocument>(v, "pd").PrinterSettings.PrintFileName = ps;
+                System.Windows.Forms.Timer t = WatchForms(f => { }, true);
+                Call(v, "btnPrint_Click");
+                Call(v, "btnPrint_Click");
+                t.Dispose();
+            });
+            // The texts cairo wrote on the sheet (it leaves out what falls off it), each from its
+            // "size 0 0 -size x y Tm", with their Latin letters and digits ("V6" is [( )-24(V)-23(6)]TJ).
+            string page = File.ReadAllText(ps);
+            Assert.Contains("%%DocumentMedia: 297x210mm 841 595", page);
+            var texts = new System.Collections.Generic.List<string>();
+            foreach (System.Text.RegularExpressions.Match m in System.Text.RegularExpressions.Regex.Matches(page, @" Tm\n|\((.)\)"))
+                if (m.Value == " Tm\n") texts.Add(""); else if (texts.Count > 0) texts[texts.Count - 1] += m.Groups[1].Value;
+            // The last lead and «ЧСС 75» at the right end of the grid.
+            Assert.Contains(" V6", texts);
+            Assert.Contains(" 75", texts);
         }
     }
 }

@@ -1449,7 +1449,6 @@ namespace ECG
         }
         #region Print
         private float[] dAllch = null;
-        private bool flPreview=false;
 
         private float factorVertPrint = 0.0F;
         private float factorHorizPrint = 0.0F;
@@ -1461,7 +1460,6 @@ namespace ECG
         private void PrintToolStripMenuItem_Click(object sender, EventArgs e)
         {
             
-            flPreview = false;
             DialogResult result = printDialog1.ShowDialog();
           
             if (result == DialogResult.OK)
@@ -1471,7 +1469,19 @@ namespace ECG
                     // TopMost is cleared while printing and set again afterwards only in report
                     // mode.
                     this.TopMost = false;
+                    // Mono's preview leaves its own preview controller on the document, and
+                    // printing through it gives no job, so print through the standard one.
+                    if (Type.GetType("Mono.Runtime") != null)
+                        printDocument1.PrintController = new System.Drawing.Printing.StandardPrintController();
                     printDocument1.Print();
+                    // Закрытие окна. Only a real print, once its job is done, raises PrintPageEvent
+                    // (the viewer then prints its strip) and sets flWinClose, which stops later key
+                    // presses from redrawing.
+                    if (SettingApp.set.nReport == 0)
+                    {
+                        PrintPageEvent(this, EventArgs.Empty);// Отчет и закрытие окна
+                        flWinClose = true;
+                    }
                 }
                 catch (Exception ex)
                 {
@@ -1521,6 +1531,14 @@ namespace ECG
             // The device context must be released before drawing on graphic again, because GDI+
             // calls fail while the HDC is held.
             graphic.ReleaseHdc(ipt);
+            // libgdiplus places text and curves on Mono's printed (PostScript) page in points but
+            // lines in the page unit (1/100 inch), so that page is drawn in points scaled to 1/100
+            // inch.
+            if (Type.GetType("Mono.Runtime") != null && !printDocument1.PrintController.IsPreview)
+            {
+                graphic.PageUnit = GraphicsUnit.Point;
+                graphic.Transform = new System.Drawing.Drawing2D.Matrix(0.72f, 0, 0, 0.72f, 0, 0);
+            }
 
             // This is the number of samples plotted per lead, capped at the window length nData.
             int a = (int)(horzPx_in_mmPrint * 110.0F);
@@ -1795,21 +1813,8 @@ namespace ECG
                 }
                 patDt.sCentralClinic = SettingApp.set.CentralClinic;
                 patDt.PrintFactory(graphic, SettingApp.set.flPrintLandscape);
-                // Закрытие окна
-                if (SettingApp.set.nReport == 0)
-                {
-                    // Only a real print, not a preview, raises PrintPageEvent and sets flWinClose,
-                    // which stops later key presses from redrawing.
-                    if (flPreview == false)
-                    {
-                        PrintPageEvent(this, EventArgs.Empty);// Отчет и закрытие окна
-                        flWinClose = true;
-                    }
-                }
             }
             catch { }
-            // This is reset after each page, so the next print is not taken for a preview.
-            flPreview = false;
         }
         private void PrintPriviewToolStripMenuItem_Click(object sender, EventArgs e)
         {
@@ -1819,7 +1824,6 @@ namespace ECG
             try
             {
                 this.TopMost = false;
-                flPreview = true;
                 printPreviewDialog1.ShowDialog();
             }
 
