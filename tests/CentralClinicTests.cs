@@ -88,6 +88,32 @@ namespace ECG.Tests
         }
 
         [Fact]
+        public void RegionTypedIntoTheNewRowAndEnterIsSaved()
+        {
+            UiThread.Invoke(() => {
+            using (CentralClinic f = new CentralClinic())
+            {
+                f.Show();
+                DataGridView g = Field<DataGridView>(f, "dataGridViewRegion");
+                g.Focus();
+                g.CurrentCell = g.Rows[g.NewRowIndex].Cells[0];
+                g.BeginEdit(true);
+                g.EditingControl.Text = "Север";
+                typeof(DataGridView).GetMethod("ProcessDialogKey", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(g, new object[] { Keys.Enter });
+                Application.DoEvents();
+                Field<Button>(f, "btnOK").PerformClick();
+            }
+            using (CentralClinic f = new CentralClinic())
+            {
+                f.Show();
+                DataSet ds = Field<DataSet>(f, "dataSet1");
+                Assert.Equal(new object[] { "Район1", "Север" }, Array.ConvertAll(ds.Tables["Table1"].Select(), row => row["Район"]));
+                Assert.Equal(new object[] { "ФАП1" }, ds.Tables["tablefap_Север"].Rows[0].ItemArray);
+            }
+            });
+        }
+
+        [Fact]
         public void DeletingFapRemovesItsAssistantsTable()
         {
             UiThread.Invoke(() => {

@@ -108,6 +108,52 @@ namespace ECG
             InitializeComponent();
             PointsSend = new massPointsSendECG();
             sNameFileAssist = "AssistSend.lst";
+            if (Type.GetType("Mono.Runtime") != null)
+                foreach (DataGridView grid in new DataGridView[] { dataGridViewRegion, dataGridViewFAP, dataGridViewAssist })
+                {
+                    grid.DataSourceChanged += DetachPreviousList;
+                    grid.DataMemberChanged += DetachPreviousList;
+                    grid.UserAddedRow += DropBlankAddedRow;
+                    grid.CellEndEdit += CommitNewRow;
+                }
+        }
+
+        /// <summary>
+        /// Mono's DataGridView takes a new DataMember before it unbinds, so it goes on listening to the
+        /// list it showed before (first the whole dataSet1): a table added to dataSet1 then resets the
+        /// grid while Enter is still moving its current cell, and the process ends. Under Mono the grid
+        /// is taken off that list here; its own list is kept in Tag.
+        /// </summary>
+        private void DetachPreviousList(object sender, EventArgs e)
+        {
+            DataGridView grid = (DataGridView)sender;
+            CurrencyManager previous = grid.Tag as CurrencyManager;
+            CurrencyManager current = grid.DataSource == null ? null : (CurrencyManager)grid.BindingContext[grid.DataSource, grid.DataMember];
+            if (previous != null && previous != current)
+            {
+                previous.ListChanged -= (System.ComponentModel.ListChangedEventHandler)Delegate.CreateDelegate(typeof(System.ComponentModel.ListChangedEventHandler), grid, "OnListChanged");
+                previous.PositionChanged -= (EventHandler)Delegate.CreateDelegate(typeof(EventHandler), grid, "OnListPositionChanged");
+            }
+            grid.Tag = current;
+        }
+
+        /// <summary>
+        /// Entering the new row, Mono's grid adds a data row twice and the first one stays blank
+        /// (committed by the second); under Mono that blank row is dropped.
+        /// </summary>
+        private void DropBlankAddedRow(object sender, DataGridViewRowEventArgs e)
+        {
+            CurrencyManager list = ((DataGridView)sender).Tag as CurrencyManager;
+            DataRowView blank = list != null && list.Count > 1 ? list.List[list.Count - 2] as DataRowView : null;
+            if (blank != null && blank.Row.RowState == DataRowState.Added && Array.TrueForAll(blank.Row.ItemArray, v => v == DBNull.Value))
+                blank.Delete();
+        }
+
+        /// <summary>Mono's grid leaves a row typed into its new row uncommitted after Enter: under Mono it is committed here.</summary>
+        private void CommitNewRow(object sender, DataGridViewCellEventArgs e)
+        {
+            CurrencyManager list = ((DataGridView)sender).Tag as CurrencyManager;
+            if (list != null) list.EndCurrentEdit();
         }
 
         /// <summary>
@@ -265,6 +311,20 @@ namespace ECG
                     listBoxClinicForMail.Items.Add(sAddress);
 
 
+            // Mono's CurrencyManager moves to the first row added to an empty list before the grid has
+            // it, and the grid starts a new row of its own (the FAP table above is bound before its
+            // first row is added): under Mono that row is dropped and each grid is bound again.
+            if (Type.GetType("Mono.Runtime") != null)
+                foreach (DataGridView grid in new DataGridView[] { dataGridViewRegion, dataGridViewFAP, dataGridViewAssist })
+                {
+                    CurrencyManager list = grid.Tag as CurrencyManager;
+                    if (list == null) continue;
+                    string member = grid.DataMember;
+                    list.CancelCurrentEdit();
+                    grid.DataMember = "";
+                    grid.DataMember = member;
+                }
+
             flInitGridOver = true;
         }
 
@@ -313,15 +373,6 @@ namespace ECG
 
         private void dataGridViewRegion_CellEndEdit(object sender, DataGridViewCellEventArgs e)
         {
-            // Mono's grids go on listening to the whole dataSet1 (its DataGridView takes a new DataMember
-            // before it unbinds the old list), so a table added here resets this grid while it is still
-            // leaving the edited cell, and Enter ends the process. Under Mono the tables are added once
-            // the grid has left the cell.
-            if (sender != null && Type.GetType("Mono.Runtime") != null)
-            {
-                BeginInvoke(new DataGridViewCellEventHandler(dataGridViewRegion_CellEndEdit), null, e);
-                return;
-            }
             string sNameTableFap;
             string newValue = (string)(dataGridViewRegion.Rows[e.RowIndex].Cells[e.ColumnIndex].EditedFormattedValue);
 
@@ -481,15 +532,6 @@ namespace ECG
 
         private void dataGridViewFAP_CellEndEdit(object sender, DataGridViewCellEventArgs e)
         {
-            // Mono's grids go on listening to the whole dataSet1 (its DataGridView takes a new DataMember
-            // before it unbinds the old list), so a table added here resets this grid while it is still
-            // leaving the edited cell, and Enter ends the process. Under Mono the tables are added once
-            // the grid has left the cell.
-            if (sender != null && Type.GetType("Mono.Runtime") != null)
-            {
-                BeginInvoke(new DataGridViewCellEventHandler(dataGridViewFAP_CellEndEdit), null, e);
-                return;
-            }
             string newValue = (string)(dataGridViewFAP.Rows[e.RowIndex].Cells[e.ColumnIndex].EditedFormattedValue);
             string sNameRegion;
             int iIndex;
