@@ -345,5 +345,24 @@ namespace ECG.Tests
             Assert.Contains(" V6", texts);
             Assert.Contains(" 75", texts);
         }
+
+        [Fact]
+        public void PrintingATenSecondRecordGivesAPage()
+        {
+            DrawECG1 v = Open(MakeRecord(10, 0));
+            string ps = dir + "page.ps";
+            var errors = new System.Collections.Generic.List<string>();
+            UiThread.Invoke(() =>
+            {
+                Field<PrintDocument>(v, "pd").PrinterSettings.PrintFileName = ps;
+                // A failed page shows its error in a message box, which is noted and closed.
+                System.Windows.Forms.Timer t = WatchForms(f => { if (f.Text.StartsWith("Error") && errors.Count < 10) { errors.Add(f.Text); f.Close(); } }, true);
+                Call(v, "btnPrint_Click");
+                Call(v, "btnPrint_Click");
+                t.Dispose();
+            });
+            Assert.Empty(errors);
+            Assert.Contains("showpage", File.ReadAllText(ps));
+        }
     }
 }

@@ -614,6 +614,8 @@ namespace ECG
 			// The rhythm strip covers eight times the print region's duration, compressed
 			// horizontally by the same factor.
 			int nPointsII = (int)(nPrintPoint * sdue * scaleX * 200 / patData.nPointInSecond);
+			// A short record's buffer ends before that span: the strip stops at its end.
+			nPointsII = Math.Min(nPointsII, BufRealDataFragm.Length / (m_iNumChannels + 1) - nStartPosII - OffsetPrintRegion);
 			PointF[] PointsII = new PointF[nPointsII];
 			float h1;
 			double p1 = (DrawLinesOnScreen.PointMax[1] * 0.25);
