@@ -248,9 +248,8 @@ namespace DataConvert
                 nBytesInp = serialPort1.BytesToRead;
                 if (nBytesInp > 0)
                 {
-                    // bfInpTemp holds 16400 bytes; a single read larger than that throws, and the
-                    // handler drops it.
-                    pInpByteLoad = serialPort1.Read(bfInpTemp, 0, nBytesInp);
+                    // bfInpTemp holds 16400 bytes; a larger backlog is read in parts.
+                    pInpByteLoad = serialPort1.Read(bfInpTemp, 0, Math.Min(nBytesInp, bfInpTemp.Length));
                     SendDataFromPort();
                 }
             }
@@ -280,12 +279,17 @@ namespace DataConvert
 
         private void serialPort1_ErrorReceived(object sender, SerialErrorReceivedEventArgs e)
         {
-            nBytesInp = serialPort1.BytesToRead;
-            if (nBytesInp > 0)
+            try
             {
-                pInpByteLoad = serialPort1.Read(bfInpTemp, 0, nBytesInp);
-                SendDataFromPort();
+                nBytesInp = serialPort1.BytesToRead;
+                if (nBytesInp > 0)
+                {
+                    pInpByteLoad = serialPort1.Read(bfInpTemp, 0, Math.Min(nBytesInp, bfInpTemp.Length));
+                    SendDataFromPort();
+                }
             }
+            catch
+            { }
         }
         #endregion
         #region SendDataFromPort
@@ -437,7 +441,8 @@ namespace DataConvert
                     if (fsExamp != null)
                     {
                         nBB = fsExamp.Read(bf, 0, 1);
-                        serialPort1.Write(bf, 0, 1);
+                        if (nBB > 0)
+                            serialPort1.Write(bf, 0, 1);
                     }
                 }
                 catch
