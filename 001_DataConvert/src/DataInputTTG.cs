@@ -702,7 +702,10 @@ namespace DataConvert
             catch { }
 
             if (fsExamp != null)
+            {
                 fsExamp.Close();
+                fsExamp = null;
+            }
 
             try
             {
@@ -824,7 +827,7 @@ namespace DataConvert
                 nBytesRead = serialPort1.BytesToRead;
                 while (nBytesRead > 0)
                 {
-                    serialPort1.Read(bfInpTemp, 0, nBytesRead);
+                    nBytesRead = serialPort1.Read(bfInpTemp, 0, Math.Min(nBytesRead, bfInpTemp.Length));
                     LoadDataToBufInp(nBytesRead);
                     nBytesRead = serialPort1.BytesToRead;
                 }
@@ -971,6 +974,8 @@ namespace DataConvert
                         // Bytes 1 to 10000 only update bk, bytes 10001 to 11000 store 1000
                         // differences, and the first byte past 11000 ends the test.
                         ish++;
+                        if (ish > 11001)
+                            continue;
                         if (ish > 11000)
                         {
                             ResTestTon = 8;
