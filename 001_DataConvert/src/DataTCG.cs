@@ -189,7 +189,7 @@ namespace DataConvert
                 if (r < -50) r = -50;
                 current_energy = (current_energy * 29 + Math.Abs(r)) / 30;
                 // Ring buffer of 6400 samples indexed by the running sample count.
-                buffer2[countBytes % buffer2.Length] = (byte)r;
+                buffer2[countBytes % buffer2.Length] = unchecked((byte)(sbyte)r);
                 // A sub-block is every 20 samples and a decision every 80, so takt runs 0..3. The
                 // decision comes before this step's FFT, so it reads the four results of the
                 // previous 80 samples.
@@ -239,6 +239,8 @@ namespace DataConvert
                                 {
                                     dislocation -= 2;           // Deceliate result[1].
                                 }
+                                // Whole 80-sample blocks keep the phase, so the shift stays within one block.
+                                dislocation %= 80;
                             }
                         }
                         // Three start bits followed by symbol 1 mark a frame. Channel restarts at
@@ -368,7 +370,7 @@ namespace DataConvert
                     {
                         for (j = 0; j < 80; j++)
                         {                                                                               // Запись чистых данных для FFT в массив.
-                            data[j] = buffer2[(j + countBytes + dislocation- (PHASE_SHIFT * 15)) % buffer2.Length] * 2;
+                            data[j] = unchecked((sbyte)buffer2[(j + countBytes + dislocation- (PHASE_SHIFT * 15)) % buffer2.Length]) * 2;
                         }
                     }
                     // Runs on every sub-block; before the delay has passed, data keeps its earlier
