@@ -1118,10 +1118,9 @@ namespace DataConvert
                             else q2t += packP[m1];
                         }
 
+                        // This comparison runs only for entries of the same speed.
+                        if (q2t > maxq2) { maxq2 = q2t; number_slova = num_sl; }
                     }
-                    // This comparison also runs for entries of another speed, using the q2t left
-                    // over from an earlier match.
-                    if (q2t > maxq2) { maxq2 = q2t; number_slova = num_sl; }
 
                 }
 
@@ -1143,7 +1142,7 @@ namespace DataConvert
             // packed from the start.
             for (num_sl = 0; num_sl < 64000; num_sl++)
             {
-                if (slovo[num_sl * nLengthSlovo] != 0) free_mass++;
+                for (int b = 0; b < nLengthSlovo; b++) if (slovo[num_sl * nLengthSlovo + b] != 0) { free_mass++; break; }
 
                 if (slovo[num_sl * nLengthSlovo + 10] == speed)
                 {
