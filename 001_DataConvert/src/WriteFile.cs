@@ -20,11 +20,13 @@ namespace DataConvert
             {
                 for ( int i = 0; i < ncountPockets; i ++ )
                 {
+                    if ( ( pLoadBfData + 1 ) % 500 == pReadBfData )
+                        break;
                     for ( int j = 0; j < nBytesInPocket; j ++ )
                     {
                         // Each incoming packet takes 32 bytes in bf, but only its first
-                        // nBytesInPocket bytes are kept. There is no check for a full ring, so
-                        // more than 500 unwritten packets overwrite older ones.
+                        // nBytesInPocket bytes are kept. Packets that arrive while the ring is
+                        // full are dropped, so unwritten packets are never overwritten.
                         BfDataFile[ pLoadBfData * 32 + j ] = bf[ i * 32 + j ];
                     }
                     pLoadBfData = ( pLoadBfData + 1 ) % 500;
