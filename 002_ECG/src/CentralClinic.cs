@@ -385,6 +385,7 @@ namespace ECG
                 case 1:
                     {
                         sNameTableFap = "tablefap_" + newValue;
+                        if (dataSet1.Tables.Contains(sNameTableFap)) break;
                         AddNewTableFap(sNameTableFap);
 
                         AddRowInTableFap(sNameTableFap, "ФАП1");
@@ -445,15 +446,20 @@ namespace ECG
                 {
                     try
                     {
+                        fs = File.OpenRead(openFileDialog1.FileName);
+                        BinaryFormatter binFormat = new BinaryFormatter();
+                        binFormat.Binder = new DataSetBinder();
+                        DataSet dataSetNew = (DataSet)binFormat.Deserialize(fs);
+                        string sNameFapNew = "tablefap_" + dataSetNew.Tables[0].Rows[0].ItemArray[0].ToString();
+                        string sNameAssistNew = "tableassist_" + dataSetNew.Tables[0].Rows[0].ItemArray[0].ToString() + "_" + dataSetNew.Tables[sNameFapNew].Rows[0].ItemArray[0].ToString();
+                        string sCheckAssist = dataSetNew.Tables[sNameAssistNew].TableName;
+
                         dataSet1.Clear();
                         dataGridViewRegion.DataSource = null;
                         dataGridViewFAP.DataSource = null;
                         dataGridViewAssist.DataSource = null;
 
-                        fs = File.OpenRead(openFileDialog1.FileName);
-                        BinaryFormatter binFormat = new BinaryFormatter();
-                        binFormat.Binder = new DataSetBinder();
-                        dataSet1 = (DataSet)binFormat.Deserialize(fs);
+                        dataSet1 = dataSetNew;
                         dataGridViewRegion.DataSource = dataSet1;
                         dataGridViewRegion.DataMember = dataSet1.Tables[0].TableName;
 
@@ -866,8 +872,8 @@ namespace ECG
             if (_selectedPat != null)
             {
                 _pathologies.RemovePathology(_selectedPat);                
-                SetPatTabState(_ptsState = PathologiesTabState.View);
                 FillListOfPathologies();
+                SetPatTabState(_ptsState = PathologiesTabState.View);
             }
         }
 
