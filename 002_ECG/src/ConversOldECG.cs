@@ -226,7 +226,7 @@ namespace ECG
 					int	nBytePocket = 0;
 					int nReds = 0;
 					bool bReDs = false;
-					int nLastBytes = nByInData;
+					int nLastBytes = (nByInData != 0) ? nByInData : n - 516;
 					byte bQrs = 0;
 					int  nCountBytes = 26;
 					
