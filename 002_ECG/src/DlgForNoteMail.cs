@@ -273,7 +273,7 @@ namespace ECG
 					if(nTypeDevice == 14) s = rm.GetString("SendTelef", ci);
 					else s = rm.GetString("Raditele", ci);
 					
-					string sAdd = (string)comboBoxAddressMail.SelectedItem;
+					string sAdd = (string)comboBoxAddressMail.SelectedItem ?? "";
 					int nS = sAdd.IndexOf('<');
 					int nE = sAdd.IndexOf('>');
 					if(nS != -1 && nE != -1)
@@ -331,10 +331,11 @@ namespace ECG
 
 					ep = new IPEndPoint(hostadd, port);
 					s = null;
-					s = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
+					s = new Socket(hostadd.AddressFamily, SocketType.Stream, ProtocolType.Tcp);
 					s.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReceiveTimeout, 25000);
 
-					s.Connect(ep);
+					try { s.Connect(ep); }
+					catch(SocketException) { s.Close(); s = null; continue; }
 					if(!s.Connected) 
 					{
 						s = null;
