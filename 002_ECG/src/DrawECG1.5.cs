@@ -88,12 +88,12 @@ namespace ECG
 
                             int s = (pReadData + i) / patData.nPointInSecond;
                             int m, sec;
-                            // At one hour or more, the minutes and seconds come from s - 3600.
-                            // This keeps the count right only up to two hours.
+                            // At one hour or more, the minutes and seconds come from what is left
+                            // of s after the whole hours.
                             if (s > 3599)
                             {
-                                m = (s - 3600) / 60;
-                                sec = (s - 3600) % 60;
+                                m = (s % 3600) / 60;
+                                sec = (s % 3600) % 60;
                             }
                             else
                             {
@@ -680,9 +680,9 @@ namespace ECG
                     {
                         if (patData.nTypeDevice == 14)
                         {
-                            // Take gets End minus Beg intervals. If that is zero, Max() throws on
-                            // the empty sequence.
-                            IEnumerable<int> subList = patData.IntervalRRcomlexes.Skip(nCurrComplexScreenBeg).Take(nCurrComplexScreenEnd - nCurrComplexScreenBeg);
+                            // Take gets End minus Beg intervals. If that is zero, the sequence holds
+                            // a single 0 and no arrhythmia is shown.
+                            IEnumerable<int> subList = patData.IntervalRRcomlexes.Skip(nCurrComplexScreenBeg).Take(nCurrComplexScreenEnd - nCurrComplexScreenBeg).DefaultIfEmpty(0);
                             int maxRR = subList.Max();
                             int minRR = subList.Min();
                             // The trace is flagged as arrhythmia when the spread of intervals is
