@@ -390,16 +390,16 @@ namespace ECG {
             DateTime dt_in_mk = new DateTime(patData.WriteYear, patData.WriteMonth, patData.WriteDay, patData.WriteHour, patData.WriteMinute, 0);
             long longEndECG = dt_in_mk.AddSeconds(patData.nBytesInData / ((patData.nBytesInPocket + 1) * patData.nPointInSecond)).Ticks;
 
-            // Dividing ticks by 25000 gives units of 2.5 ms, which is one sample at 400 points per
-            // second. Journal positions therefore line up with sample indices only at that rate.
-            long diferen_ticks = (longEndECG - dt_in_mk.Ticks) / 25000;
+            // Ticks are converted to sample units using the recording's points per second, so
+            // journal positions line up with sample indices.
+            long diferen_ticks = (longEndECG - dt_in_mk.Ticks) * patData.nPointInSecond / 10000000L;
             this.koefPosPointJournal = this.szHrhythm / (double)diferen_ticks;
 
             if (this.pRhythmOnScr != null) {
                 foreach (PatientData.JournalString jn in this.patData.listJournal) {
                     // Only journal entries that fall strictly inside the recording are marked.
                     if (jn.dt.Ticks > dt_in_mk.Ticks && jn.dt.Ticks < longEndECG) {
-                        int poscurrentjournal = (int)((jn.dt.Ticks - dt_in_mk.Ticks) / 25000);
+                        int poscurrentjournal = (int)((jn.dt.Ticks - dt_in_mk.Ticks) * patData.nPointInSecond / 10000000L);
                         int j = 0;
                         // Each entry's icon is placed at the first column whose RR position
                         // reaches the entry's sample position. The search stops at the last filled
@@ -412,6 +412,8 @@ namespace ECG {
                         // handler relies on that order to find the entry by index.
                         Rectangle rect = new Rectangle(j, 0, 16, 16);
                         listRectClockJournal.Add(rect);
+                    } else {
+                        listRectClockJournal.Add(Rectangle.Empty);
                     }
                 }
             }
@@ -435,7 +437,7 @@ namespace ECG {
                 gr.DrawLine(new Pen(Color.Red, 1), x, 0, x, this.splitContainerRhytmogram.Panel2.Height);
                 if (this.iconClock != null && listRectClockJournal.Count > 0) {
                     foreach (Rectangle jm in this.listRectClockJournal) {
-                        gr.DrawIcon(this.iconClock, jm);
+                        if (!jm.IsEmpty) gr.DrawIcon(this.iconClock, jm);
                     }
                 }
 
@@ -556,9 +558,9 @@ namespace ECG {
                         }
                         this.nPosMessageJournalActive = i;
                         DateTime dt_in_mk = new DateTime(patData.WriteYear, patData.WriteMonth, patData.WriteDay, patData.WriteHour, patData.WriteMinute, 0);
-                        // The journal time is converted to a sample position in the same 2.5 ms
+                        // The journal time is converted to a sample position in the same sample
                         // units used when placing the icons.
-                        long pCurrentTik = (patData.listJournal[i].dt.Ticks - dt_in_mk.Ticks) / 25000;
+                        long pCurrentTik = (patData.listJournal[i].dt.Ticks - dt_in_mk.Ticks) * patData.nPointInSecond / 10000000L;
                         this.SetNewPosECG((int)pCurrentTik);
                         this.hScrollBar3comressChannel.Value = (int)pCurrentTik;
                         this.DrawCompressChannel();
