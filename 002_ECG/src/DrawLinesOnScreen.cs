@@ -354,7 +354,7 @@ namespace ECG {
                                 }
                             }
                             if(HightMin > 0) {
-                                nAmplif = (float)(fHeightChannels[(int)NumMax] / ((PointMax[(int)NumMax] - PointMin[(int)NumMax]) * nAmplif));
+                                nAmplif = (float)(fHeightChannels[(int)NumMax] / (PointMax[(int)NumMax] - PointMin[(int)NumMax]));
                             }
                         }
                     }
@@ -370,7 +370,7 @@ namespace ECG {
                             // replaces fHeightChannels only after packing.
                             if(scaleY == 1 && regim == 4) {  // если масштаб 1, и выбрано автомомащтабирование, то скомпануем
                                 float collapse = 10;
-                                float[] fHeightChannelsPrev = new float[14];
+                                float[] fHeightChannelsPrev = new float[nChannels];
                                 flagZoom = true;
                                 for(int i = 0; i < nChannels; i++) {
                                     fHeightChannelsPrev[i] = fHeightChannels[i];
@@ -461,21 +461,19 @@ namespace ECG {
         static private void ZoomHeigt(ref float[] fHeight, ref float hg, float offset, float nAmplif, float[] BufRealDataFragm) {
             hg = fHeight[0];
             try {
-                // The bound is fixed at 12 no matter how many channels are shown, so the arrays
-                // and extremum tables must hold at least 12 entries.
-                for(int i = 1; i < 12; i++)// раздвижение
+                // The bound is the length of fHeight, which holds one entry per shown channel.
+                for(int i = 1; i < fHeight.Length; i++)// раздвижение
                 {
                     float hCol = fHeight[i - 1] + (float)
                                         (fHeight[i] - (PointMax[i] - PointMin[i]) * nAmplif);
 
-                    // The stride 13 matches a 12-channel buffer with one extra column per sample;
-                    // it is not taken from the channel count.
-                    int pos = PosMax[i] * 13 + i - 1;
+                    // The stride is the channel count plus one extra column per sample.
+                    int pos = PosMax[i] * (fHeight.Length + 1) + i - 1;
 
                     float mmmm = fHeight[i - 1] - (float)(BufRealDataFragm[pos] * nAmplif / factorVert -
                                                                                 PointMin[i - 1] * nAmplif);
 
-                    pos = PosMin[i - 1] * 13 + i;
+                    pos = PosMin[i - 1] * (fHeight.Length + 1) + i;
 
                     if(hCol - mmmm > offset) {
                         fHeight[i] = fHeight[i] - hCol + mmmm + offset;
@@ -702,13 +700,12 @@ namespace ECG {
                                     DateTime dtECG;
                                     // One setting adds elapsed seconds to the recording start
                                     // time. The other shows elapsed time since the start as a time
-                                    // of day, which throws once iNum reaches 24 hours.
+                                    // of day, wrapping every 24 hours.
                                     if(SettingApp.set.flTypeTime) {
                                         dtECG = dtWriteECG.AddSeconds(iNum);
                                     }
                                     else {
-                                        dtECG = new DateTime(dtWriteECG.Year, dtWriteECG.Month, dtWriteECG.Day,
-                                                                iNum / 3600, (iNum % 3600) / 60, iNum % 60);
+                                        dtECG = new DateTime(dtWriteECG.Year, dtWriteECG.Month, dtWriteECG.Day).AddSeconds(iNum);
                                     }
 
                                     string sTime = string.Format("{0:00}:{1:00}:{2:00}", dtECG.Hour, dtECG.Minute, dtECG.Second);
