@@ -75,7 +75,7 @@ namespace ECG.Tests
             List<int[]> res = Run(expert, null);
 
             Assert.Single(res);
-            Assert.Equal(2, res[0][1]);
+            Assert.Equal(3, res[0][1]);
             Assert.Single(expert.bsExpertForReport.MassiveData);
             sfw find = (sfw)expert.bsExpertForReport.MassiveData[0];
             Assert.Equal("Нет совпадения с базой.", find.sTxt);

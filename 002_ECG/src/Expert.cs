@@ -428,9 +428,9 @@ namespace ECG
 										// меняем регим перерасчета диагнозов
 										expm_cnt = 3;
 									}
-									// This overrides the 3 set just above, so a miss always
-									// returns 2.
-									expm_cnt = 2;
+									// A miss returns 2 unless a report entry was added just
+									// above.
+									if (expm_cnt != 3) expm_cnt = 2;
 								}
 								expert_flag = 0;
 							}
