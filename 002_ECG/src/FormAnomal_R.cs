@@ -566,6 +566,7 @@ namespace ECG
                 LabelRegimEditView.Text = "поиск соответствия.";
 
                 DrawLinesOnScreen.SetAlternativeColorLine(Color.Red, Color.LightPink, false);
+                CompareData();
                 DrawLine();
             }
         }
@@ -723,6 +724,8 @@ namespace ECG
         private void buttonFindRemoveDoubleObjects_Click(object sender, EventArgs e)
         {
             Cursor = Cursors.WaitCursor;
+            TestChangesInBase();
+            cmpData.SaveBaseOnDisk();
             CompareRpirson newData = new CompareRpirson();
             // The list is rebuilt from the records of a fresh CompareRpirson. A record is added
             // only if FindEqvRecord finds no equal one already added, so the first copy is kept.
