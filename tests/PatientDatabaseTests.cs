@@ -154,6 +154,12 @@ namespace ECG.Tests
                 Field<TextBox>(f, "textBoxFind").Text = "пет";
                 Application.DoEvents();
                 Assert.Equal(new[] { "Петрова А.С." }, Column0(Field<DataGridView>(f, "dataGridView1")));
+                // With no patient listed, «Удалить пациента» deletes no one.
+                Field<TextBox>(f, "textBoxFind").Text = "пуст";
+                Application.DoEvents();
+                Assert.Empty(Column0(Field<DataGridView>(f, "dataGridView1")));
+                Call(f, "ButtonDeletePatient_Click");
+                Assert.Equal(2, Directory.GetDirectories(db).Length);
             }
             finally { f.Dispose(); }
             });

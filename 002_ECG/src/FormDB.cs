@@ -397,6 +397,8 @@ namespace ECG
 
                     // CurrentRow is a position in the sorted grid, not a row of dataTable1, so
                     // after a refill it selects whatever patient now sorts to that place.
+                    if (CurrentRow >= dataGridView1.RowCount)
+                        CurrentRow = dataGridView1.RowCount - 1;
                     if (CurrentRow < 0)
                         CurrentRow = 0;
                     if (dataGridView1.RowCount > 0)
@@ -623,6 +625,10 @@ namespace ECG
 
         private void ButtonDeletePatient_Click(object sender, System.EventArgs e)
         {
+            DataGridViewRow dgRow = dataGridView1.CurrentRow;
+            if (dgRow == null)
+                return;
+            Set_sPatientDir(dgRow);
             string s = "";
             s = this.sDirDBPath + this.sPatientDir;
 
