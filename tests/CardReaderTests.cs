@@ -60,6 +60,8 @@ namespace ECG.Tests
                     double r = 150 * Math.Exp(-Math.Pow(((i % 400) - 120) / 5.0, 2));
                     int[] codes = { 512, 512, 512, 512, 512, 512 + (int)(0.6 * r), 512, 512 + (int)r };
                     byte[] f = Frame(codes);
+                    // Frame 600 comes with a wrong checksum.
+                    if (i == 600) f[12]++;
                     fs.Write(f, 0, f.Length);
                 }
             DateTime when = new DateTime(2025, 5, 12, 9, 30, 0);
@@ -106,13 +108,13 @@ namespace ECG.Tests
             Assert.Equal("нет", pd.sKodSearch);
             Assert.Equal(new[] { 13, 12, 400, 24 }, new[] { pd.nTypeDevice, pd.m_iNumChannels, pd.nPointInSecond, pd.nBytesInPocket });
 
-            // One 25-byte sample per frame: marker 3, then I, II, III, aVR, aVL, aVF, V1..V6.
+            // One 25-byte sample per frame: marker 3 (4 after a wrong checksum), then I, II, III, aVR, aVL, aVF, V1..V6.
             byte[] data = File.ReadAllBytes(rec);
             Assert.Equal(516 + n * 25, data.Length);
             Func<int, int, short> lead = (s, l) => BitConverter.ToInt16(data, 516 + s * 25 + 1 + l * 2);
             for (int s = 0; s < n; s++)
             {
-                Assert.Equal(3, data[516 + s * 25]);
+                Assert.Equal(s == 600 ? 4 : 3, data[516 + s * 25]);
                 Assert.InRange(lead(s, 2) - (lead(s, 1) - lead(s, 0)), -1, 1);
             }
             // In the last second, after the filters settle, lead II peaks at the R wave.

@@ -913,8 +913,8 @@ namespace ECG
                         }
 
                         // A frame is the 255, 254 marker plus 10 payload bytes, 12 bytes in all.
-                        // It is decoded when the next byte after a full frame arrives, and that
-                        // byte is not stored, so each decoded frame consumes 13 source bytes.
+                        // It is decoded when the next byte, the checksum, arrives; that byte is
+                        // stored at 12, so each decoded frame consumes 13 source bytes.
                         if (npos < 12)
                         {
                             baInFrame[0, npos] = mark;
@@ -922,6 +922,7 @@ namespace ECG
                         }
                         else
                         {
+                            baInFrame[0, npos] = mark;
                             // Вычитываем данные
                             this.nPocketsRead++;
 
@@ -939,6 +940,7 @@ namespace ECG
                                 this.bTmp[0] = 4;
                                 this.dTmp[0] = 65;
                             }
+                            this.d3Tmp = this.dTmp[0];
 
                             // Payload bytes 2..11 of the frame go to bTmp[1..10], after the
                             // checksum flag.
