@@ -200,6 +200,7 @@ namespace ECG
             {
                 // Each record is a pair: [0] is the key shown in listBox1 and [1] is the
                 // conclusion text.
+                if (listBox1.SelectedIndex < 0) return;
                 toolStripTextBoxKey.Text = listObj[listBox1.SelectedIndex][0];
                 richTextBoxShow.Text = listObj[listBox1.SelectedIndex][1];
             }
