@@ -946,6 +946,7 @@ namespace ECG
                 timer1.Enabled = false;
                 System.Windows.Forms.MessageBox.Show(rm.GetString("errCreatefileTmp", ci), "Error", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
                 StopInput();
+                g.Dispose();
                 return;
             }
 
@@ -1168,6 +1169,7 @@ namespace ECG
                             wt.Show();
                             DispTrend = false;
                         }
+                        g.Dispose();
                         timer1.Start();
                         return;
                     }
@@ -1210,15 +1212,19 @@ namespace ECG
                             // A 20-pixel band ahead of the pen is cleared to erase the previous
                             // sweep. At the left edge, the calibration column and the border line
                             // are redrawn as well.
-                            g.FillRectangle(new SolidBrush(SettingApp.setcolor.BackGround),
-                                nLeftPanelWidht + Xpoz * factorHorzDisp, 0, 20, rect.Height);
-                            g.FillRectangle(new SolidBrush(SettingApp.setcolor.mVbackground), nLeftPanelWidht - 12, 0, 12, rect.Height);
-                            g.DrawLine(new Pen(SettingApp.setcolor.Line, 1), nLeftPanelWidht, 0, nLeftPanelWidht, rect.Height);
+                            using (SolidBrush brBack = new SolidBrush(SettingApp.setcolor.BackGround))
+                                g.FillRectangle(brBack,
+                                    nLeftPanelWidht + Xpoz * factorHorzDisp, 0, 20, rect.Height);
+                            using (SolidBrush brMv = new SolidBrush(SettingApp.setcolor.mVbackground))
+                                g.FillRectangle(brMv, nLeftPanelWidht - 12, 0, 12, rect.Height);
+                            using (Pen penLine = new Pen(SettingApp.setcolor.Line, 1))
+                                g.DrawLine(penLine, nLeftPanelWidht, 0, nLeftPanelWidht, rect.Height);
                         }
                         else
                         {
 
-                            g.FillRectangle(new SolidBrush(SettingApp.setcolor.BackGround),
+                            using (SolidBrush brBack = new SolidBrush(SettingApp.setcolor.BackGround))
+                                g.FillRectangle(brBack,
                           4 + nLeftPanelWidht + Xpoz * factorHorzDisp, 0, 20, rect.Height);
                         }
                         int yTm = rect.Bottom - 40;
@@ -1237,7 +1243,7 @@ namespace ECG
                         {
                             if (dTempD[j] > 30)
                             {
-                                g.DrawLine(new Pen(Color.Red, 1), (nLeftPanelWidht + (Xpoz + j) * factorHorzDisp),
+                                g.DrawLine(Pens.Red, (nLeftPanelWidht + (Xpoz + j) * factorHorzDisp),
                                     yTm, nLeftPanelWidht + (Xpoz + j) * factorHorzDisp, rect.Bottom);
                                 try
                                 {
@@ -1272,7 +1278,7 @@ namespace ECG
                             }
                             else
                             {
-                                g.DrawLine(new Pen(Color.LightGray, 1), (nLeftPanelWidht + (Xpoz + j) * factorHorzDisp),
+                                g.DrawLine(Pens.LightGray, (nLeftPanelWidht + (Xpoz + j) * factorHorzDisp),
                                     yTm, nLeftPanelWidht + (Xpoz + j) * factorHorzDisp, rect.Bottom);
                                 cntIntervInputError = 0;
                                 flIntervInputError = false;
@@ -1315,7 +1321,8 @@ namespace ECG
                                     if ((nTempReadData == pointRRinMassiveData) && (SettingApp.set.flControlRRinput)) //нашли R-зубец в сигнале
                                     {
 
-                                        g.DrawLine(new Pen(new SolidBrush(clrRR), 4), pf[j].X, 0, pf[j].X, 20);
+                                        using (Pen penRR = new Pen(clrRR, 4))
+                                            g.DrawLine(penRR, pf[j].X, 0, pf[j].X, 20);
                                         pointRRinMassiveData = -1;
                                     }
                                     nTempReadData = (nTempReadData + 1) % MaxSizeBufer;
@@ -1347,7 +1354,8 @@ namespace ECG
                                     pN[3].Y = pf[0].Y - factorVertDisp * 100 * (float)dAmplif;
                                     pN[4].Y = pf[0].Y;
                                     pN[5].Y = pf[0].Y;
-                                    g.DrawLines(new Pen(SettingApp.setcolor.mVForeColor, 2), pN);
+                                    using (Pen penMv = new Pen(SettingApp.setcolor.mVForeColor, 2))
+                                        g.DrawLines(penMv, pN);
                                 }
                                 ii++;
                             }
@@ -1411,13 +1419,14 @@ namespace ECG
                     {
                         flNotInput = true;
                         g.Clear(SettingApp.setcolor.BackGround);
-                        g.DrawString(rm.GetString("notinput1", ci), fMid, new SolidBrush(Color.Red), this.Left + this.Width / 4, this.Top + this.Height / 8);
-                        g.DrawString(rm.GetString("notinput2", ci), fMid, new SolidBrush(Color.Red), this.Left + this.Width / 4, this.Top + this.Height / 8 + this.Height / 8);
-                        g.DrawString(rm.GetString("notinput3", ci), fMid, new SolidBrush(Color.Red), this.Left + this.Width / 4, this.Top + this.Height / 8 + this.Height / 8 + this.Height / 8);
+                        g.DrawString(rm.GetString("notinput1", ci), fMid, Brushes.Red, this.Left + this.Width / 4, this.Top + this.Height / 8);
+                        g.DrawString(rm.GetString("notinput2", ci), fMid, Brushes.Red, this.Left + this.Width / 4, this.Top + this.Height / 8 + this.Height / 8);
+                        g.DrawString(rm.GetString("notinput3", ci), fMid, Brushes.Red, this.Left + this.Width / 4, this.Top + this.Height / 8 + this.Height / 8 + this.Height / 8);
                     }
                 }
 
 
+            g.Dispose();
             timer1.Start();
         }
 
