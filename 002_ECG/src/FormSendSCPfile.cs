@@ -261,8 +261,15 @@ namespace ECG
 
 				LabelStatus.ForeColor = Color.Blue;
 				LabelStatus.Text = "Передаем файл HL7...";
-				webService.SetFile( SettingApp.set.SOAPuserID, SettingApp.set.SOAPpassw,
-					Path.GetFileName( FullNameOutFileHL7 ), buffHL7, buffHL7.Length, out response );
+				try
+				{
+					webService.SetFile( SettingApp.set.SOAPuserID, SettingApp.set.SOAPpassw,
+						Path.GetFileName( FullNameOutFileHL7 ), buffHL7, buffHL7.Length, out response );
+				}
+				catch ( Exception ex )
+				{
+					response = ex.ToString();
+				}
 				// The service reports success by leaving response empty; any text is the error
 				// message.
 				if ( String.IsNullOrEmpty( response ) )
@@ -279,8 +286,15 @@ namespace ECG
 				// Cleared so the HL7 result cannot be read as the SCP result.
 				response = "";
 				LabelStatus.Text = "Передаем файл SCP...";
-				webService.SetFile( SettingApp.set.SOAPuserID, SettingApp.set.SOAPpassw,
-					Path.GetFileName( FullNameOutFileSCP ), buffSCP, buffSCP.Length, out response );
+				try
+				{
+					webService.SetFile( SettingApp.set.SOAPuserID, SettingApp.set.SOAPpassw,
+						Path.GetFileName( FullNameOutFileSCP ), buffSCP, buffSCP.Length, out response );
+				}
+				catch ( Exception ex )
+				{
+					response = ex.ToString();
+				}
 
 				if ( String.IsNullOrEmpty( response ) )
 				{
@@ -340,8 +354,15 @@ namespace ECG
 					LabelStatus.Text = "Передаем файл " + Path.GetFileName( file ) + "...";
 					byte[] buff = File.ReadAllBytes( file );
 					string response = "";
-					webService.SetFile( SettingApp.set.SOAPuserID, SettingApp.set.SOAPpassw,
-						Path.GetFileName( file ), buff, buff.Length, out response );
+					try
+					{
+						webService.SetFile( SettingApp.set.SOAPuserID, SettingApp.set.SOAPpassw,
+							Path.GetFileName( file ), buff, buff.Length, out response );
+					}
+					catch ( Exception ex )
+					{
+						response = ex.ToString();
+					}
 					if ( String.IsNullOrEmpty( response ) )
 					{
 						nResultOK++;
