@@ -137,8 +137,8 @@ namespace ECG
         /// <param name="index">место в списке</param>
         public void insertRecord(sfw sf, int index)
         {
-            // Nothing is added when the base is empty. Otherwise an index at or past the end
-            // appends the record instead of throwing.
+            // When the base is empty the record becomes its first entry. Otherwise an index at or
+            // past the end appends the record instead of throwing.
             if (MetkaData.Count > 0)
             {
                 if (index < MetkaData.Count)
@@ -149,6 +149,10 @@ namespace ECG
                 {
                     MetkaData.Add(sf);
                 }
+            }
+            else
+            {
+                MetkaData.Add(sf);
             }
         }
         /// <summary>
