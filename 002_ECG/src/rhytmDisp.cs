@@ -220,11 +220,11 @@ namespace ECG
         {
             try
             {
-                if (patData.IntervalRRcomlexes.Count > splitContainerRhythmogr_Expert.Width)
+                if (patData.IntervalRRcomlexes.Count > splitContainerRhythmogr_Expert.Panel1.Width - offsetBeginDispRhythm)
                 {
                     // The offset only grows until a full reset. It caps the point count at the
-                    // container width, not the Panel1 width.
-                    offScrollDispRhythm = patData.IntervalRRcomlexes.Count - splitContainerRhythmogr_Expert.Width;
+                    // Panel1 width beyond the left margin.
+                    offScrollDispRhythm = patData.IntervalRRcomlexes.Count - (splitContainerRhythmogr_Expert.Panel1.Width - offsetBeginDispRhythm);
                 }
 
 
