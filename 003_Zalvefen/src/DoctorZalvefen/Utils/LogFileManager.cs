@@ -29,6 +29,10 @@ namespace Zalvefen.DoctorZalvefen.Utils
         /// ResetOutputLogFile runs.
         /// </summary>
         private static bool outputToConsole;
+        /// <summary>
+        /// File listener added by InitTraceListener; closed when it is replaced.
+        /// </summary>
+        private static TextWriterTraceListener ms_TraceListener;
 
         /// <summary>
         /// root directory for output
@@ -108,6 +112,8 @@ namespace Zalvefen.DoctorZalvefen.Utils
                 // Clear removes every trace listener in the process, not only the ones added here.
                 // The new listener then points at today's file name.
                 Trace.Listeners.Clear();
+                if (ms_TraceListener != null)
+                    ms_TraceListener.Close();
                 InitTraceListener();
             }
         }
@@ -129,6 +135,7 @@ namespace Zalvefen.DoctorZalvefen.Utils
             TextWriterTraceListener traceListener = new TextWriterTraceListener(EnsureCurrentFoldersAndFiles());
 
             Trace.Listeners.Add(traceListener);
+            ms_TraceListener = traceListener;
 
             // The console listener is added after the file listener, and only if OutputToConsole
             // was set beforehand.
