@@ -526,17 +526,12 @@ namespace Filter
                     {
                         Parametr = Parametr - this.delta2_3s[nNumberChanell];
                     }
-                    this.delta2_3s[nNumberChanell] += Parametr / this.factor2_3sStep;
+                    // The divisor is chosen from this channel's own counter, so each channel uses
+                    // the start-up step until it has passed 140 samples since its reset.
+                    this.delta2_3s[nNumberChanell] += Parametr / (this.cntPocketsTemp2_3s[nNumberChanell] > 140 ? this.factor2_3s : this.factor2_3sStep);
                     if (this.cntPocketsTemp2_3s[nNumberChanell] < 400)
                     {
                         this.cntPocketsTemp2_3s[nNumberChanell]++;
-                        if (this.cntPocketsTemp2_3s[nNumberChanell] > 140)
-                        {
-                            // The step is a single shared field, so after any channel passes 140
-                            // samples every channel uses the full divisor until initHigh is called
-                            // again.
-                            this.factor2_3sStep = this.factor2_3s;
-                        }
                     }
 
                     break;
@@ -546,14 +541,10 @@ namespace Filter
                     {
                         Parametr = Parametr - this.delta3_2s[nNumberChanell];
                     }
-                    this.delta3_2s[nNumberChanell] += Parametr / this.factor3_2sStep;
+                    this.delta3_2s[nNumberChanell] += Parametr / (this.cntPocketsTemp3_2s[nNumberChanell] > 140 ? this.factor3_2s : this.factor3_2sStep);
                     if (this.cntPocketsTemp3_2s[nNumberChanell] < 400)
                     {
                         this.cntPocketsTemp3_2s[nNumberChanell]++;
-                        if (this.cntPocketsTemp3_2s[nNumberChanell] > 140)
-                        {
-                            this.factor3_2sStep = this.factor3_2s;
-                        }
                     }
 
                     break;
