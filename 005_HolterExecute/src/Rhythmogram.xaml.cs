@@ -122,7 +122,7 @@ namespace HolterExecute
                 // Number of samples that fit across the frame after the 22-unit left gap for the
                 // calibration pulse; it must not exceed the loaded length or the sample index runs
                 // past dRealData.
-                int ny1 = (int)((rect.Width - 22) / koeff);
+                int ny1 = Math.Min((int)((rect.Width - 22) / koeff), dRealData[ii].Length);
                 p = new Point[ny1];
                 double minV = dRealData[ii].Min();
                 double maxV = dRealData[ii].Max();
