@@ -54,12 +54,10 @@ namespace HolterExecute
             {
                 k1 = 1;
                 sNeedFile = sNameFile.Substring(0, ii) + "_fr" + k1.ToString() + ".ecg";
-                // The suffix climbs up to _fr9 and then stays there; if that name also exists, the
-                // loop never ends.
+                // The suffix climbs until a name that does not exist yet is found.
                 while (File.Exists(sNeedFile))
                 {
-                    if (k1 < 9)
-                        k1++;
+                    k1++;
                     sNeedFile = sNameFile.Substring(0, ii) + "_fr" + k1.ToString() + ".ecg";
                 }
                 dtbeg = new DateTime(patData.WriteYear, patData.WriteMonth, patData.WriteDay,
@@ -79,8 +77,8 @@ namespace HolterExecute
                 sNeedFile = sNeedFile + " " + dtbeg.Hour.ToString("D2") + "-" + dtbeg.Minute.ToString("D2") + "_fr" + k1.ToString() + ".ecg";
                 while (File.Exists(sNeedFile))
                 {
-                    if (k1 < 9) k1++;
-                    sNeedFile = sNeedFile + " " + dtbeg.Hour.ToString("D2") + "-" + dtbeg.Minute.ToString("D2") + "_fr" + k1.ToString() + ".ecg";
+                    k1++;
+                    sNeedFile = sNameFile.Substring(0, ii) + " " + dtbeg.Hour.ToString("D2") + "-" + dtbeg.Minute.ToString("D2") + "_fr" + k1.ToString() + ".ecg";
                 }
 
                 labelTimeBeg.Content = dtbeg.ToString("g", ci);
@@ -203,6 +201,18 @@ namespace HolterExecute
             if (fsSrc != null)
                 fsSrc.Close();
             fsSrc = null;
+            if (e.Error != null)
+            {
+                if (fsDst != null)
+                    fsDst.Close();
+                fsDst = null;
+                progressBar1.Visibility = Visibility.Hidden;
+                labelMessage.Foreground = Brushes.DarkRed;
+                labelMessage.Content = e.Error.Message;
+                labelStatusBar.Content = "Ошибка!";
+                ButtonExit.Visibility = System.Windows.Visibility.Visible;
+                return;
+            }
             if (fsDst != null)
             {
                 if (patData.PositionRRcomlexes.Count > 1)
@@ -254,8 +264,10 @@ namespace HolterExecute
         {
             if (fsSrc != null)
                 fsSrc.Close();
+            fsSrc = null;
             if (fsDst != null)
                 fsDst.Close();
+            fsDst = null;
         }
 
         private void ButtonExit_Click(object sender, RoutedEventArgs e)
