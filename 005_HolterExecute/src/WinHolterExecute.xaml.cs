@@ -273,6 +273,12 @@ namespace HolterExecute
         }
         void backgroundWorker1_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
+            if (e.Error != null)
+            {
+                MessageBox.Show(e.Error.Message);
+                winprogr.Close();
+                return;
+            }
             MaxHRecg = 60000 / minInterv;
             MinHRecg = 60000 / maxInterv;
 
