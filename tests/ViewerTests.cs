@@ -349,6 +349,8 @@ namespace ECG.Tests
         [Fact]
         public void PrintingATenSecondRecordGivesAPage()
         {
+            // High-pass 2,3 s and low-pass 15 Гц, named in the page's header.
+            SettingApp.set.Filters = 2048 | 32;
             DrawECG1 v = Open(MakeRecord(10, 0));
             string ps = dir + "page.ps";
             var errors = new System.Collections.Generic.List<string>();
@@ -363,6 +365,7 @@ namespace ECG.Tests
             });
             Assert.Empty(errors);
             Assert.Contains("showpage", File.ReadAllText(ps));
+            Assert.Contains("ФВЧ=2,3 с,ФНЧ=15 Гц", Field<PatientData.PatientData>(v, "patData").sHeaderPrintPage);
         }
     }
 }

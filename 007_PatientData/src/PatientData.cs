@@ -189,7 +189,7 @@ namespace PatientData
                 // below.
                 if (value.Length > assistent.Capacity - 1)
                 {
-                    assistent.Insert(0, value, assistent.Capacity - 1);
+                    assistent.Insert(0, value.Substring(0, assistent.Capacity - 1));
                 }
                 else
                 {
@@ -288,7 +288,7 @@ namespace PatientData
                 kodsearch.Remove(0, i);
                 if (value.Length > kodsearch.Capacity - 1)
                 {
-                    kodsearch.Insert(0, value, kodsearch.Capacity - 1);
+                    kodsearch.Insert(0, value.Substring(0, kodsearch.Capacity - 1));
                 }
                 else
                 {
@@ -312,7 +312,7 @@ namespace PatientData
                 namePatient.Remove(0, i);
                 if (value.Length > namePatient.Capacity - 1)
                 {
-                    namePatient.Insert(0, value, namePatient.Capacity - 1);
+                    namePatient.Insert(0, value.Substring(0, namePatient.Capacity - 1));
                 }
                 else
                 {
@@ -336,7 +336,7 @@ namespace PatientData
                 gender.Remove(0, i);
                 if (value.Length > gender.Capacity - 1)
                 {
-                    gender.Insert(0, value, gender.Capacity - 1);
+                    gender.Insert(0, value.Substring(0, gender.Capacity - 1));
                 }
                 else
                 {
@@ -401,7 +401,7 @@ namespace PatientData
                 amplif.Remove(0, i);
                 if (value.Length > amplif.Capacity - 1)
                 {
-                    amplif.Insert(0, value, amplif.Capacity - 1);
+                    amplif.Insert(0, value.Substring(0, amplif.Capacity - 1));
                 }
                 else
                 {
@@ -425,7 +425,7 @@ namespace PatientData
                 speed.Remove(0, i);
                 if (value.Length > speed.Capacity - 1)
                 {
-                    speed.Insert(0, value, speed.Capacity - 1);
+                    speed.Insert(0, value.Substring(0, speed.Capacity - 1));
                 }
                 else
                 {
@@ -449,7 +449,7 @@ namespace PatientData
                 sheadrate.Remove(0, i);
                 if (value.Length > sheadrate.Capacity - 1)
                 {
-                    sheadrate.Insert(0, value, sheadrate.Capacity - 1);
+                    sheadrate.Insert(0, value.Substring(0, sheadrate.Capacity - 1));
                 }
                 else
                 {
@@ -473,7 +473,7 @@ namespace PatientData
                 sfh.Remove(0, i);
                 if (value.Length > sfh.Capacity - 1)
                 {
-                    sfh.Insert(0, value, sfh.Capacity - 1);
+                    sfh.Insert(0, value.Substring(0, sfh.Capacity - 1));
                 }
                 else
                 {
@@ -497,7 +497,7 @@ namespace PatientData
                 sfl.Remove(0, i);
                 if (value.Length > sfl.Capacity - 1)
                 {
-                    sfl.Insert(0, value, sfl.Capacity - 1);
+                    sfl.Insert(0, value.Substring(0, sfl.Capacity - 1));
                 }
                 else
                 {
@@ -521,7 +521,7 @@ namespace PatientData
                 clinic.Remove(0, i);
                 if (value.Length > clinic.Capacity - 1)
                 {
-                    clinic.Insert(0, value, clinic.Capacity - 1);
+                    clinic.Insert(0, value.Substring(0, clinic.Capacity - 1));
                 }
                 else
                 {
@@ -545,7 +545,7 @@ namespace PatientData
                 comment.Remove(0, i);
                 if (value.Length > comment.Capacity - 1)
                 {
-                    comment.Insert(0, value, comment.Capacity - 1);
+                    comment.Insert(0, value.Substring(0, comment.Capacity - 1));
                 }
                 else
                 {
@@ -681,7 +681,7 @@ namespace PatientData
                 }
                 else { strTrend = " "; } //if
 
-                return @"ЭКГ: " + sNamePatient + "; Пол:" + sGender + "; Возраст: " + sAge + ";   " + "Рост: " + sHeight + "  Вес: " + sWeight + "  ;записана:  " + sRecordTime + ";\r\n" + sAmplif + "; " + sSpeed + "; ФВЧ=" + sFilterLow + ",ФНЧ=" + sFilterHigh + "," + strTrend + "    " + sClinic + ";[" + sAssistent + "]";
+                return @"ЭКГ: " + sNamePatient + "; Пол:" + sGender + "; Возраст: " + sAge + ";   " + "Рост: " + sHeight + "  Вес: " + sWeight + "  ;записана:  " + sRecordTime + ";\r\n" + sAmplif + "; " + sSpeed + "; ФВЧ=" + sFilterHigh + ",ФНЧ=" + sFilterLow + "," + strTrend + "    " + sClinic + ";[" + sAssistent + "]";
             }//get
         }//public string sHeaderPrintPage
 
@@ -1605,7 +1605,9 @@ namespace PatientData
             byte[] arrTmp = new byte[516];
             try
             {
-                fs = File.Open(sFileName, FileMode.Open, FileAccess.Write);
+                fs = File.Open(sFileName, FileMode.Open, FileAccess.ReadWrite);
+                fs.Read(arrTmp, 0, 516);
+                fs.Seek(0, SeekOrigin.Begin);
                 SetDataInHeader(arrTmp);
                 fs.Write(arrTmp, 0, 516);
                 // Cuts the file right after the data, so that the trailing sections can be
