@@ -260,6 +260,10 @@ namespace ECG
         /// </summary>
         private void SetDateTimeFilter(DateTime dateMin, DateTime dateMax)
         {
+            dtpFrom.MinDate = DateTimePicker.MinimumDateTime;
+            dtpTo.MinDate = DateTimePicker.MinimumDateTime;
+            dtpFrom.MaxDate = DateTimePicker.MaximumDateTime;
+            dtpTo.MaxDate = DateTimePicker.MaximumDateTime;
             try
             {
                 var dd = dateMin.Date;
