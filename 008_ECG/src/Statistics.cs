@@ -510,7 +510,7 @@ namespace ECG
             string s = di.Name;
             int i = 0;
             // Names shorter than 12 characters cannot hold all the fields, so they are rejected
-            // before any Substring call.
+            // early; the year is checked against the length separately.
             if (s.Length < 12)
                 return null;
             // если чего-то нету - нечего и копировать, т.е. выходим сразу.
@@ -520,6 +520,8 @@ namespace ECG
             fio = s.Substring(i, x);
             i += x + 1;
             // The year is always read as exactly four characters.
+            if (s.Length < i + 5)
+                return null;
             if (!Int32.TryParse(s.Substring(i, 4), out sy))
                 return null;
             // Skips the four year digits plus one separator character, whatever that character is.
@@ -555,7 +557,7 @@ namespace ECG
             // Skips the gender and the separator after it; everything that is left becomes the
             // location, and it may be empty.
             i += 2;
-            l = s.Substring(i);
+            l = i < s.Length ? s.Substring(i) : "";
             // выше проверки тупо на пробелы между полями. Ни за что не отвечают и это НЕ важно.
             // отсюда проверки на корректность даты.
             if (sy < 1900)
