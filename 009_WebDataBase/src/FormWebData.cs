@@ -455,6 +455,10 @@ namespace WebDataBase       // пространство имен
                             target = new Uri(uriBase, sfil);
                             nCikleWait = 0;           // счетчик времени ожидания = 0
                             webClient1.Credentials = new NetworkCredential(sUser, sPassword);
+                            if (flagProxy)
+                            {
+                                webClient1.Proxy = GetSettingProxy();  //задаем использование proxy, если необходимо
+                            }
                             webClient1.CancelAsync();
                             webClient1.DownloadFileAsync(target, stemptarget);
                             StatusLabel1.Text = "Начали чтение файла...  попытка-" + (cntError + 1).ToString();
