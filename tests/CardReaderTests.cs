@@ -9,7 +9,7 @@ namespace ECG.Tests
 {
     /// <summary>
     /// SD-card import (FormFileCardReader): a card folder holding one raw recording of 13-byte frames
-    /// (notes devices-libs-holter §6.1) is imported under a new patient into a temp database.
+    /// is imported under a new patient into a temp database.
     /// </summary>
     public class CardReaderTests : IDisposable
     {

@@ -60,7 +60,7 @@ namespace ECG.Tests
             Directory.Delete(temp, true);
         }
 
-        /// <summary>A record: 516-byte header (patients-recording §7.1) and 2 s of blank 12-lead frames.</summary>
+        /// <summary>A record: 516-byte header and 2 s of blank 12-lead frames.</summary>
         static void MakeRecord(string path, string name, int by, int bm, int bd, bool male, string clinic, string kod,
                                int y, int mo, int d, int h, int mi)
         {

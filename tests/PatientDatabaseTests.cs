@@ -32,7 +32,7 @@ namespace ECG.Tests
             try { Directory.Delete(root, true); } catch (IOException) { }
         }
 
-        /// <summary>A record in the §7.1 layout: header by PatientData.SetDataInHeader, 25-byte frames.</summary>
+        /// <summary>A record: header by PatientData.SetDataInHeader, 25-byte frames.</summary>
         static string MakeRecord(string name, int by, int bm, int bd, string gender, string clinic, string code,
             int y, int mo, int d, int h, int mi)
         {
