@@ -65,7 +65,7 @@ namespace ECG.Tests
             return dir + Path.DirectorySeparatorChar;
         }
 
-        /// <summary>The screen scale the viewer sets before it opens any analysis window (DrawECG1.3.cs:118-128).</summary>
+        /// <summary>The screen scale the viewer sets before it opens any analysis window (DrawECG1.Loading.cs, OnLoad).</summary>
         static void ViewerScreenScale()
         {
             Type dl = typeof(FormAnomal_R).Assembly.GetType("ECG.DrawLinesOnScreen");
@@ -82,7 +82,7 @@ namespace ECG.Tests
             set("factorHorzDisp", SettingApp.horzPx_in_mmDisp * 50f / 400f);
         }
 
-        /// <summary>As DrawECG1.9.cs:160 opens it: the fragment and the start 120 samples before the R peak.</summary>
+        /// <summary>As DrawECG1.Reports.cs (StartWindowAbnormalR) opens it: the fragment and the start 120 samples before the R peak.</summary>
         static FormAnomal_R OpenLibrary(float[] buf, int r)
         {
             ViewerScreenScale();
@@ -150,7 +150,7 @@ namespace ECG.Tests
 
         static void PqrstWindowOnUi()
         {
-            // DrawECG1.7.cs AnalysPQRST/DrawPQRSTwindow on complex 2: region R-RR/2 .. R+3RR/4, sum trace = II + V5.
+            // DrawECG1.PrintAndPQRST.cs AnalysPQRST/DrawPQRSTwindow on complex 2: region R-RR/2 .. R+3RR/4, sum trace = II + V5.
             float[] buf = Fragment(5);
             int r = 2 * RR + 80, cx = r - RR / 2, cy = r + RR * 3 / 4, size = cy - cx;
             double[] dAllch = new double[13 * size];

@@ -111,7 +111,7 @@ namespace ECG.Tests
             Form fSend = null;
             UiThread.Invoke(() =>
             {
-                // As DrawECG1.9.cs:48-54 opens it.
+                // As DrawECG1.Reports.cs (ButtonBiblioEdit_Click) opens it.
                 WebDataBase.FormSendFtp fSendFtp = new WebDataBase.FormSendFtp(
                     SettingApp.set.FtpServer, SettingApp.set.FtpDir,
                     SettingApp.set.FtpUser, SettingApp.set.FtpPassword,
