@@ -1,7 +1,7 @@
 /*
  * Stand-in for ecg2scp.dll, the native converter that FormSendSCPfile calls through
  * [DllImport("ecg2scp.dll")] int ConvertEcg2Scp(string inpFile, string outFile) (Unicode paths).
- * Built as libecg2scp.so by 002_ECG/ECG.csproj; Mono finds it under that name for "ecg2scp.dll".
+ * Built as libecg2scp.so by ECG/ECG.csproj; Mono finds it under that name for "ecg2scp.dll".
  * Written from the caller and the record layout: it reads a 12-lead record (516-byte header,
  * then 25-byte frames: marker byte and 12 little-endian int16 samples, 100 units = 1 mV) and
  * writes an SCP-ECG file (EN 1064, protocol 2.0): section 0 (pointers), section 1 (patient and

@@ -1,6 +1,6 @@
 #!/usr/bin/python3
 """Stand-in for the clinic's web service CommunicationService (service.asmx) that
-002_ECG/src/WebReference/Reference.cs calls: SOAP 1.1, document/literal, namespace
+ECG/WebReference/Reference.cs calls: SOAP 1.1, document/literal, namespace
 http://tempuri.org/. Only SetFile(userID, passw, fileName, data base64, size) -> response is
 answered: it checks the account given on the command line, stores the file under its name in
 the folder, and answers with an empty <response/> on success or the error text.
