@@ -13,13 +13,14 @@ namespace ECG {
         private int m_iNumChannels12;
         private int nPointsFragm;
         sfw sfSrc;
+        private bool flLoadError;
 
         /// <summary>
         /// Инициализация и загрузка из файла
         /// </summary>
         public CompareRpirson() {
             // An empty library stays in use if the file is missing or cannot be read; the load
-            // error is only logged.
+            // error is logged, and a file that cannot be read is never overwritten by a save.
             baseRec = new basaRecordsPQRST();
             sNameFile = "PQRSTrecords.ecs";
             m_iNumChannels8 = 8;
@@ -39,6 +40,7 @@ namespace ECG {
                     baseRec = (basaRecordsPQRST)bf.Deserialize(f);
                 }
                 catch(Exception exp) {
+                    flLoadError = true;
                     DiagnostMessage.DiagnosticLog.WriteEntry(exp.Message + "\n\r" + exp.StackTrace, EventLogEntryType.Error);
                 }
 
@@ -55,15 +57,21 @@ namespace ECG {
         public bool SaveBaseOnDisk() {
             Stream f = null;
             bool bt = false;
+            if(flLoadError)
+                return bt;
             try {
-                // The old file is deleted before writing, so a failed write leaves no library on
-                // disk; the result is then false.
-                if(File.Exists(SettingApp.WorkDirectory + sNameFile))
-                    File.Delete(SettingApp.WorkDirectory + sNameFile);
-                f = File.OpenWrite(SettingApp.WorkDirectory + sNameFile);
+                // The library is written to a temporary file first; the old file is replaced only
+                // after the write succeeded, so a failed write leaves it as it was and the
+                // result is then false.
+                f = File.Create(SettingApp.WorkDirectory + sNameFile + ".tmp");
                 BinaryFormatter bf = new BinaryFormatter();
                 // серилизация
                 bf.Serialize(f, baseRec);
+                f.Close();
+                f = null;
+                if(File.Exists(SettingApp.WorkDirectory + sNameFile))
+                    File.Delete(SettingApp.WorkDirectory + sNameFile);
+                File.Move(SettingApp.WorkDirectory + sNameFile + ".tmp", SettingApp.WorkDirectory + sNameFile);
                 bt = true;
             }
             catch(Exception exp) {

@@ -408,8 +408,9 @@ namespace ECG
 
         private void ToolStripMenuItemDispSelectAritm_Click(object sender, EventArgs e)
         {
-            // A row must be selected, because SelectedRows[0] throws on an empty selection.
-            FillTableExpert((string)dataGridViewListExpert.SelectedRows[0].Cells[0].Value);
+            // With no row selected (or an empty list) the menu item does nothing.
+            if (dataGridViewListExpert.SelectedRows.Count > 0)
+                FillTableExpert((string)dataGridViewListExpert.SelectedRows[0].Cells[0].Value);
         }
 
         private void ToolStripMenuItemAllAritm_Click(object sender, EventArgs e)

@@ -854,14 +854,19 @@ namespace ECG
         public void ReLoadFile()
         {
             // Does nothing until the first load has succeeded, because flLoadFileYes is set only
-            // in timerDisp_Tick.
+            // in timerDisp_Tick. Reloads run one at a time, and the timer shows the traces only
+            // once the last queued one has finished.
             if (flLoadFileYes == true)
             {
+                flLoadFileSuccess = false;
+                Interlocked.Increment(ref nReloadsQueued);
                 timerDisp.Enabled = true;
                 this.Cursor = Cursors.WaitCursor;
-                ThreadPool.QueueUserWorkItem(new WaitCallback(this.LoadFragmentFile), sNameFile1);
+                ThreadPool.QueueUserWorkItem(o => { lock (reloadLock) LoadFragmentFile(o); Interlocked.Decrement(ref nReloadsQueued); }, sNameFile1);
             }
         }
+        private readonly object reloadLock = new object();
+        private int nReloadsQueued;
 
         /// <summary>
         ///  Отработка срабатывания таймера задержки прорисовки для экрана
@@ -881,7 +886,7 @@ namespace ECG
             else
             {
 
-                if (flLoadFileSuccess == true)
+                if (flLoadFileSuccess == true && nReloadsQueued == 0)
                 {
                     // From here on, filter changes trigger ReLoadFile instead of being ignored.
                     flLoadFileYes = true;

@@ -573,6 +573,7 @@ namespace ECG
             }
             catch (Exception)
             {
+                throw;
             }
         }
 

@@ -439,15 +439,12 @@ namespace ECG
                         x += Metka[metka, i];
                         n++;
                     }
-                    // This runs inside the loop, so the fill happens after each channel with the
-                    // running mean, and later zero channels get filled before they are counted.
-                    // The result depends on channel order.
-                    if (n > 0)
-                    {
-                        Metka[metka, 12] = x / n;
-                        for (int j = 0; j < channels - 1; j++)
-                            if (Metka[metka, j] == 0) Metka[metka, j] = x / n;
-                    }
+                }
+                if (n > 0)
+                {
+                    Metka[metka, 12] = x / n;
+                    for (int j = 0; j < channels - 1; j++)
+                        if (Metka[metka, j] == 0) Metka[metka, j] = x / n;
                 }
             }
         }

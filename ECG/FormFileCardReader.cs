@@ -675,10 +675,11 @@ namespace ECG
                         }
                     }
 
-                    // Runs even when some files failed to copy, and removes every file in the card
-                    // root, checked or not, as the warning on the form says. An exception in the
-                    // loop skips this step and leaves the card as it was.
-                    this.DeleteAll();
+                    // Runs only when every checked file was copied, and then removes every file in
+                    // the card root, checked or not, as the warning on the form says. A failed
+                    // file or an exception in the loop leaves the card as it was.
+                    if (this.nFilesCopySuccess == this.nFilesChecked)
+                        this.DeleteAll();
 
                 }
                 catch (Exception ex)

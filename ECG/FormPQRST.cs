@@ -2080,9 +2080,11 @@ namespace ECG
                 return;
             }
             textBox1.Visible = true;
-            // Everything from the last newline onward is cut, e.g. "Text\nEnd" becomes "Text". A
-            // comment without a newline is kept whole.
-            int idx = patDt.sCommentLarg.LastIndexOf('\n');
+            // The doctor's line that AddLargComment appends is cut, with the newline before it,
+            // e.g. "Text\n       Врач: ___" becomes "Text"; the save appends it again. A comment
+            // without it is kept whole.
+            int idx = patDt.sCommentLarg.LastIndexOf("       Врач");
+            if (idx > 0 && patDt.sCommentLarg[idx - 1] == '\n') idx--;
             if (idx != -1)
             {
                 patDt.sCommentLarg = patDt.sCommentLarg.Substring(0, idx);// Убиваем последний отступ

@@ -166,11 +166,13 @@ namespace ECG
 			sHL7 += "ORC|NW|||30-2147483647^ECGCURVEID\r";
 			sHL7 += "OBR|1|||^ECGREQUEST||" + patData.dtStartRecord.ToString( "yyyyMMddHHmm" ) + "\r";
 			sHL7 += "OBX|0|FT|source||" + textBoxNameDoctor.Text + "||||||P\r";
-			sHL7 += "OBX|1|NM|ST elevation||1|^leads|||||F\r";
+			// ST elevation and QRS width are not measured for the record, so they go without a
+			// value, as HR does without R marks.
+			sHL7 += "OBX|1|NM|ST elevation|||^leads|||||F\r";
 			// 60000 ms per minute divided by the RR interval gives the heart rate; an RR of 800 ms
 			// gives 75, written by "F" as 75.00. A record without R marks (nRRms 0) sends no value.
 			sHL7 += "OBX|2|NM|HR||" + ( patData.nRRms > 0 ? ( 60000.0 / patData.nRRms ).ToString( "F" ) : "" ) + "|^bpm|||||F\r";
-			sHL7 += "OBX|3|NM|QRS||165,625|^ms|||||F\r";
+			sHL7 += "OBX|3|NM|QRS|||^ms|||||F\r";
 			// The HL7 message refers to the SCP file by name, so sNameFileSCP must stay the name
 			// the converter wrote in Load.
 			sHL7 += "OBX|4|ED|SCP||^SCP^" + sNameFileSCP + "||||||F\r";

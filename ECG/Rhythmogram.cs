@@ -360,10 +360,12 @@ namespace ECG
                 else
                 {
                     // The width is recorded only when the energy falls back below the threshold
-                    // after a recorded beat. flRRset prevents a second width for the same beat.
-                    if (CurrHemming_2 > energy && flRRset)
+                    // after a recorded beat. flRRset prevents a second width for the same beat;
+                    // an excursion without a beat is counted and dropped.
+                    if (CurrHemming_2 > energy)
                     {
-                        patData.WidthRRcomlexes.Add(widthRRpoints);
+                        if (flRRset)
+                            patData.WidthRRcomlexes.Add(widthRRpoints);
                         widthRRpoints = 0;
                         flRRset = false;
                     }

@@ -107,7 +107,9 @@ namespace ECG
             StringBuilder sb = new StringBuilder();
             foreach (FieldInfo fi in GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
                 sb.Append(fi.Name).Append('=').Append(ToText(fi.GetValue(this))).Append('\n');
-            File.WriteAllText(fileName, sb.ToString(), Encoding.UTF8);
+            // A viewer reload saves from its worker thread while a filter click saves from the UI.
+            lock (this)
+                File.WriteAllText(fileName, sb.ToString(), Encoding.UTF8);
             Loaded();
         }
 

@@ -1717,6 +1717,8 @@ namespace PatientData
                     {
                         byte[] arr = System.BitConverter.GetBytes(pa.startpoint);
                         fs.Write(arr, 0, 4);
+                        arr = System.BitConverter.GetBytes(pa.length);
+                        fs.Write(arr, 0, 4);
                     }//foreach
                 }//if
 

@@ -119,6 +119,14 @@ namespace ECG.Tests
                 f.Close();
                 Assert.InRange(score, 0.9, 1.0);
                 Assert.Equal("Синусовый ритм, норма", text);
+
+                // A library file that cannot be read is not overwritten by the next record added.
+                byte[] damaged = { 1, 2, 3, 4 };
+                File.WriteAllBytes(SettingApp.WorkDirectory + "PQRSTrecords.ecs", damaged);
+                f = OpenLibrary(buf, 3 * RR + 80);
+                Field<ToolStripButton>(f, "ButtonAdd").PerformClick();
+                f.Close();
+                Assert.Equal(damaged, File.ReadAllBytes(SettingApp.WorkDirectory + "PQRSTrecords.ecs"));
             }
             finally
             {
@@ -210,6 +218,22 @@ namespace ECG.Tests
                 MethodInfo axis = typeof(FormPQRST).GetMethod("DrawAlpha", BindingFlags.Instance | BindingFlags.NonPublic);
                 Assert.Equal(Band(1000, 40, 0, 40, g => { g.DrawString(shown, font, System.Drawing.Brushes.Black, 110f, 12f); g.DrawString(band, font, System.Drawing.Brushes.Black, 490f, 12f); }),
                              Band(1000, 40, 0, 40, g => { axis.Invoke(f, new object[] { g, 10, 10, System.Drawing.Color.Black }); g.FillRectangle(System.Drawing.Brushes.White, 0, 0, 110, 40); g.FillRectangle(System.Drawing.Brushes.White, 300, 0, 190, 40); }));
+
+                // A multi-line conclusion without the doctor's line opens whole in the editor.
+                pd.sCommentLarg = "Синусовый ритм\nЧСС 75";
+                Field<ToolStripButton>(f, "ButtonEdit").PerformClick();
+                string edited = Field<RichTextBox>(f, "textBox1").Text;
+                Field<RichTextBox>(f, "textBox1").Visible = false; // closed unsaved: the window has no record file
+                Assert.Equal("Синусовый ритм\nЧСС 75", edited);
+
+                // A mark missing in the sum trace takes the mean of the leads that have it, and the
+                // leads without it take the same: 100, 0, 104 give 102.
+                object an2 = Activator.CreateInstance(at, size);
+                int[,] m2 = (int[,])at.GetField("Metka").GetValue(an2);
+                m2[9, 0] = 100; m2[9, 2] = 104;
+                at.GetMethod("TestMetka_12", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(an2, new object[] { 9 });
+                Assert.Equal(102, m2[9, 12]);
+                Assert.Equal(102, m2[9, 1]);
             }
             finally
             {

@@ -83,6 +83,44 @@ namespace ECG.Tests
             Assert.Equal(patData.PositionRRcomlexes[21], (int)find.dat[0]);
         }
 
+        /// <summary>
+        /// The widths the expert is fed come from the rhythmogram (Rhythmogram.InitRhythmogram, as
+        /// the viewer's CalcRRcomplex runs it): a 400 Hz record, one R wave a second and a spike
+        /// 150 ms after it, inside the refractory gap.
+        /// </summary>
+        [Fact]
+        public void RhythmogramWidthIsTheBeatsOwn()
+        {
+            UiThread.Invoke(() =>
+            {
+                byte[] hdr = new byte[516];
+                Action<int, int> i32 = (off, v) => BitConverter.GetBytes(v).CopyTo(hdr, off);
+                i32(4, 13); i32(40, 24); i32(356, 20 * 400 * 25); i32(360, 12); i32(372, 400);
+                BitConverter.GetBytes((short)2024).CopyTo(hdr, 378); hdr[380] = 3; hdr[384] = 10;
+                string file = dir + "r.ecg";
+                using (FileStream fs = new FileStream(file, FileMode.Create))
+                {
+                    fs.Write(hdr, 0, 516);
+                    byte[] frame = new byte[25];
+                    for (int i = 0; i < 20 * 400; i++)
+                    {
+                        double t = i % 400;
+                        short v = (short)(300 * Math.Exp(-Math.Pow((t - 200) / 6.0, 2)) + 150 * Math.Exp(-Math.Pow((t - 260) / 6.0, 2)));
+                        for (int c = 0; c < 12; c++) BitConverter.GetBytes(v).CopyTo(frame, 1 + c * 2);
+                        fs.Write(frame, 0, 25);
+                    }
+                }
+                PatientData.PatientData pd = new PatientData.PatientData();
+                pd.ParseHeaderFile(file);
+                Rhythmogram rg = new Rhythmogram(pd) { sNameFile = file };
+                rg.InitRhythmogram(0);
+
+                Assert.Equal(19, pd.PositionRRcomlexes.Count);
+                // The R wave alone is about 30 samples above the threshold; the spike's samples stay out.
+                Assert.All(pd.WidthRRcomlexes, w => Assert.InRange(w, 25, 35));
+            });
+        }
+
         [Fact]
         public void PatternAddedToBaseIsMatchedOnSecondRun()
         {

@@ -94,6 +94,7 @@ namespace ECG.Tests
                 string message = File.ReadAllText(hl7[0], Encoding.GetEncoding(1251));
                 Assert.Contains("PID|1||||Сидорова А.Б.||19750421|F\r", message);
                 Assert.Contains("OBX|0|FT|source||Петров П.П.|", message);
+                Assert.Contains("OBX|3|NM|QRS|||^ms|", message);
                 Assert.Contains("^SCP^" + Path.GetFileName(scp[0]) + "|", message);
                 byte[] sent = File.ReadAllBytes(scp[0]);
                 Assert.Equal(File.ReadAllBytes(Path.Combine(SettingApp.WorkDirectory, Path.GetFileName(scp[0]))), sent);

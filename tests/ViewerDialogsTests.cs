@@ -116,6 +116,7 @@ namespace ECG.Tests
             string file = MakeRecord(dir, 20, (i, c) => 0);
             var patData = new PatientData.PatientData();
             patData.ParseHeaderFile(file);
+            patData.listPointsArtefact.Add(new PatientData.PointArtefact(1000, 200));
 
             FormPatientJournal frm = new FormPatientJournal(patData, file);
             DateTime when = DateTime.MinValue;
@@ -134,6 +135,8 @@ namespace ECG.Tests
             Assert.Equal("Боль за грудиной после подъёма", read.listJournal[0].sTxt.TrimEnd('\0'));
             Assert.Equal(when, read.listJournal[0].dt);
             Assert.InRange(when, new DateTime(2024, 3, 10, 9, 5, 0), new DateTime(2024, 3, 10, 9, 5, 20));
+            // The artefact saved with it keeps its length.
+            Assert.Equal(200, read.listPointsArtefact[0].length);
             Directory.Delete(dir, true);
             });
         }

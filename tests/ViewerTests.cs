@@ -198,6 +198,13 @@ namespace ECG.Tests
             UiThread.Invoke(() => after = Field<float[]>(v, "BufRealDataFragm"));
             Assert.True(Rms(after, 2 * Fs + 200, 2 * Fs + 280) < 5, "50 Hz left: " + Rms(after, 2 * Fs + 200, 2 * Fs + 280));
             Assert.NotEqual(0u, SettingApp.set.Filters & 0x400);
+
+            // Off and on again in a row: the record is shown once both reloads are done, filtered as before.
+            float[] on = after;
+            UiThread.Invoke(() => { Call(v, "MenuItem50Hz_Click"); Call(v, "MenuItem50Hz_Click"); });
+            WaitLoaded(v, on);
+            UiThread.Invoke(() => after = Field<float[]>(v, "BufRealDataFragm"));
+            Assert.Equal(on, after);
         }
 
         [Fact]
@@ -262,6 +269,11 @@ namespace ECG.Tests
                     int pos = (int)Convert.ToDouble(grid.Rows[0].Cells[1].Value);
                     Assert.InRange(pos, (int)(beats[41] * Fs) - 20, (int)(beats[41] * Fs) + 20);
                     Assert.False(string.IsNullOrEmpty(grid.Rows[0].Cells[0].Value as string));
+
+                    // «Показать только эту аритмию» with no row selected leaves the list as it is.
+                    grid.ClearSelection();
+                    Call(v, "ToolStripMenuItemDispSelectAritm_Click");
+                    Assert.Equal(1, grid.Rows.Count);
                 });
             }
             finally
